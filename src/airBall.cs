@@ -1,0 +1,15 @@
+using UnityEngine;
+
+
+public class airBall : MonoBehaviour
+{
+
+	void Start ()
+	{
+	}
+	
+	void Update () 
+	{
+	
+	}
+}
