@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using g_ = GameState;
 
 public class scriptOpening : MonoBehaviour
 {
@@ -14,8 +15,8 @@ public class scriptOpening : MonoBehaviour
             Screen.SetResolution((int)(Screen.width / fDevide), (int)(Screen.height / fDevide), true, 15);
             // Shared sizing values shrink by the same factor so layout stays proportional to the
             // reduced resolution.
-            g_.fDpm /= fDevide;
-            g_.fDpm2 /= fDevide;
+            g_.DotsPerMeter /= fDevide;
+            g_.DotsPerMeterSecondary /= fDevide;
             g_.fScale /= fDevide;
         }
 
