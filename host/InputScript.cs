@@ -7,11 +7,11 @@
 //   mouse down|up B            mouse button B (0 left, 1 right, 2 middle) pressed or released
 //   touch began|moved|ended X Y        the finger at screen point X Y
 //   touch began|moved|ended at X Z     the finger over ground point X Z, through the main camera
+//   dialog ANSWER              answers the oldest native dialog on screen (RATED, REMIND, DECLINED, close)
 //   dump [PREFIX]              prints the positions of the scene's objects (whose path starts so)
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -22,15 +22,16 @@ sealed class InputScript
     int m_next;
     Touch? m_touch;
 
-    public static InputScript Load(string file)
+    // The script's lines; their times count from the given start.
+    public static InputScript Parse(string[] lines, float start)
     {
         InputScript script = new InputScript();
-        foreach (string raw in File.ReadAllLines(file))
+        foreach (string raw in lines)
         {
             string line = raw.Trim();
             if (line.Length == 0 || line.StartsWith("#")) continue;
             string[] words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
-            script.m_events.Add(new KeyValuePair<float, string[]>(Num(words[0]), words.Skip(1).ToArray()));
+            script.m_events.Add(new KeyValuePair<float, string[]>(start + Num(words[0]), words.Skip(1).ToArray()));
         }
         script.m_events.Sort((a, b) => a.Key.CompareTo(b.Key));
         return script;
@@ -94,6 +95,16 @@ sealed class InputScript
                     : new Vector2(Num(e[2]), Num(e[3]));
                 TouchPhase phase = e[1] == "began" ? TouchPhase.Began : e[1] == "moved" ? TouchPhase.Moved : TouchPhase.Ended;
                 m_touch = new Touch { position = pos, phase = phase };
+                break;
+            case "dialog":
+                if (EngineLoop.s_dialogs.Count == 0)
+                {
+                    EngineLoop.Show("input: no dialog to answer");
+                    break;
+                }
+                Action<string> dialog = EngineLoop.s_dialogs[0];
+                EngineLoop.s_dialogs.RemoveAt(0);
+                dialog(e[1]);
                 break;
             case "dump":
                 foreach (GameObject root in EngineLoop.Roots()) Dump(root, e.Length > 1 ? e[1] : "");

@@ -11,9 +11,17 @@ static class Scenes
     static readonly Dictionary<string, Type[]> s_table = new Dictionary<string, Type[]>
     {
         { Boot, new[] { typeof(scriptOpening) } },
+        { "sceneMenu", new[] { typeof(scriptMenu) } },
     };
 
-    public static readonly Dictionary<string, int> SpriteSheets = new Dictionary<string, int>();
+    // The managers that live across scenes, made before the first scene.
+    public static readonly Type[] Managers = { typeof(GameManager), typeof(AudioManager), typeof(FadeManager) };
+
+    // guiEmblem: the 32 team emblems, then the 3 cups.
+    public static readonly Dictionary<string, int> SpriteSheets = new Dictionary<string, int>
+    {
+        { "guiEmblem", 35 },
+    };
 
     public static Type[] Get(string name)
     {

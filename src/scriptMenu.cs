@@ -1,9 +1,9 @@
 using UnityEngine;
 using System.Collections;
-using UnityEngine.SocialPlatforms;
 using UnityEngine.Advertisements;
 using UnityEngine.UI;
 using System.Xml;
+using g_ = GameState;
 
 /// <summary>
 /// Stage screen for one eight-team knockout. nRoundTeam_ rows 0-3 hold the first-round pairs, rows

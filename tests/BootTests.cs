@@ -11,23 +11,18 @@ public class BootTests
         Assert.Contains("[  0.000] scene boot", output);
         Assert.Contains("[  0.250] scene sceneRondo", output);
         Assert.DoesNotContain("screen ", output);
+        Assert.Equal(Screen.dpi / 0.0254f, GameState.DotsPerMeter, 2);
     }
 
     [Fact]
     public void ALargeScreenIsScaledDownWithTheSizingValues()
     {
-        Run.Fresh();
-        GameState.DotsPerMeter = 300f;
-        GameState.DotsPerMeterSecondary = 150f;
-        GameState.fScale = 3f;
-        System.IO.StringWriter output = new System.IO.StringWriter();
+        string output = Run.Prepared(() => GameState.fScale = 3f, new string[0], "--screen", "2560x1440", "--seconds", "0.1");
 
-        global::Host.Run(new[] { "--screen", "2560x1440", "--seconds", "0.1" }, output);
-
-        Assert.Contains("screen 1706x960", output.ToString());
+        Assert.Contains("screen 1706x960", output);
         Assert.Equal(1706, Screen.width);
-        Assert.Equal(200f, GameState.DotsPerMeter, 3);
-        Assert.Equal(100f, GameState.DotsPerMeterSecondary, 3);
+        Assert.Equal(960, Screen.height);
+        Assert.Equal(Screen.dpi / 0.0254f / 1.5f, GameState.DotsPerMeter, 2);
         Assert.Equal(2f, GameState.fScale, 3);
     }
 }

@@ -147,7 +147,7 @@ namespace UnityEngine
             return c != null ? (T)c : AddComponent<T>();
         }
 
-        internal T AddComponent<T>() where T : Component
+        public T AddComponent<T>() where T : Component
         {
             return (T)AddComponent(typeof(T));
         }

@@ -114,9 +114,22 @@ namespace UnityEngine
         Unknown = 42,
     }
 
+    public enum RuntimePlatform
+    {
+        OSXPlayer = 1,
+        WindowsPlayer = 2,
+        IPhonePlayer = 8,
+        Android = 11,
+        LinuxPlayer = 13,
+    }
+
     public static class Application
     {
         public static int targetFrameRate { get; set; } = -1;
+
+        // The device the host plays: Windows unless its option says otherwise.
+        public static RuntimePlatform platform { get; internal set; } = RuntimePlatform.WindowsPlayer;
+        public static SystemLanguage systemLanguage { get; internal set; } = SystemLanguage.English;
 
         // Loads at the end of the frame: every object that DontDestroyOnLoad did not keep goes.
         public static void LoadLevel(string name)
@@ -138,6 +151,17 @@ namespace UnityEngine
                 string file = Path.Combine(EngineLoop.ResourcesRoot, path + ext);
                 if (File.Exists(file)) return new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) };
             }
+            return Blank(path);
+        }
+
+        public static T Load<T>(string path) where T : Object
+        {
+            if (typeof(T) == typeof(AudioClip)) return (T)(Object)new AudioClip { name = Path.GetFileName(path) };
+            return Load(path) as T;
+        }
+
+        static GameObject Blank(string path)
+        {
             GameObject prefab;
             if (!s_prefabs.TryGetValue(path, out prefab))
             {
@@ -174,6 +198,8 @@ namespace UnityEngine
         internal static Func<string, Type[]> SceneTable = name => null;
         internal static readonly Dictionary<string, int> s_spriteSheets = new Dictionary<string, int>();
         internal static readonly List<Exception> Exceptions = new List<Exception>();
+        // The native dialogs on screen, oldest first: each takes the answer the input script gives.
+        internal static readonly List<Action<string>> s_dialogs = new List<Action<string>>();
 
         static readonly List<GameObject> s_roots = new List<GameObject>();
         static readonly List<MonoBehaviour> s_behaviours = new List<MonoBehaviour>();
@@ -188,10 +214,12 @@ namespace UnityEngine
             s_behaviours.Clear();
             s_coroutines.Clear();
             Exceptions.Clear();
+            s_dialogs.Clear();
             s_frame = 0;
             s_pendingScene = null;
             s_sceneName = null;
             Random.s_random = new System.Random(0);
+            Application.platform = RuntimePlatform.WindowsPlayer;
             Screen.s_width = 1280;
             Screen.s_height = 720;
             Input.EndFrame();
