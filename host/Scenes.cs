@@ -12,15 +12,23 @@ static class Scenes
     {
         { Boot, new[] { typeof(scriptOpening) } },
         { "sceneMenu", new[] { typeof(scriptMenu) } },
+        { "sceneRondo", new[] { typeof(scriptRondo) } },
+        { "scenePlay0", new[] { typeof(Play) } },
+        { "scenePlay1", new[] { typeof(Play) } },
+        { "scenePlay2", new[] { typeof(Play) } },
+        { "scenePlay3", new[] { typeof(Play) } },
+        { "scenePlay4", new[] { typeof(Play) } },
+        { "scenePlay5", new[] { typeof(Play) } },
     };
 
     // The managers that live across scenes, made before the first scene.
     public static readonly Type[] Managers = { typeof(GameManager), typeof(AudioManager), typeof(FadeManager) };
 
-    // guiEmblem: the 32 team emblems, then the 3 cups.
+    // guiEmblem: the 32 team emblems, then the 3 cups; guiPlay: the look buttons.
     public static readonly Dictionary<string, int> SpriteSheets = new Dictionary<string, int>
     {
         { "guiEmblem", 35 },
+        { "guiPlay", 4 },
     };
 
     public static Type[] Get(string name)

@@ -41,6 +41,9 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 		// Only the default strings (values/strings) ship, for every language.
 		GameState.slocalId = string.Empty;
 
+		// The match clock's minutes per half, as the cup plays its matches.
+		GameState.nPlayTime = 3;
+
 		ReadConfig();
 		ReadScore(GameState.nTeam_[0]);
 	}

@@ -594,7 +594,7 @@ public partial class Play : MonoBehaviour
 		Vector2 unit = GetUnitVector(angle);
 		
 		// A quarter of the cursor distance, kept within 0.5–5.
-		float length = Min(5f, Max(0.5f, GetLength(m_player_[n, m_team_[n].nSel].pos, m_posCursor) / 4));
+		float length = Min(5f, Max(0.5f, GetLength((Vector2)m_player_[n, m_team_[n].nSel].pos, m_posCursor) / 4));
 		Vector2 vecEnd = (Vector2)m_player_[n, m_team_[n].nSel].pos + unit * length;
 		
 		Quaternion qua0 = Quaternion.AngleAxis(-90f, new Vector3(1f, 0f, 0f));
@@ -627,7 +627,7 @@ public partial class Play : MonoBehaviour
 		
 		// Example: distance 4.53 gives 3, which is clamped to 1–5 and divided by 1.5, so the head
 		// sits 2 from the player.
-		float length = GetLength(m_player_[n, m_team_[n].nSel].pos, vecMove) / 1.51f;
+		float length = GetLength((Vector2)m_player_[n, m_team_[n].nSel].pos, vecMove) / 1.51f;
 		
 		Vector2 vecEnd = (Vector2)m_player_[n, m_team_[n].nSel].pos + unit * Min(5f, Max(1f, length)) / 1.5f;
 		
@@ -656,7 +656,7 @@ public partial class Play : MonoBehaviour
 		float angle = GetAngle(vecMove, m_player_[n, m_team_[n].nSel].pos);
 		Vector2 unit = GetUnitVector(angle);
 		
-		float length = GetLength(vecMove, m_player_[n, m_team_[n].nSel].pos) / 1.51f;
+		float length = GetLength(vecMove, (Vector2)m_player_[n, m_team_[n].nSel].pos) / 1.51f;
 		
 		Vector2 vecEnd = vecMove + unit * Min(5f, Max(1f, length)) / 1.5f;
 		

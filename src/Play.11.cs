@@ -1,9 +1,36 @@
 using UnityEngine;
-using ZDatabase;
 
 public partial class Play : MonoBehaviour
 {
 	const int LOOK_PLAY_VIEW = 24;
+
+	/// <summary>
+	/// The player's own controller (#0). This device has none, so nothing is read here; a touch or
+	/// click that a button took (m_bClicking_0) is let go once no finger or button is down.
+	/// </summary>
+	bool GetInputData_0()
+	{
+		if (m_bClicking_0 && !Input.GetMouseButton(0) && Input.touchCount == 0)
+		{
+			m_bClicking_0 = false;
+		}
+		return false;
+	}
+
+	/// <summary>
+	/// Turns a mouse movement, given as on a camera looking toward -y, to the way the camera looks
+	/// now, so that the cursor follows the mouse on the screen.
+	/// </summary>
+	Vector2 GetCursorMove(Vector2 v)
+	{
+		Vector2 vecLook = (Vector2)m_posCameraTo - (Vector2)m_posCamera;
+		if (vecLook == Vector2.zero)
+		{
+			return v;
+		}
+		float angle = GetAngle(vecLook) + Mathf.PI / 2;
+		return new Vector2(v.x * Mathf.Cos(angle) - v.y * Mathf.Sin(angle), v.x * Mathf.Sin(angle) + v.y * Mathf.Cos(angle));
+	}
 
 	bool GetInputData(ref INPUTDATA input)
 	{

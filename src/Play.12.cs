@@ -541,7 +541,7 @@ using UnityEngine; using UnityEngine.UI; using System; using System.Collections;
 	if(player.i == team.nKickerPlayer && m_nLastBallTouch == team.n){
 	    if(Min(m_nPlayerCount2_[0], m_nPlayerCount2_[1]) > 2){
 		player.nState = PLAYER.STATE.IDLE;
-		j = GetNearPlayer(ref m_team_[team.n], ref m_player_, player.posMoveTo);
+		j = GetNearPlayer(ref m_team_[team.n], ref m_player_, player.posMoveTo, 9999);
 		m_player_[team.n,j].nState = PLAYER.STATE.RUNIMPACT;
 		m_player_[team.n,j].vec = GetUnitVector(GetAngle(m_player_[team.n,j].pos, GetBallStopPos(ref m_ball)));
 		m_player_[team.n,j].speed = Min(m_ball.speed * 0.9f, player.speed);
@@ -1176,7 +1176,7 @@ using UnityEngine; using UnityEngine.UI; using System; using System.Collections;
 	    // The nearest teammate to the target receives, unless a shot lands in the opponent area.
 	    // The kicker repositions, dribbling players get the ball, and players in stand, chase,
 	    // keeper or turn states are left alone. Everyone else idles.
-	    j = GetNearPlayer(ref team, ref m_player_, posReceiveNext);
+	    j = GetNearPlayer(ref team, ref m_player_, posReceiveNext, 9999);
 	    if(player.bStateSub_[PLAYER.FLAGSUB.KEEPER]
 	    && IsArea(Inv(team.n), posReceiveNext)
 	    ){
@@ -1272,7 +1272,7 @@ using UnityEngine; using UnityEngine.UI; using System; using System.Collections;
 	    player.timeSliding = 0;
 	    player.nState = PLAYER.STATE.STAND;
 	    if(player.nPosition == 3 && m_nLastBallTouch != team.n){
-		if(IsPenaltyArea(team.n, player.posMoveTo) || !IsFieldArea(player.posMoveTo)){
+		if(IsPenaltyArea(team.n, player.posMoveTo, 0f) || !IsFieldArea(player.posMoveTo)){
 		    if(!m_bVirtual){
 			if(GetSlidingPos(ref input, ref team, ref player, team.n, player.i)){
 			    // The lean rate is the remaining lean angle, from vertical and capped at 90

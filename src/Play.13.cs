@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using ZDatabase;
 
 public partial class Play : MonoBehaviour {
     /// <summary>
@@ -87,7 +86,7 @@ public partial class Play : MonoBehaviour {
                         // 18 for team 0, it holds the spot from GetGoalPos_org.
                         if (team.n == 1 && this.m_nMode == 17 || team.n == 0 && this.m_nMode == 18)
                         {
-                            player.posMoveTo = Play.GetGoalPos_org(team.n);
+                            player.posMoveTo = GetGoalPos_org(team.n);
                         }
                         else
                         {
@@ -101,7 +100,7 @@ public partial class Play : MonoBehaviour {
                             {
                                 pointD = (Vector2)this.m_player_[nOther, this.m_team_[nOther].nSel].pos;
                             }
-                            posGoal = Play.GetGoalPos_org(team.n);
+                            posGoal = GetGoalPos_org(team.n);
                             // These are the angles from the tracked point to the two posts,
                             // widthGoal/2 either side of the goal centre on x. Their mean bisects
                             // the goal mouth as seen from that point.
@@ -187,7 +186,7 @@ public partial class Play : MonoBehaviour {
                         {
                             length = Play.GetLength((Vector2)player.pos, (Vector2)this.m_player_[nOther, player.nMarker].pos);
                             pointD = (Vector2)((this.m_ball.pos + (this.m_player_[nOther, player.nMarker].pos + (Vector3)this.m_player_[nOther, player.nMarker].move * length / player.param.speed1) * 3f) / 4f);
-                            vecDir = Play.GetUnitVector(Play.GetAngle(pointD, Play.GetGoalPos(team.n)));
+                            vecDir = Play.GetUnitVector(Play.GetAngle(pointD, GetGoalPos(team.n)));
                             // The target is offset toward GetGoalPos(team.n) by 3 plus the ball
                             // distance divided by 20 · height / 104. At height 104 the divisor is
                             // 20, so a ball 40 units away gives an offset of 5.
@@ -199,7 +198,7 @@ public partial class Play : MonoBehaviour {
                             // ball blend and a smaller base offset of 1.5.
                             length = Play.GetLength((Vector2)player.pos, (Vector2)this.m_player_[nOther, player.nMarker].pos);
                             pointD = (Vector2)this.m_player_[nOther, player.nMarker].pos + this.m_player_[nOther, player.nMarker].move * length / player.param.speed1;
-                            vecDir = Play.GetUnitVector(Play.GetAngle(pointD, Play.GetGoalPos(team.n)));
+                            vecDir = Play.GetUnitVector(Play.GetAngle(pointD, GetGoalPos(team.n)));
                             player.posMoveTo = pointD + vecDir * (1.5f + Play.GetLength((Vector2)this.m_ball.pos, (Vector2)player.pos) / (20f * PitchDimensions.height / 104f));
                         }
                         player.vec = Play.GetUnitVector(Play.GetAngle((Vector2)player.pos, player.posMoveTo));
@@ -1188,7 +1187,7 @@ public partial class Play : MonoBehaviour {
                             }
                             // Chase only a ball inside the field after an opponent's touch, with
                             // sub-flag 8 clear; otherwise go idle.
-                            if (!Play.IsFieldArea((Vector2)this.m_ball.pos) || this.m_nLastBallTouch == team.n || player.bStateSub_[8])
+                            if (!IsFieldArea((Vector2)this.m_ball.pos) || this.m_nLastBallTouch == team.n || player.bStateSub_[8])
                             {
                                 player.nState = 0;
                             }
@@ -1212,18 +1211,18 @@ public partial class Play : MonoBehaviour {
                     // the y of goal 0 and goal 1 respectively.
                     if (this.m_nMode == 18 && this.m_nRestart != team.n)
                     {
-                        ct.y = Play.GetGoalPos(0).y;
+                        ct.y = GetGoalPos(0).y;
                     }
                     else if (this.m_nMode == 17 && this.m_nRestart != team.n)
                     {
-                        ct.y = Play.GetGoalPos(1).y;
+                        ct.y = GetGoalPos(1).y;
                     }
                     else if (this.m_nMode != 0 && this.m_nMode != 1 && this.m_nMode != 2 && this.m_nMode != 3 && this.m_nMode != 4 && this.m_nRestart != team.n && Play.GetLength((Vector2)this.m_ball.pos, (Vector2)player.pos) < PitchDimensions.lengthFreeKick)
                     {
                         // In set-piece modes other than 0 to 4, the team not taking the restart is
                         // kept lengthFreeKick + 1 from the ball whenever it is closer than
                         // lengthFreeKick.
-                        ct = Play.GetFarPos((Vector2)this.m_ball.pos, (Vector2)player.pos, ct, PitchDimensions.lengthFreeKick + 1f);
+                        ct = GetFarPos((Vector2)this.m_ball.pos, (Vector2)player.pos, ct, PitchDimensions.lengthFreeKick + 1f);
                     }
                     player.vec = Play.GetUnitVector(Play.GetAngle((Vector2)player.pos, ct));
                     length = Play.GetLength((Vector2)player.pos, ct);
@@ -1427,7 +1426,7 @@ public partial class Play : MonoBehaviour {
                             // m_ball.vec must differ from the reverse of ball.vec by more than
                             // π/16 (0.19634955). In addition, the kick must be under 300 old or
                             // the player must not be position 3.
-                            if (Play.IsHitPole(ref ball, (Vector2)player.pos, player.param.height, length) && (Mathf.Abs(Play.GetCalcAngle(Play.GetAngle(this.m_ball.vec) - Play.GetAngle(-ball.vec))) > 0.19634955f && this.m_time - this.m_ball.timeKick < 300 || Mathf.Abs(Play.GetCalcAngle(Play.GetAngle(this.m_ball.vec) - Play.GetAngle(-ball.vec))) > 0.19634955f && player.nPosition != 3))
+                            if (IsHitPole(ref ball, (Vector2)player.pos, player.param.height, length) && (Mathf.Abs(Play.GetCalcAngle(Play.GetAngle(this.m_ball.vec) - Play.GetAngle(-ball.vec))) > 0.19634955f && this.m_time - this.m_ball.timeKick < 300 || Mathf.Abs(Play.GetCalcAngle(Play.GetAngle(this.m_ball.vec) - Play.GetAngle(-ball.vec))) > 0.19634955f && player.nPosition != 3))
                             {
                                 player.jump = player.param.jump1 / 3f;
                                 this.CollidePlayer2(ref player);

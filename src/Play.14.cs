@@ -1,4 +1,6 @@
 using UnityEngine;
+using g_ = GameState;
+using g_ct = PitchDimensions;
 
 public partial class Play : MonoBehaviour
 {
@@ -166,7 +168,7 @@ public partial class Play : MonoBehaviour
                             m_input_[n].nVAngle = 0;
                             // Speed is the distance divided by 2.51, clamped to 1 to 15. A
                             // distance of 10 gives 3, and anything past about 40 gives 15.
-                            m_input_[n].nSpeed = Max(1, Min(15, (int)(GetLength(m_player_[n, m_team_[n].nSel].pos, posMove) / 2.51f)));
+                            m_input_[n].nSpeed = Max(1, Min(15, (int)(GetLength((Vector2)m_player_[n, m_team_[n].nSel].pos, posMove) / 2.51f)));
                             m_input_[n].nPlayer = -1;
                             m_team_[n].nCatchAuto = 1;
                             m_team_[n].bDribbleAuto = false;
@@ -490,7 +492,7 @@ public partial class Play : MonoBehaviour
                 m_team_[n].nSel = nPlayer;
                 m_team_[n].nNext = 0;
                 input.nDribbleAngle = (int)(GetAngle(m_player_[n, m_team_[n].nSel].pos, new Vector2(input.nX, input.nY)) * 256f / (2f * 3.1415926538f));
-                input.nSpeed = Max(1, Min(15, (int)(GetLength(m_player_[n, nPlayer].pos, new Vector2(input.nX, input.nY)) / 2.51f)));
+                input.nSpeed = Max(1, Min(15, (int)(GetLength((Vector2)m_player_[n, nPlayer].pos, new Vector2(input.nX, input.nY)) / 2.51f)));
                 input.nVAngle = 0;
             }
 
@@ -587,6 +589,17 @@ public partial class Play : MonoBehaviour
                         break;
                     }
             }
+        }
+    }
+
+    /// <summary>
+    /// The selected player jumps, when he stands on the ground.
+    /// </summary>
+    private void InputJump(int n)
+    {
+        if (m_player_[n, m_team_[n].nSel].pos.z <= m_player_[n, m_team_[n].nSel].param.height / 2)
+        {
+            m_player_[n, m_team_[n].nSel].jump = m_player_[n, m_team_[n].nSel].param.jump1;
         }
     }
 
@@ -771,7 +784,7 @@ public partial class Play : MonoBehaviour
             {
                 continue;
             }
-            f = GetLength(point, player_[team.n, i].pos);
+            f = GetLength(point, (Vector2)player_[team.n, i].pos);
             if (f < f2)
             {
                 nPlayer = i;
@@ -804,7 +817,7 @@ public partial class Play : MonoBehaviour
             {
                 continue;
             }
-            f = GetLength(point, player_[team.n, i].pos);
+            f = GetLength(point, (Vector2)player_[team.n, i].pos);
             if (f < f2)
             {
                 nPlayer = i;
@@ -869,7 +882,7 @@ public partial class Play : MonoBehaviour
                 {
                     continue;
                 }
-                f = GetLength(pos, player_[team.n, i].pos);
+                f = GetLength(pos, (Vector2)player_[team.n, i].pos);
                 if (f < f3)
                 {
                     nPlayer = i;
@@ -947,5 +960,51 @@ public partial class Play : MonoBehaviour
     private Vector2 GetZonePos(ref TEAM team, ref PLAYER player, int n, int i)
     {
         return GetZoneRondoPos(ref team, ref player, n, i);
+    }
+
+    /// <summary>
+    /// True once every player taking part stands within a metre of his zone position.
+    /// </summary>
+    private bool IsZonePos()
+    {
+        for (int n = 0; n < 2; n++)
+        {
+            for (int i = 0; i < m_nPlayerCount2_[n]; i++)
+            {
+                if (GetLength((Vector2)m_player_[n, i].pos, GetZonePos(ref m_team_[n], ref m_player_[n, i], n, i)) > 1f)
+                {
+                    return false;
+                }
+            }
+        }
+        return true;
+    }
+
+    /// <summary>
+    /// The player to answer a dribble toward (nX, nY): the one nearest the ball among those who
+    /// stand behind it, within 120 degrees of the way back from that point, so that he carries it
+    /// on without turning round. With nobody there, the nearest player.
+    /// </summary>
+    private int GetNearAnglePlayer(ref INPUTDATA input, int n)
+    {
+        Vector2 posBall = m_ball.pos;
+        float angleBack = GetAngle(new Vector2(input.nX, input.nY), posBall);
+        int nPlayer = GetNearPlayer(ref m_team_[n], ref m_player_, posBall, 9999);
+        float f, f2 = 9999f;
+        for (int i = 0; i < m_nPlayerCount2_[n]; i++)
+        {
+            f = GetLength(posBall, (Vector2)m_player_[n, i].pos);
+            // A player at the ball stands behind it whichever way it goes.
+            if (f > 1f && Mathf.Abs(GetCalcAngle(angleBack - GetAngle(posBall, m_player_[n, i].pos))) > 2.09439516f)
+            {
+                continue;
+            }
+            if (f < f2)
+            {
+                nPlayer = i;
+                f2 = f;
+            }
+        }
+        return nPlayer;
     }
 }

@@ -1,6 +1,6 @@
-using ZDatabase;
 using UnityEngine;
-using UnityEngine.SceneManagement;
+using g_ = GameState;
+using g_ct = PitchDimensions;
 using UnityEngine.UI;
 using System.Xml.Serialization;
 
@@ -60,8 +60,8 @@ public partial class Play : MonoBehaviour
 			v3 = playerC.pos;
 
 			CalcPlayer(ref inputC, ref teamC, ref playerC, CALC_TIME);
-			CalcBall(ref m_ball, CALC_TIME);
-			CalcBall(ref teamC.ball, CALC_TIME);
+			CalcBall(ref m_ball, CALC_TIME, false);
+			CalcBall(ref teamC.ball, CALC_TIME, false);
 
 			// Ball leaving the field ends the search. The contact point is recorded only if no
 			// earlier step set time.
@@ -279,8 +279,8 @@ public partial class Play : MonoBehaviour
 			}
 
 			CalcPlayer(ref inputC, ref teamC, ref playerC, CALC_TIME);
-			CalcBall(ref m_ball, CALC_TIME);
-			CalcBall(ref teamC.ball, CALC_TIME);
+			CalcBall(ref m_ball, CALC_TIME, false);
+			CalcBall(ref teamC.ball, CALC_TIME, false);
 
 			lMax = Max(lMax, GetLength(playerC.move));
 			l += GetLength(playerC.move) * CALC_TIME;
@@ -356,6 +356,23 @@ public partial class Play : MonoBehaviour
 
 
 	/// <summary>
+	/// Where the player meets the moving ball, as ChangeReceiveTarget2 finds it, and the team-mate
+	/// who stands nearest that point. The way the ball goes on after it (vecBall) does not move the
+	/// point.
+	/// </summary>
+	bool ChangeReceiveTarget(ref PLAYER player, Vector2 vecBall, out Vector3 posCatch, out int nReceivePlayer, bool bSpeed2)
+	{
+		int timeCatch;
+		nReceivePlayer = -1;
+		if (!ChangeReceiveTarget2(ref player, out posCatch, out timeCatch, bSpeed2))
+		{
+			return false;
+		}
+		nReceivePlayer = GetNearPlayer(ref m_team_[player.n], ref m_player_, posCatch, 9999);
+		return true;
+	}
+
+	/// <summary>
 	/// Two passes over a single copy of the ball. The second pass continues from where the first
 	/// stopped and adds its k to timeOut, so timeOut is cumulative. The divisor scales distance by
 	/// 16/max(16, elapsed). At elapsed 64 the distance is quartered, so catch thresholds loosen
@@ -389,7 +406,7 @@ public partial class Play : MonoBehaviour
 
 			varC = var;
 
-			CalcBall(ref ball, CALC_TIME);
+			CalcBall(ref ball, CALC_TIME, false);
 
 			var = GetLength((Vector2)player.pos, (Vector2)ball.pos) * 16 / Max(16, nExceedCatchBorderRate);
 
@@ -442,7 +459,7 @@ public partial class Play : MonoBehaviour
 
 			varC = var;
 
-			CalcBall(ref ball, CALC_TIME);
+			CalcBall(ref ball, CALC_TIME, false);
 
 			var = GetLength((Vector2)player.pos, (Vector2)ball.pos) * 16 / Max(16, nExceedCatchBorderRate);
 
@@ -491,7 +508,7 @@ public partial class Play : MonoBehaviour
 					break;
 				}
 
-				CalcBall(ref ball, CALC_TIME);
+				CalcBall(ref ball, CALC_TIME, false);
 
 			}
 
@@ -606,7 +623,7 @@ public partial class Play : MonoBehaviour
 				return ball.pos;
 			}
 
-			CalcBall(ref ball, CALC_TIME);
+			CalcBall(ref ball, CALC_TIME, false);
 		}
 
 		length = GetLength((Vector2)m_ball.pos, (Vector2)ball.pos);
@@ -973,7 +990,7 @@ public partial class Play : MonoBehaviour
 			}
 
 			p3 = b.pos;
-			CalcBall(ref b, CALC_TIME);
+			CalcBall(ref b, CALC_TIME, false);
 
 			if (!IsFieldArea(b.pos))
 			{

@@ -1,6 +1,7 @@
 using UnityEngine;
+using g_ = GameState;
+using g_ct = PitchDimensions;
 using System;
-using ZDatabase;
 using UnityEngine.UI;
 
 public partial class Play : MonoBehaviour
@@ -305,7 +306,7 @@ public partial class Play : MonoBehaviour
 		return f2;
 	}
 	//----------------------------------------------------
-	Vector2 GetUnitVector(float angle)           // 単位ベクトル取得
+	static Vector2 GetUnitVector(float angle)           // 単位ベクトル取得
 	{
 		Vector2 v;
 		v.x = Mathf.Cos(angle);
@@ -313,7 +314,7 @@ public partial class Play : MonoBehaviour
 		return v;
 	}
 	//----------------------------------------------------
-	Vector3 GetUnitVector(float angleXY, float angleXZ)           // 単位ベクトル取得
+	static Vector3 GetUnitVector(float angleXY, float angleXZ)           // 単位ベクトル取得
 	{
 		Vector3 v;
 		v.x = Mathf.Cos(angleXZ) * Mathf.Cos(angleXY);
@@ -322,38 +323,38 @@ public partial class Play : MonoBehaviour
 		return v;
 	}
 	//----------------------------------------------------
-	float GetAngle(Vector2 point)
+	static float GetAngle(Vector2 point)
 	{
 		return Mathf.Atan2(point.y, point.x);
 	}
 	//----------------------------------------------------
-	float GetAngle(Vector2 center, Vector2 point)
+	static float GetAngle(Vector2 center, Vector2 point)
 	{
 		return Mathf.Atan2(point.y - center.y, point.x - center.x);
 	}
 	//----------------------------------------------------
-	float GetLength(Vector2 v)
+	static float GetLength(Vector2 v)
 	{
 		// Pow with 0.5 is a square root.
 		return Mathf.Pow(v.x * v.x + v.y * v.y, 0.5f);
 	}
 	//----------------------------------------------------
-	float GetLength(Vector3 v)
+	static float GetLength(Vector3 v)
 	{
 		return Mathf.Pow(v.x * v.x + v.y * v.y + v.z * v.z, 0.5f);
 	}
 	//----------------------------------------------------
-	float GetLength(Vector2 p1, Vector2 p2)
+	static float GetLength(Vector2 p1, Vector2 p2)
 	{
 		return Mathf.Pow((p2.x - p1.x) * (p2.x - p1.x) + (p2.y - p1.y) * (p2.y - p1.y), 0.5f);
 	}
 	//----------------------------------------------------
-	float GetLength(Vector3 p1, Vector3 p2)
+	static float GetLength(Vector3 p1, Vector3 p2)
 	{
 		return Mathf.Pow((p2.x - p1.x) * (p2.x - p1.x) + (p2.y - p1.y) * (p2.y - p1.y) + (p2.z - p1.z) * (p2.z - p1.z), 0.5f);
 	}
 	//----------------------------------------------------
-	float GetLength(out Vector2 pos, Vector2 pos0, Vector2 pos1, Vector2 pos2, bool bScope)
+	static float GetLength(out Vector2 pos, Vector2 pos0, Vector2 pos1, Vector2 pos2, bool bScope)
 	{
 		// The line through pos1 and pos2 is written as ax + by + c = 0, with hec as its unit
 		// normal.
@@ -401,7 +402,7 @@ public partial class Play : MonoBehaviour
 		return GetLength(pos0, pos);
 	}
 	//----------------------------------------------------
-	float GetLength(Vector2 posP, Vector2 posA, Vector2 posB)   				// 点と線の距離取得
+	static float GetLength(Vector2 posP, Vector2 posA, Vector2 posB)   				// 点と線の距離取得
 	{
 		// This gives the distance from posP to the infinite line through posA and posB. It returns
 		// 0 when posA equals posB.
@@ -416,12 +417,12 @@ public partial class Play : MonoBehaviour
 		return L;
 	}
 	//-----------------------------------------------------------------------------------
-	float Pow2(float f){
+	static float Pow2(float f){
 		return f * f;
 	}
 
 	//-----------------------------------------------------------------------------------
-	float GetCalcAngle(float angle)	//-3.14~3.14 // 角度調整
+	static float GetCalcAngle(float angle)	//-3.14~3.14 // 角度調整
 	{
 		// This wraps into [-π, π). The loops handle any number of turns, so a large input takes
 		// many passes.
@@ -756,16 +757,16 @@ public partial class Play : MonoBehaviour
 
 			// 広告の表示制御
 			if (g_.nRemoveAds != 1) {
-				if (g_.nAd1 > 0 || g_.nAd2 > 0) {
+				if (g_.AdSlotPrimary > 0 || g_.AdSlotSecondary > 0) {
 					if (g_.nRondoScore > 120 && g_play.nTime != 7) {
 						// Ads wait until Max(nAd1, nAd2) seconds have passed since secStartInput.
 						// Showing a Unity ad pushes secStartInput 30 seconds ahead, which holds
 						// back the next ad.
-						if (g_.secStartInput + Max(g_.nAd1, g_.nAd2) < (int)Time.realtimeSinceStartup) {
+						if (g_.secStartInput + Max(g_.AdSlotPrimary, g_.AdSlotSecondary) < (int)Time.realtimeSinceStartup) {
 							// Slot 1 is always chosen when slot 2 is off or the score is under
 							// 240. Otherwise slot 1 is chosen two times in three.
-							if (g_.nAd1 > 0 &&
-								(g_.nAd2 == 0 ||
+							if (g_.AdSlotPrimary > 0 &&
+								(g_.AdSlotSecondary == 0 ||
   							 (g_.nRondoScore < 240 || UnityEngine.Random.Range(0, 3) != 0))) {
 								// １はunityAds or applovin
 								if( UnityEngine.Random.Range(0, 2) != 0 ){
@@ -787,11 +788,11 @@ public partial class Play : MonoBehaviour
 										SingletonMonoBehaviour<AudioManager>.Instance.StopBGM(0);
 									} 
 								}
-							} else if ( g_.nAd2 > 0 && AdColony.IsVideoAvailable(g_.sAdColonyZone)) {
+							} else if ( g_.AdSlotSecondary > 0 && AdColony.IsVideoAvailable(g_.sAdColonyZone)) {
 								// ２はAdColony
 								SingletonMonoBehaviour<AudioManager>.Instance.StopBGM(0);
 								AdColony.ShowVideoAd(g_.sAdColonyZone);
-							} else if (g_.nAd1 > 0) {
+							} else if (g_.AdSlotPrimary > 0) {
 								if (AppLovin.HasPreloadedInterstitial()) {
 									AppLovin.ShowInterstitial();
 									SingletonMonoBehaviour<AudioManager>.Instance.StopBGM(0);

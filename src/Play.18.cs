@@ -869,7 +869,7 @@ public partial class Play : MonoBehaviour
 						// The penalty test uses m_posRestart as it already stands, and a penalty
 						// moves the restart to the spot. nTeam 0 gives mode 18 and nTeam 1 gives
 						// mode 17.
-						if(IsPenaltyArea(nTeam, m_posRestart))
+						if(IsPenaltyArea(nTeam, m_posRestart, 0f))
 						{	if(nTeam == 0)
 							{	nNext = 18;
 								m_posRestart = new Vector2(0, PitchDimensions.height / 2 - PitchDimensions.lengthPenaltySpot);
@@ -906,7 +906,7 @@ public partial class Play : MonoBehaviour
 				if(m_timeAdvantage < m_time)
 				{	if(m_nFoul == 0)
 					{	m_timeRestart = m_time + 500;
-						if(IsPenaltyArea(nTeam, m_posRestart))
+						if(IsPenaltyArea(nTeam, m_posRestart, 0f))
 						{	if(nTeam == 0)
 							{	nNext = 18;
 								m_posRestart = new Vector2(0, PitchDimensions.height / 2 - PitchDimensions.lengthPenaltySpot);

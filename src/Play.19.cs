@@ -268,6 +268,9 @@ public partial class Play : MonoBehaviour
     ////////////////////////////////////////////////////////////////////////////////
     public class BALL
     {
+        // The lift of a dribble touch, as Play.13's automatic dribble gives it.
+        public const float JUMP = 0.00084374996f;
+
         public Vector3 pos;
         public Vector2 vec;
         public float jump;
@@ -328,6 +331,73 @@ public partial class Play : MonoBehaviour
     ////////////////////////////////////////////////////////////////////////////////
     public class PLAYER
     {
+        /// <summary>
+        /// nState, the ID_STATE numbers. Below 27 CalcPlayerAction (Play.12) acts once and hands
+        /// the player on; from 27 CalcPlayerStay (Play.13) holds him until it hands him back.
+        /// </summary>
+        public static class STATE
+        {
+            public const int IDLE = 0;                  // _FREE_RUN_BEGIN, to RUN
+            public const int POSITIONING = 1;           // _FOLLOW_THROUGH_BEGIN, to TURN
+            public const int PASS = 3;                  // _DRIBBLE_BEGIN: a dribble touch queued
+            public const int SLIDING = 4;               // _DRIBBLE_BEGIN2: the next queued touch is due
+            public const int RECEIVE = 5;               // _DRIBBLE_KICK: a dribble touch
+            public const int HARDRECEIVE = 6;           // _SLIDING_KICK: a touch in a slide
+            public const int TRAP = 7;                  // _SLIDING_TOUCH: a deflection
+            public const int KICK = 8;                  // _LOOK_UP_BEGIN2
+            public const int KICK2 = 9;                 // _LOOK_UP_BEGIN3, after SHOOT2
+            public const int SHOT = 10;                 // _SWING_BEGIN
+            public const int SHOT3 = 11;                // _RECEIVE_SWING_BEGIN
+            public const int THROW = 12;                // _KICK: the ball is kicked
+            public const int GETTO = 13;                // _AUTO_RECEIVE_BEGIN: the pass's receiver
+            public const int SHOT2 = 14;                // _RECEIVE_LOOK_UP_BEGIN2
+            public const int LASTCHANCE = 15;           // _RECEIVE_BEGIN: run to meet a moving ball
+            public const int DRAGIN = 16;               // _PRESS_BEGIN
+            public const int DRAGPASS = 17;             // _PRESS_BEGIN2
+            public const int CHASECOVER2 = 18;          // _SLIDING_BEGIN
+            public const int CHASECOVER1 = 19;          // _SLIDE_BEGIN
+            public const int KEEPER2 = 20;              // _LOST_BEGIN: the ball is lost
+            public const int MOVEFULLSIZECAM = 22;      // _RUN_BEGIN: a run by the input's angle
+            public const int MOVEHALFSIZECAM = 23;      // _RUN_BEGIN2: a run by the team's next vector
+            public const int DRIBBLE = 24;              // _RUN_SLOW_BEGIN
+            public const int MOVESHOTCAM = 25;          // _PLAYOFF_BEGIN: stop
+            public const int RELEASED = 26;             // _PLAYOFF2_BEGIN
+            public const int RUN = 27;                  // _FREE_RUN
+            public const int TURN = 28;                 // _FOLLOW_THROUGH
+            public const int RUNTO = 30;                // _DRIBBLE_SWING
+            public const int RUNIMPACT = 31;            // _DRIBBLE_RUN
+            public const int SHOOT = 32;                // _SWING
+            public const int SHOOT2 = 33;               // _SWING_WAIT
+            public const int KEEPER = 34;               // _RECEIVE_KICK_SWING
+            public const int STANDUP = 35;              // _AUTO_RECEIVE_RUN
+            public const int CHASECOVER = 36;           // _RECEIVE_SWING
+            public const int DRAGGING = 37;             // _PRESS_SWING
+            public const int STAND = 38;                // _SLIDING_SWING
+            public const int HOLD = 39;                 // _SLIDING_FOLLOW_THROUGH
+            public const int FULLCHASECOVER = 40;       // _SLIDE_SWING
+            public const int KEEPER3 = 41;              // _LOST_SWING
+            public const int MOVENEXTCAM = 44;          // _RUN
+            public const int DRAG = 45;                 // _RUN_SLOW
+            public const int MOVEINCAM = 46;            // _PLAYOFF
+            public const int RELEASED2 = 47;            // _PLAYOFF2
+        }
+        /// <summary>
+        /// Indexes of bStateSub_, as ID_STATESUB.
+        /// </summary>
+        public static class FLAGSUB
+        {
+            public const int KEEPER = 3;                // _SHOT: a shot on goal, for the keeper
+            public const int BALLINTIME = 5;            // the ball is at the foot, the kick comes sooner
+            public const int SEND = 6;                  // _SHOTED: kicked while the own team had the ball
+            public const int STOP = 8;                  // _STAY
+        }
+        public enum SUB :int
+        {
+            KEEPER = 3,
+            BREAK = 5,
+            RESPAWN = 11,                               // _DISABLE: left out of this round
+        }
+
         public int n;
         public int i;
         public Quaternion qWorld;
@@ -486,6 +556,9 @@ public partial class Play : MonoBehaviour
     ////////////////////////////////////////////////////////////////////////////////
     public class TEAM
     {
+        // the two sides
+        public const int NUM = 2;
+
         public int n;
         public BALL[] ballNext_;
         public INPUTDATA[] inputNext_;
@@ -892,5 +965,246 @@ public partial class Play : MonoBehaviour
         _HALFTIME_EX,
         _SECOND_HALF_EX,
         _ENDING,
+    }
+
+    ////////////////////////////////////////////////////////////////////////////////
+    //  The names the play code gives these numbers
+    ////////////////////////////////////////////////////////////////////////////////
+    const float PI = Mathf.PI;
+    // the camera change back to the player's look takes as long as in SetModePlayon
+    const int DURATION_CHANGECAMERA = 2500;
+    // GameState.nOperation: 2 mouse, 0 touch (Awake turns 2 into 0 on Android)
+    const int OP_WINDOWS = 2;
+    const int OP_ANDROID = 0;
+
+    /// <summary>
+    /// m_nMode in CalcPlayerAction: ID_MODE where the name has one. The free kicks past the two of
+    /// ID_MODE are set pieces the rondo never plays, numbered past ID_MODE.
+    /// </summary>
+    static class MODE
+    {
+        public const int PLAYON = 0;
+        public const int RESTART1 = 1;          // the throw-ins, modes 1 to 4
+        public const int RESTART2 = 2;
+        public const int RESTART3 = 3;
+        public const int RESTART4 = 4;
+        public const int CORNER1 = 9;
+        public const int CORNER2 = 10;
+        public const int CORNER3 = 11;
+        public const int CORNER4 = 12;
+        public const int KICKOFF1 = 13;
+        public const int KICKOFF2 = 14;
+        public const int FREEKICK1 = 15;
+        public const int FREEKICK2 = 16;
+        public const int RETRY = 29;            // as Update_mode after a failure: _TIMEUP
+        public const int FREEKICK3 = 30;
+        public const int FREEKICK4 = 31;
+        public const int FREEKICK5 = 32;
+        public const int FREEKICK6 = 33;
+        public const int FREEKICK7 = 34;
+        public const int FREEKICK8 = 35;
+        public const int FREEKICK9 = 36;
+        public const int FREEKICK10 = 37;
+        public const int FREEKICK11 = 38;
+        public const int FREEKICK12 = 39;
+        public const int FREEKICK13 = 40;
+        public const int FREEKICK15 = 42;
+        public const int FREEKICK16 = 43;
+        // InputMain's filter: open play, the rondo's ready mode 15 and the time-up mode; the
+        // match modes the rondo never enters are numbered past ID_MODE.
+        public const int BATTLE = 0;
+        public const int BATTLE_READY = 15;
+        public const int TIMEOVER = 29;
+        public const int THROWIN = 50;
+        public const int THROWIN_READY = 51;
+        public const int THROW_SHOOT = 52;
+        public const int CORNER = 53;
+        public const int CORNER2_READY = 55;
+        public const int FREEKICK = 56;
+        public const int FK = 57;
+        public const int FK_READY = 58;
+        public const int GOALKICK = 59;
+        public const int KICKOFF = 60;
+        public const int KICKOFF_START = 61;
+        public const int KICKOFF_END = 62;
+        public const int GOAL = 63;
+        public const int GOAL_END = 64;
+        public const int HALFTIME = 65;
+        public const int HALFTIME_END = 66;
+        public const int NEXT = 67;
+        public const int NEXT_OT = 68;
+        public const int OT = 69;
+        public const int OT_END = 70;
+        public const int PENALTY_CHANCE = 71;
+        public const int PENALTY_PRE = 72;
+        public const int PENALTY_SHOOT = 73;
+        public const int PENALTY_SHOOT_NEXT = 74;
+        public const int PENALTY_SHOOT_READY = 75;
+    }
+    // m_nMode in GetInputData
+    static class GAME
+    {
+        public const int MODE_PLAY_FREEKICK = 15;
+        public const int MODE_NOPLAY_KICKOFF = 13;
+        public const int MODE_NOPLAY_SLIDE = 54;
+    }
+    /// <summary>
+    /// nState as InputMain sets and reads it: the actions it hands to CalcPlayerAction, and the
+    /// states that keep an action going.
+    /// </summary>
+    enum PLAYERSTATE :int
+    {
+        STAND = 0,              // IDLE: back to free running and marking
+        CANCEL = 0,
+        DRIBBLE = 3,            // PASS
+        BREAK = 6,              // a touch in a slide is due
+        GET = 8,                // KICK
+        FEEL_SHOOT = 14,        // SHOT2: a one-touch kick
+        RUN = 15,               // LASTCHANCE
+        DRIBBLE_ALL = 5,        // a dribble touch is due
+        SHOOT = 12,             // the kick is due
+        RUNBALL = 22,           // MOVEFULLSIZECAM
+        NEXTJUMP = 23,          // MOVEHALFSIZECAM
+        STOP = 25,              // MOVESHOTCAM
+        PASS = 32,              // SHOOT: running in to kick
+        SHOOT_WAIT = 33,        // SHOOT2
+        GET5 = 34,              // KEEPER: running in to kick a moving ball
+        FEEL = 35,              // STANDUP: receiving a pass
+        FEEL2 = 36,             // CHASECOVER: meeting a moving ball
+    }
+    /// <summary>
+    /// nState where GetSlidingPos and GetKickPosAndIndex look ahead: the states CalcPlayerStay
+    /// hands back at a touch, a slide or a lost ball, and the states a run toward the ball starts in.
+    /// </summary>
+    enum MOTION :int
+    {
+        HEADER_CORNER = 0,
+        GK_CATCH = 5,
+        FALL1 = 6,
+        GOAL3 = 7,
+        GOAL2 = 12,
+        HEADER = 17,
+        ACROBAT_START = 18,
+        ACROBAT_JUMP = 19,
+        HEADER_END = 20,
+        HEADER_JUMP = 24,
+        FALL3 = 30,
+        JUMP = 32,
+        GK_CATCH3 = 34,
+        GK_CATCH5 = 36,
+        GK_CATCH1 = 38,
+        GK_CATCH2 = 40,
+    }
+    // input.nState as InputMain reads it: ID_INPUT
+    enum INPUT :int
+    {
+        NONE = 0,
+        BALLDRIBBLE = 1,
+        BALLDRIBBLEJOY = 2,
+        PLAYERSELL = 3,
+        BALLKICK = 4,
+        BALLCANCEL = 5,
+        BALLFAKE = 6,
+        BALLDRIBBLEFAKE = 7,
+        BALLJUMP = 8,
+        PLAYRUN = 9,
+    }
+    // input.nState as GetInputData writes it from a gesture: the INPUT it stands for
+    static class STATE
+    {
+        public const int STAND = 0;             // nothing: the input point follows the cursor
+        public const int THROW = 1;             // a tap: dribble or pass to the point
+        public const int DOUBLEKICK = 2;        // two taps: the dribble dash
+        public const int DIVE = 3;              // pick a player
+        public const int KICK2 = 4;             // a flick: kick
+        public const int KICK1 = 5;             // a press: calls off the kick that is coming
+        public const int RUNKICK = 7;           // a flick turned back: dribble feint
+        public const int JUMP = 8;
+        public const int RUN = 9;
+        public const int RUNLONGPASS = 9;       // run to space
+    }
+    // input.nState as the defenders' AI writes it
+    enum STATE_INPUT :int
+    {
+        RECEIVE = 1,
+        PASS = 4,
+        RUN = 9,
+    }
+    // indexes of bStateSub_ in InputMain
+    enum PLAYERSTATESUB :int
+    {
+        FAKE = 0,
+        DIVE = 4,
+        CONTROLED = 8,
+        DRIBBLEFAKE = 9,
+    }
+    // indexes of bStateSub_ in the AI
+    enum STATE_SUB :int
+    {
+        DESIGNATED_FLOOR = 8,
+        AVOIDING = 11,
+    }
+    // m_nLook: ID_LOOK
+    static class LOOK
+    {
+        public const int GOAL1 = 22;
+        public const int AREA21 = 24;           // _SHOT1, the play view a tap leaves
+        public const int DRIBBLE = 25;          // _SHOT11
+    }
+    // nAnimMotion: ID_ANIM
+    static class ANIM
+    {
+        public const int HEAD1 = 15;
+        public const int HEAD2 = 30;
+    }
+    // g_play.nTime (ID_TIME) and m_nPoint in the rondo
+    static class PLAY
+    {
+        public const int STAGESTART = 1;
+        public const int WARMUPIN = 2;
+        public const int STAGEEND = 3;
+        public const int STAGEFAILED = 9;
+        public const int CLEAR = 11;
+    }
+    // the team's queue of touches: ballNext_, inputNext_ and timeInterval_ hold NUM + 1
+    static class RECIEVE
+    {
+        public const int NUM = 3;
+        public const int TIME = 400;            // ms, as a double tap in GetInputData
+    }
+    // the wait passed to GetKickPosAndIndex, and the kick times it is checked against (ms)
+    static class KICK
+    {
+        public const int TIME_NONE = 0;
+        public const int TIME_KICK1TO3 = 250;
+        public const int LIMIT_KICK4 = 500;
+    }
+    // nVAngle, the loft of a kick: low kicks are 2 or less
+    enum VANGLE :int
+    {
+        LOW = 0,
+        MEDIUM = 2,
+    }
+    // nIAngle: 8 is straight ahead
+    enum IANGLE :int
+    {
+        FRONT = 8,
+    }
+    // ball.nKick of a shot
+    enum TOUCH :int
+    {
+        TEAM = 2,
+    }
+    // bScope of GetLength: to the segment, or to the whole line
+    static class REALLINE
+    {
+        public const bool YES = true;
+        public const bool NO = false;
+    }
+    // a throw-in holds the ball over the head, as CalcPlayerStay does
+    static class POS
+    {
+        public const float HEAD = 0.15f;
+        public const float HEADHEIGHT = 1.1f;
     }
 }

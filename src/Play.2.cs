@@ -1,5 +1,6 @@
 using UnityEngine;
-using Parse;
+using g_ = GameState;
+using g_ct = PitchDimensions;
 using UnityEngine.UI;
 
 public partial class Play : MonoBehaviour 

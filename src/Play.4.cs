@@ -1,9 +1,8 @@
 using UnityEngine;
+using g_ = GameState;
 using System.Collections;
 using System.Xml;
 
-using Ez;
-using BELDENIA;
 
 public partial class Play : MonoBehaviour
 {
@@ -687,6 +686,8 @@ public partial class Play : MonoBehaviour
         m_timeAdditional = 0;
         m_nDispTime = 0;
         Start_input();
+        // AppLovin tells this object when its ad has closed (onAppLovinEventReceived).
+        AppLovin.SetUnityAdListener(gameObject.name);
 		Start_ai();
         Start_mode();
         Start_ball();

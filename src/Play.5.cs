@@ -2,9 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-using ZDatabase;
 
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 public partial class Play

@@ -1,4 +1,5 @@
 using UnityEngine;
+using g_ = GameState;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -246,12 +247,12 @@ public partial class Play : MonoBehaviour {
                     Update_player();
                     if (m_nMode != 0) {
                         if (m_team_[0].nKickerPlayer != -1) {
-                            if (GetLength(m_player_[0, m_team_[0].nKickerPlayer].pos, m_player_[0, m_team_[0].nKickerPlayer].posMoveTo) < 10) {
+                            if (GetLength((Vector2)m_player_[0, m_team_[0].nKickerPlayer].pos, m_player_[0, m_team_[0].nKickerPlayer].posMoveTo) < 10) {
                                 m_bQuick = false;
                             }
                         } else {
                             if (m_team_[1].nKickerPlayer != -1) {
-                                if (GetLength(m_player_[1, m_team_[1].nKickerPlayer].pos, m_player_[1, m_team_[1].nKickerPlayer].posMoveTo) < 10) {
+                                if (GetLength((Vector2)m_player_[1, m_team_[1].nKickerPlayer].pos, m_player_[1, m_team_[1].nKickerPlayer].posMoveTo) < 10) {
                                     m_bQuick = false;
                                 }
                             }
@@ -306,7 +307,7 @@ public partial class Play : MonoBehaviour {
                 m_timeSuccess = 0;
                 // A score on a multiple of 30 starts a new level, so tries are reset to 5.
                 if (g_.nRondoScore % 30 == 0) {
-                    g_.nTry = 5;
+                    g_.Attempt = 5;
                 }
                 g_play.nTime = 3;
                 // Cycles through six music loops, changing every 10 points: score 70 picks loop 2.
@@ -438,7 +439,7 @@ public partial class Play : MonoBehaviour {
     /// <summary>
     /// Sort order is by descending fSuccess, so the best option comes first.
     /// </summary>
-    static int Compare(AI a, AI b) {
+    static int Compare(Autopilot a, Autopilot b) {
         return (int)(b.fSuccess - a.fSuccess);
     }
 }

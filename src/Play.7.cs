@@ -79,7 +79,7 @@ public partial class Play : MonoBehaviour {
                     // With no opponents at all, angle1 and angle2 both stay at 9999.
                     if (Mathf.Abs(GetCalcAngle(angle - GetAngle(pos + vecTemp * timeTemp, GetGoalPos(Inv(n))))) < Mathf.PI / 2f && r > 0 && IsDefendingThird(Inv(n), (pos + vecTemp * timeTemp)))
                     {
-                        interceptSpeed = GetInterceptSpeed(aiState.posPlayer_[(n + 1) % 2, i], (pos + vecTemp * timeTemp), GetGoalPos((n + 1) % 2), aiState.player.param.speedShot);
+                        interceptSpeed = GetInterceptSpeed(aiState.posPlayer_[(n + 1) % 2, i], (pos + vecTemp * timeTemp), GetGoalPos((n + 1) % 2), aiState.player.param.speedShot, 0);
                         angle1 = Min(angle1, interceptSpeed);
                     }
                     else
@@ -114,7 +114,7 @@ public partial class Play : MonoBehaviour {
             input.nState = (int)STATE_INPUT.RECEIVE;
             input.nDribbleAngle = (int)(GetAngle(aiState.posKick, pos) * 40.743664f);
             input.nVAngle = (int)VANGLE.LOW;
-            input.nSpeed = Max(1, Min(15, (int)(GetLength(aiState.player.pos, pos) / 2.5f)));
+            input.nSpeed = Max(1, Min(15, (int)(GetLength((Vector2)aiState.player.pos, pos) / 2.5f)));
             input.nPlayer = Define.nDummyNone;
             m_team_[n].nCatchAuto = Define.nDummyNone;
             m_team_[n].bDribbleAuto = false;
@@ -175,7 +175,7 @@ public partial class Play : MonoBehaviour {
                             angle = GetAngle(aiState.posKick, posGoal + pos);
                             // Aim points more than 120° off the approach direction are tried only
                             // inside the shooting area.
-                            if (Mathf.Abs(GetCalcAngle(angle - angle2)) < Mathf.PI / 1.5f || IsShotedArea(Inv(n), aiState.posKick))
+                            if (Mathf.Abs(GetCalcAngle(angle - angle2)) < Mathf.PI / 1.5f || IsShotedArea(Inv(n), aiState.posKick, 0.0f))
                             {
                                 float angle1, angleTemp;
                                 int i;
@@ -183,7 +183,7 @@ public partial class Play : MonoBehaviour {
                                 angle1 = 9999f;
                                 for (i = 0; i < m_nPlayerCount2_[Inv(n)]; i++)
                                 {
-                                    angleTemp = GetInterceptSpeed(aiState.posPlayer_[(n + 1) % 2, i], aiState.posKick, posGoal + pos, speed);
+                                    angleTemp = GetInterceptSpeed(aiState.posPlayer_[(n + 1) % 2, i], aiState.posKick, posGoal + pos, speed, 0);
 
                                     // Outfield opponents' intercept speeds are halved before Min,
                                     // so they count as the bigger threat; the keeper's value stays
@@ -198,7 +198,7 @@ public partial class Play : MonoBehaviour {
 
                                 // The multiplier is 4 inside the shooting area, 3 within 22.5 of
                                 // goal, and 2 otherwise.
-                                if (IsShotedArea((n + 1) % 2, aiState.posKick))
+                                if (IsShotedArea((n + 1) % 2, aiState.posKick, 0.0f))
                                 {
                                     angle4 = 4f;
                                 }
@@ -302,7 +302,7 @@ public partial class Play : MonoBehaviour {
                                 // travel time to it, capped at 250 steps.
                                 timeTemp = Min(250, GetIndexBallMove(GetLength(aiState.posKick, aiState.posPlayer_[(n + 1) % 2, i]), speed, 0f));
 
-                                angleTemp = GetInterceptSpeed(out pos2, (aiState.posPlayer_[(n + 1) % 2, i] + m_player_[(n + 1) % 2, i].move * (float)timeTemp), aiState.posKick, (pos + vec));
+                                angleTemp = GetInterceptSpeed(out pos2, (aiState.posPlayer_[(n + 1) % 2, i] + m_player_[(n + 1) % 2, i].move * (float)timeTemp), aiState.posKick, (pos + vec), 0f, 0);
                                 // When the receiver is nearer the intercept point than the
                                 // opponent, that opponent counts as at least run speed.
                                 if (GetLength(pos, pos2) < GetLength(aiState.posPlayer_[(n + 1) % 2, i], pos2))
@@ -315,7 +315,7 @@ public partial class Play : MonoBehaviour {
                                 // The keeper is left out of the follow-up shot threat.
                                 if (i != m_nPlayerGk_[Inv(n)])
                                 {
-                                    angle6 = Min(angle6, GetInterceptSpeed(aiState.posPlayer_[(n + 1) % 2, i], (pos + vec), GetGoalPos((n + 1) % 2), aiState.player.param.speedShot));
+                                    angle6 = Min(angle6, GetInterceptSpeed(aiState.posPlayer_[(n + 1) % 2, i], (pos + vec), GetGoalPos((n + 1) % 2), aiState.player.param.speedShot, 0));
                                 }
                             }
 
@@ -345,7 +345,7 @@ public partial class Play : MonoBehaviour {
                             {
                                 timeTemp = Min(250, GetIndexBallMove(GetLength(aiState.posKick, aiState.posPlayer_[(n + 1) % 2, i]), speed, 0f));
 
-                                angleTemp = GetInterceptSpeed(out pos2, (aiState.posPlayer_[(n + 1) % 2, i] + m_player_[(n + 1) % 2, i].move * (float)timeTemp), aiState.posKick, (pos + vec));
+                                angleTemp = GetInterceptSpeed(out pos2, (aiState.posPlayer_[(n + 1) % 2, i] + m_player_[(n + 1) % 2, i].move * (float)timeTemp), aiState.posKick, (pos + vec), 0f, 0);
                                 if (GetLength(pos, pos2) < GetLength(aiState.posPlayer_[(n + 1) % 2, i], pos2))
                                 {
                                     angleTemp = Max(angleTemp, g_base.speedRun);
@@ -355,7 +355,7 @@ public partial class Play : MonoBehaviour {
 
                                 if (i != m_nPlayerGk_[Inv(n)])
                                 {
-                                    angle6 = Min(angle6, GetInterceptSpeed(aiState.posPlayer_[(n + 1) % 2, i], (pos + vec), GetGoalPos((n + 1) % 2), aiState.player.param.speedShot));
+                                    angle6 = Min(angle6, GetInterceptSpeed(aiState.posPlayer_[(n + 1) % 2, i], (pos + vec), GetGoalPos((n + 1) % 2), aiState.player.param.speedShot, 0));
                                 }
                             }
 
@@ -385,7 +385,7 @@ public partial class Play : MonoBehaviour {
 
                                     if (i != m_nPlayerGk_[Inv(n)])
                                     {
-                                        angle6 = Min(angle6, GetInterceptSpeed(aiState.posPlayer_[(n + 1) % 2, i], (pos + vec), GetGoalPos((n + 1) % 2), aiState.player.param.speedShot));
+                                        angle6 = Min(angle6, GetInterceptSpeed(aiState.posPlayer_[(n + 1) % 2, i], (pos + vec), GetGoalPos((n + 1) % 2), aiState.player.param.speedShot, 0));
                                     }
                                 }
 
@@ -467,6 +467,19 @@ public partial class Play : MonoBehaviour {
         return -1;
     }
 
+    bool GetComInputDataReserve(int n)
+    {
+        // The kick chosen before is set up again from where the player now runs in to kick,
+        // state 32 (SHOOT).
+        return SetAiStateKick(ref m_input_[n], n, 32);
+    }
+
+    bool GetComInputDataReserve2(int n)
+    {
+        // As GetComInputDataReserve, for a first-time kick of the moving ball, state 34 (KEEPER).
+        return SetAiStateKick(ref m_input_[n], n, 34);
+    }
+
     bool GetComInputDataKicked(int n)
     {
         return true;
@@ -501,16 +514,16 @@ public partial class Play : MonoBehaviour {
         // Skip this player when the opposing selected player's destination is more than 2 closer
         // to the ball than our intercept point, and that player can get there under run speed
         // within the ball's travel time. A kick with nKick 2 never skips.
-        angle = GetLength(m_ball.pos, m_player_[Inv(n), m_team_[Inv(n)].nSel].posMoveTo);
-        angle1 = GetLength(m_player_[Inv(n), m_team_[Inv(n)].nSel].pos, m_player_[Inv(n), m_team_[Inv(n)].nSel].posMoveTo);
-        if (angle + 2f < GetLength(m_ball.pos, pos)
+        angle = GetLength((Vector2)m_ball.pos, m_player_[Inv(n), m_team_[Inv(n)].nSel].posMoveTo);
+        angle1 = GetLength((Vector2)m_player_[Inv(n), m_team_[Inv(n)].nSel].pos, m_player_[Inv(n), m_team_[Inv(n)].nSel].posMoveTo);
+        if (angle + 2f < GetLength((Vector2)m_ball.pos, pos)
          && angle1 / Max(0.001f, (float)GetIndexBallMove(angle, m_ball.speed, 0f)) < g_base.speedRun
          && m_ball.nKick != 2)
         {
             return;
         }
 
-        angle = GetLength(m_player_[n, i].pos, pos);
+        angle = GetLength((Vector2)m_player_[n, i].pos, pos);
         // The speed needed to reach the intercept point within j - m_time steps, after allowing
         // 0.75 of reach. For example, 5.75 away with 10 steps left gives 0.5.
         angle2 = Max(0f, angle - 0.75f) / (j - m_time);
@@ -597,13 +610,13 @@ public partial class Play : MonoBehaviour {
         {
 
             // The target is always 10 ahead toward the intercept, so nSpeed works out to 4.
-            pos = m_player_[n, aiState.nPlayer].pos + GetUnitVector(GetAngle(m_player_[n, aiState.nPlayer].pos, aiState.pos)) * 10f;
+            pos = (Vector2)m_player_[n, aiState.nPlayer].pos + GetUnitVector(GetAngle(m_player_[n, aiState.nPlayer].pos, aiState.pos)) * 10f;
             input.nX = (int)pos.x;
             input.nY = (int)pos.y;
             input.nState = (int)STATE_INPUT.RECEIVE;
             input.nDribbleAngle = (int)(GetAngle(m_player_[n, aiState.nPlayer].pos, pos) * 40.743664f);
             input.nVAngle = (int)VANGLE.LOW;
-            input.nSpeed = Max(1, Min(15, (int)(GetLength(m_player_[n, aiState.nPlayer].pos, pos) / 2.5f)));
+            input.nSpeed = Max(1, Min(15, (int)(GetLength((Vector2)m_player_[n, aiState.nPlayer].pos, pos) / 2.5f)));
             input.nPlayer = aiState.nPlayer;
             m_team_[n].nCatchAuto = Define.nDummyNone;
             m_team_[n].bDribbleAuto = false;
@@ -612,6 +625,73 @@ public partial class Play : MonoBehaviour {
         }
 
         return 0;
+    }
+
+    /// <summary>
+    /// The opponent has the ball at his feet, or no one was found for his kick: the free defender
+    /// who can meet the ball first goes at it, with the receive that GetAiValueKickedEnd writes.
+    /// </summary>
+    void GetComInputDataDribbled(ref INPUTDATA input, int n)
+    {
+        Vector2 pos, posMeet;
+        int i, time, timeMeet, nPlayer;
+
+        nPlayer = Define.nDummyNone;
+        timeMeet = 0;
+        posMeet = new Vector2();
+        for (i = 0; i < m_nPlayerCount2_[n]; i++)
+        {
+            // The same players as in GetAiValueKicked stay out.
+            if (m_player_[n, i].bStateSub_[(int)STATE_SUB.DESIGNATED_FLOOR] || m_player_[n, i].bStateSub_[(int)STATE_SUB.AVOIDING])
+            {
+                continue;
+            }
+
+            GetInterceptPosAndIndex(out time, out pos, ref m_ball, n, m_player_[n, i].pos, g_base.speedRun2, m_player_[n, i].move);
+            if (nPlayer == Define.nDummyNone || time < timeMeet)
+            {
+                nPlayer = i;
+                timeMeet = time;
+                posMeet = pos;
+            }
+        }
+
+        if (nPlayer == Define.nDummyNone)
+        {
+            return;
+        }
+
+        pos = (Vector2)m_player_[n, nPlayer].pos + GetUnitVector(GetAngle(m_player_[n, nPlayer].pos, posMeet)) * 10f;
+        input.nX = (int)pos.x;
+        input.nY = (int)pos.y;
+        input.nState = (int)STATE_INPUT.RECEIVE;
+        input.nDribbleAngle = (int)(GetAngle(m_player_[n, nPlayer].pos, pos) * 40.743664f);
+        input.nVAngle = (int)VANGLE.LOW;
+        input.nSpeed = Max(1, Min(15, (int)(GetLength((Vector2)m_player_[n, nPlayer].pos, pos) / 2.5f)));
+        input.nPlayer = nPlayer;
+        m_team_[n].nCatchAuto = Define.nDummyNone;
+        m_team_[n].bDribbleAuto = false;
+
+        m_team_[n].nComPlay = 1;
+    }
+
+    /// <summary>
+    /// The opponent restarts play: the defenders are given the random marking input that the
+    /// kicked branch of MakeComInputData draws, as a dribble or kick would be dropped by InputMain
+    /// in the ready modes. It is drawn at every decision, since InputMain drops all input in the
+    /// first 1000 and a restart can come before that; the marks only count once play is on.
+    /// </summary>
+    void GetComInputDataSetplayed(ref INPUTDATA input, int n)
+    {
+        input.nState = (int)INPUT.PLAYERSELL;
+        input.nPlayer = Define.nDummyNone;
+        // As there, two or fewer opponents also allow -1, no mark.
+        int nMin = (m_nPlayerCount2_[Inv(n)] <= 2 ? -1 : 0);
+        input.nVAngle = UnityEngine.Random.Range(nMin, m_nPlayerCount2_[Inv(n)]);
+        input.nSpeed = UnityEngine.Random.Range(nMin, m_nPlayerCount2_[Inv(n)]);
+        input.nCurve = UnityEngine.Random.Range(nMin, m_nPlayerCount2_[Inv(n)]);
+        input.nDrive = UnityEngine.Random.Range(nMin, m_nPlayerCount2_[Inv(n)]);
+        input.nIAngle = UnityEngine.Random.Range(nMin, m_nPlayerCount2_[Inv(n)]);
     }
 
     int GetAiValueRunEnd(ref INPUTDATA input, int n)

@@ -193,6 +193,30 @@ public partial class Play : MonoBehaviour {
 		return speed;
 	}
 
+	/// <summary>
+	/// Runs a copy of the ball ahead in CALC_TIME steps to the first point a player running at speed
+	/// can reach, a stopped ball included. index is the time of that meeting, as m_time counts it;
+	/// a ball out of reach within CALC_RANGE gives where it is then.
+	/// </summary>
+	private void GetInterceptPosAndIndex(out int index, out Vector2 pos, ref BALL ball, int n, Vector3 posPlayer, float speed, Vector2 move) {
+		BALL b = new BALL();
+		b.Clone(ref ball);
+
+		int k;
+		for (k = CALC_TIME; k < CALC_RANGE; k += CALC_TIME) {
+			CalcBall(ref b, CALC_TIME, false);
+			// The player first drifts along his movement for the ball's time, capped at 250, as the
+			// opponents do in GetAiValueKick. He reaches 0.75, as GetAiValueKicked allows, and only
+			// a ball below his height (twice his centre).
+			Vector2 posRun = (Vector2)posPlayer + move * (float)Min(250, k);
+			if (Max(0, GetLength(posRun, (Vector2)b.pos) - 0.75f) <= speed * k && Mathf.Abs(b.pos.z - posPlayer.z) < posPlayer.z) {
+				break;
+			}
+		}
+		index = m_time + k;
+		pos = b.pos;
+	}
+
 	private void Start_ball() {
 		//ボール初期化
 		m_ball.pos.x = 0;
@@ -476,7 +500,7 @@ public partial class Play : MonoBehaviour {
 		}
 
 		// Posts, bar and net are tested only within 0.75 goal widths of the goal.
-		if (GetLength(GetGoalPos(0), ball.pos) < PitchDimensions.widthGoal / 2 * 1.5f) {
+		if (GetLength(GetGoalPos(0), (Vector2)ball.pos) < PitchDimensions.widthGoal / 2 * 1.5f) {
 			if (IsHitGoalPost(ref ball, GetGoalPos(0) + new Vector2(-PitchDimensions.widthGoal / 2 - 0.06f, 0.06f))
 				|| IsHitGoalPost(ref ball, GetGoalPos(0) + new Vector2(PitchDimensions.widthGoal / 2 + 0.06f, 0.06f))) {
 				if (!m_bVirtual) {

@@ -1,7 +1,6 @@
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
-using Parse;
 
 public partial class Play : MonoBehaviour {
 	//--------------------------------------
@@ -433,6 +432,58 @@ public partial class Play : MonoBehaviour {
 				1f - (m_timeCameraEnd - m_time) / (float)(m_timeCameraEnd - m_timeCamera));
 		}
 	}
+	//--------------------------------------
+	//
+	// GetCameraPos
+	// Camera position of a look
+	//
+	//--------------------------------------
+	private void GetCameraPos(ref Vector3 pos, ref Vector3 posTo, int nLook, int nLookAngle, Vector3 posOrg, Vector3 posTo2) {
+		// pos and posTo keep the ground plane in x and y and height in z, as m_posCamera does.
+		Vector2 posLook;
+		float f;
+		switch( nLook ){
+		case 22:
+		case 23:
+		case 24:
+		case 25:
+		case 26:
+			// The goal and shot looks stand 7.5 up at m_posCameraShot, set by the kick. _SHOT11
+			// follows the ball from there.
+			pos = new Vector3(m_posCameraShot.x, m_posCameraShot.y, 7.5f);
+			if( nLook == 25 )posTo = posTo2;
+			else posTo = (Vector3)m_posCameraShotTo;
+			return;
+		case 27:
+			// The result look takes in the whole square.
+			posLook = Vector2.zero;
+			f = 1f;
+			break;
+		case 0:
+		case 1:
+		case 2:
+		case 3:
+			// Look1 to Look4 watch the player and the last tapped point, drawn halfway to the
+			// centre so that the square stays in view. Each step stands a quarter farther off.
+			posLook = ((Vector2)posOrg + m_posLookCursor) / 4f;
+			f = 1f + nLook * 0.25f;
+			break;
+		default:
+			// LookAlt1 to LookAlt4 and the set pieces watch the ball in the same way.
+			posLook = (Vector2)posTo2 / 2f;
+			f = (nLook < 8) ? 1f + (nLook - 4) * 0.25f : 1f;
+			break;
+		}
+		// nLookAngle 0 looks along y and 1 along x. The camera stands on +y or -x, so that team 0
+		// attacks up or across the screen; m_bLookReverse turns it round.
+		Vector2 vec = GetUnitVector(Mathf.PI / 2f + nLookAngle * Mathf.PI / 2f + (m_bLookReverse ? Mathf.PI : 0f));
+		// Height and distance grow with the longer side of the square. A tilted view shows more
+		// ground beyond its aim than before it, so the aim moves a little toward the camera.
+		f *= Max(m_widthWarmup, m_heightWarmup);
+		posTo = (Vector3)(posLook + vec * f * 0.2f);
+		pos = (Vector3)(posLook + vec * f * 0.8f);
+		pos.z = f;
+	}
 	//------------------------------------------------------------------------------------
 	//
 	// Start_draw
@@ -472,6 +523,62 @@ public partial class Play : MonoBehaviour {
 		m_uiFinger.GetComponent<Image>().enabled = false;
 		m_uiFinger2.GetComponent<Image>().enabled = false;
 
+	}
+
+	//------------------------------------------------------------------------------------
+	//
+	// Update_draw
+	// Update the drawing
+	//
+	//------------------------------------------------------------------------------------
+	private void Update_draw(){
+		int n, i;
+		bool b;
+		// Players taking part. DrawPlayer2 follows in LateUpdate_draw, once the animation has
+		// posed the bones.
+		for(n=0;n<2;n++){
+			for(i=0;i<m_nPlayerCount2_[n];i++){
+				DrawPlayer(ref m_player_[n,i], n, i);
+			}
+		}
+		// The ball and its shadow.
+		DrawBall(ref m_ball);
+		DrawBallSd(ref m_ball);
+		//---- Cursors of team 0, the team played by hand
+		// The arrow stands in for the hidden mouse pointer. It is turned in every mode, because
+		// a kick point copies its rotation.
+		m_planeCursorArrow.renderer.enabled = (GameState.nOperation == 2);
+		DrawCursorArrow(0);
+		// The selected player running to the cursor (state 43).
+		b = (m_player_[0,m_team_[0].nSel].nState == 43);
+		m_planeCursorMove.renderer.enabled = b;
+		m_planeCursorMove2.renderer.enabled = b;
+		if(b)DrawCursorMove(0);
+		// Queued dribble touches: the first one here, the rest and the sprint in
+		// DrawCursorDribble2.
+		b = (m_team_[0].nNext > 0);
+		m_planeCursorDribble.renderer.enabled = b;
+		if(b)DrawCursorDribble(0);
+		DrawCursorDribble2(0);
+		// The automatic dribble after a tap.
+		b = m_team_[0].bDribbleAuto;
+		m_planeCursorDribbleAuto.renderer.enabled = b;
+		m_planeCursorDribbleAuto2.renderer.enabled = b;
+		if(b)DrawCursorDribbleAuto(0);
+		// Runs into space. Every run cursor is set, so those of players left out stay hidden.
+		for(i=0;i<m_nPlayerCount_[0];i++){
+			b = (m_player_[0,i].nState == PLAYER.STATE.MOVENEXTCAM);
+			m_planeCursorRun_[i].renderer.enabled = b;
+			m_planeCursorRun2_[i].renderer.enabled = b;
+			if(b)DrawCursorRun(0, i);
+		}
+		// The kick point, with the finger's stroke when the trace is on. DrawCursorPoint2 hides
+		// both after 600.
+		if( m_timeKickPointBegin != 0 ){
+			m_planeCursorPoint2.renderer.enabled = true;
+			m_planeCursorTrace.renderer.enabled = (GameState.nTrace == 1);
+			DrawCursorPoint2(0);
+		}
 	}
 
 	//--------------------------------------

@@ -15,7 +15,7 @@ partial class Play : MonoBehaviour
 		// area, rules out a shot.
 		if(aiState.vecTouch.z > aiState.player.param.height / 4)
 		{
-			if( IsPenaltyArea(Inv(n), aiState.posKick))
+			if( IsPenaltyArea(Inv(n), aiState.posKick, 0f))
 			{
 				return;
 			}
@@ -43,13 +43,13 @@ partial class Play : MonoBehaviour
 			al2 = GetAngle(aiState.posKick, gpos + apos);
 			// The target must lie more than 60 degrees off the ball's current travel, unless the
 			// kick is in the shooting area.
-			if(Mathf.Abs(GetCalcAngle(al2 - al1)) > Mathf.PI / 3 || IsShotedArea(Inv(n), aiState.posKick))
+			if(Mathf.Abs(GetCalcAngle(al2 - al1)) > Mathf.PI / 3 || IsShotedArea(Inv(n), aiState.posKick, 0.0f))
 			{
 				speed2 = 9999;
 				for(int i = 0; i < m_nPlayerCount2_[Inv(n)]; i++)
 				{
 					// その他
-					speed = GetInterceptSpeed(aiState.posPlayer_[(n + 1) % 2, i], aiState.posKick, gpos + apos, speedShot);
+					speed = GetInterceptSpeed(aiState.posPlayer_[(n + 1) % 2, i], aiState.posKick, gpos + apos, speedShot, 0);
 					if(i != m_nPlayerGk_[Inv(n)])
 					{
 						// Only outfield values are halved, so an outfield player must be twice as
@@ -64,7 +64,7 @@ partial class Play : MonoBehaviour
 				{
 					// The multiplier favours closer kicks: 4 in the shooting area, 3 within 22.5
 					// of goal, 2 otherwise.
-					if(IsShotedArea((n + 1) % 2, aiState.posKick))
+					if(IsShotedArea((n + 1) % 2, aiState.posKick, 0.0f))
 					{
 						speed = 4;
 					}
@@ -173,7 +173,7 @@ partial class Play : MonoBehaviour
 						{
 							// Each opponent is projected along its move for at most 250 steps.
 							cnt2 = Mathf.Min(250, GetIndexBallMove(GetLength(aiState.posKick, aiState.posPlayer_[(n + 1) % 2, cnt]), speedKick, 0));
-							al6 = GetInterceptSpeed(out gpos, aiState.posPlayer_[(n + 1) % 2, cnt] + m_player_[(n + 1) % 2, cnt].move * cnt2, aiState.posKick, ppos + vec);
+							al6 = GetInterceptSpeed(out gpos, aiState.posPlayer_[(n + 1) % 2, cnt] + m_player_[(n + 1) % 2, cnt].move * cnt2, aiState.posKick, ppos + vec, 0f, 0);
 							// If the receiver is nearer the interception point than the opponent,
 							// the opponent's value is raised to at least speedRun, so the
 							// receiver's lead makes the pass count as harder to cut out.
@@ -190,7 +190,7 @@ partial class Play : MonoBehaviour
 										aiState.posPlayer_[(n + 1) % 2, cnt],
 										ppos + vec,
 										GetGoalPos((n + 1) % 2),
-										aiState.player.param.speedShot));
+										aiState.player.param.speedShot, 0));
 							}
 						}
 						f = GetPassSuccess(speed, speed2, al2, al5, 
@@ -216,7 +216,7 @@ partial class Play : MonoBehaviour
 						for(cnt = 0; cnt < m_nPlayerCount2_[Inv(n)]; cnt++)
 						{
 							cnt2 = Mathf.Min(250, GetIndexBallMove(GetLength(aiState.posKick, aiState.posPlayer_[(n + 1) % 2, cnt]), speedKick, 0));
-							al6 = GetInterceptSpeed(out gpos, aiState.posPlayer_[(n + 1) % 2, cnt] + m_player_[(n + 1) % 2, cnt].move * cnt2, aiState.posKick, ppos + vec);
+							al6 = GetInterceptSpeed(out gpos, aiState.posPlayer_[(n + 1) % 2, cnt] + m_player_[(n + 1) % 2, cnt].move * cnt2, aiState.posKick, ppos + vec, 0f, 0);
 							if(GetLength(ppos, gpos) < GetLength(aiState.posPlayer_[(n + 1) % 2, cnt], gpos))
 							{
 								al6 = Max(al6, g_base.speedRun);
@@ -225,7 +225,7 @@ partial class Play : MonoBehaviour
 							if(cnt != m_nPlayerGk_[Inv(n)])
 							{
 								speed2 = Min(speed2,
-									GetInterceptSpeed(aiState.posPlayer_[(n + 1) % 2, cnt], ppos + vec, GetGoalPos((n + 1) % 2), aiState.player.param.speedShot));
+									GetInterceptSpeed(aiState.posPlayer_[(n + 1) % 2, cnt], ppos + vec, GetGoalPos((n + 1) % 2), aiState.player.param.speedShot, 0));
 							}
 						}
 						f = GetPassSuccess(speed, speed2, al2, al5, 
@@ -258,7 +258,7 @@ partial class Play : MonoBehaviour
 											aiState.posPlayer_[(n + 1) % 2, cnt],
 											ppos + vec,
 											GetGoalPos((n + 1) % 2),
-											aiState.player.param.speedShot));
+											aiState.player.param.speedShot, 0));
 								}
 							}
 							f = GetPassSuccess(
@@ -321,7 +321,7 @@ partial class Play : MonoBehaviour
 				input.nPlayer = aiState.nPlayer;
 			}
 			// For example, a distance of 30 gives 7, and a distance of 60 gives 15, capped to 12.
-			input.nSpeed = Min(12, (int)(GetLength(aiState.player.pos, new Vector2(input.nX, input.nY)) / 4));
+			input.nSpeed = Min(12, (int)(GetLength((Vector2)aiState.player.pos, new Vector2(input.nX, input.nY)) / 4));
 			// Kicks and set plays set nComPlay to 2, and dribbles set it to 1.
 			m_team_[n].nComPlay = 2;
 			return 0;
@@ -370,7 +370,7 @@ partial class Play : MonoBehaviour
 			al2 = GetAngle(aiState.posKick, gpos + apos);
 			// Unlike the direct kick, the target here must lie within 60 degrees of the
 			// player-to-ball direction.
-			if(Mathf.Abs(GetCalcAngle(al2 - al1)) < Mathf.PI / 3  || IsShotedArea(Inv(n), aiState.posKick))
+			if(Mathf.Abs(GetCalcAngle(al2 - al1)) < Mathf.PI / 3  || IsShotedArea(Inv(n), aiState.posKick, 0.0f))
 			{
 				// その他
 				speed2 = 9999;
@@ -380,7 +380,7 @@ partial class Play : MonoBehaviour
 									aiState.posPlayer_[(n + 1) % 2, i],
 									aiState.posKick,
 									gpos + apos,
-									speedShot);
+									speedShot, 0);
 					if(i != m_nPlayerGk_[Inv(n)])
 					{
 						speed /= 2;
@@ -390,7 +390,7 @@ partial class Play : MonoBehaviour
 				// After 4000 since the restart, the shot is scored even if it fails the gate.
 				if(g_base.speedRun * 0.5f < speed2 || m_timeRestart + 4000 < m_time)
 				{
-					if(IsShotedArea((n + 1) % 2, aiState.posKick))
+					if(IsShotedArea((n + 1) % 2, aiState.posKick, 0.0f))
 					{
 						speed = 4;
 					}
@@ -501,7 +501,7 @@ partial class Play : MonoBehaviour
 							for(cnt = 0; cnt < m_nPlayerCount2_[Inv(n)]; cnt++)
 							{
 								cnt2 = Mathf.Min(250, GetIndexBallMove(GetLength(aiState.posKick, aiState.posPlayer_[(n + 1) % 2, cnt]), speedKick, 0));
-								al6 = GetInterceptSpeed(out gpos, aiState.posPlayer_[(n + 1) % 2, cnt] + m_player_[(n + 1) % 2, cnt].move * cnt2, aiState.posKick, ppos + vec);
+								al6 = GetInterceptSpeed(out gpos, aiState.posPlayer_[(n + 1) % 2, cnt] + m_player_[(n + 1) % 2, cnt].move * cnt2, aiState.posKick, ppos + vec, 0f, 0);
 								if(GetLength(ppos, gpos) < GetLength(aiState.posPlayer_[(n + 1) % 2, cnt], gpos))
 								{
 									al6 = Max(al6, g_base.speedRun);
@@ -513,7 +513,7 @@ partial class Play : MonoBehaviour
 											aiState.posPlayer_[(n + 1) % 2, cnt],
 											ppos + vec,
 											GetGoalPos((n + 1) % 2),
-											aiState.player.param.speedShot));
+											aiState.player.param.speedShot, 0));
 								}
 							}
 							// In the first 4000 after a restart, the short band still measures
@@ -547,7 +547,7 @@ partial class Play : MonoBehaviour
 							for(cnt = 0; cnt < m_nPlayerCount2_[Inv(n)]; cnt++)
 							{
 								cnt2 = Mathf.Min(250, GetIndexBallMove(GetLength(aiState.posKick, aiState.posPlayer_[(n + 1) % 2, cnt]), speedKick, 0));
-								al6 = GetInterceptSpeed(out gpos, aiState.posPlayer_[(n + 1) % 2, cnt] + m_player_[(n + 1) % 2, cnt].move * cnt2, aiState.posKick, ppos + vec);
+								al6 = GetInterceptSpeed(out gpos, aiState.posPlayer_[(n + 1) % 2, cnt] + m_player_[(n + 1) % 2, cnt].move * cnt2, aiState.posKick, ppos + vec, 0f, 0);
 								if(GetLength(ppos, gpos) < GetLength(aiState.posPlayer_[(n + 1) % 2, cnt], gpos))
 								{
 									al6 = Max(al6, g_base.speedRun);
@@ -559,7 +559,7 @@ partial class Play : MonoBehaviour
 											aiState.posPlayer_[(n + 1) % 2, cnt],
 											ppos + vec,
 											GetGoalPos((n + 1) % 2),
-											aiState.player.param.speedShot));
+											aiState.player.param.speedShot, 0));
 								}
 							}
 							f = GetPassSuccess(speed, speed2, al2, al5, 
@@ -594,7 +594,7 @@ partial class Play : MonoBehaviour
 												aiState.posPlayer_[(n + 1) % 2, cnt],
 												ppos + vec,
 												GetGoalPos((n + 1) % 2),
-												aiState.player.param.speedShot));
+												aiState.player.param.speedShot, 0));
 									}
 								}
 								// This variant, too, scores only after 4000 since the restart,
@@ -651,7 +651,7 @@ partial class Play : MonoBehaviour
 			{
 				input.nPlayer = aiState.nPlayer;
 			}
-			input.nSpeed = Min(12, (int)(GetLength(aiState.player.pos, new Vector2(input.nX, input.nY)) / 4));
+			input.nSpeed = Min(12, (int)(GetLength((Vector2)aiState.player.pos, new Vector2(input.nX, input.nY)) / 4));
 			m_team_[n].nComPlay = 2;
 			return 0;
 		}
@@ -779,7 +779,7 @@ partial class Play : MonoBehaviour
 							aiState.posPlayer_[(n + 1) % 2, j],
 							apos + type * time,
 							GetGoalPos((n + 1) % 2),
-							aiState.player.param.speedShot);
+							aiState.player.param.speedShot, 0);
 					speed = Min(speed, a);
 				}
 				else
@@ -820,7 +820,7 @@ partial class Play : MonoBehaviour
 			input.nDribbleAngle = (int)(GetAngle(aiState.posKick, aiState.pos) * (128 / Mathf.PI));
 			input.nVAngle = 0;
 			// For example, a distance of 10 gives 4, clamped to 1..15.
-			input.nSpeed = Max(1, Min(15, (int)(GetLength(aiState.player.pos, aiState.pos) / 2.5f)));
+			input.nSpeed = Max(1, Min(15, (int)(GetLength((Vector2)aiState.player.pos, aiState.pos) / 2.5f)));
 			input.nPlayer = -1;
 			m_team_[n].nCatchAuto = -1;
 			m_team_[n].bDribbleAuto = false;

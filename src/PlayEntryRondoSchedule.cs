@@ -1,11 +1,5 @@
 using UnityEngine;
-using ZDatabase.V3;
-using ZDatabase.Path;
-using Parse;
-using m_Team = ZDatabase.V3.TeamData;
-using m_Player = ZDatabase.V3.PlayerData;
-using m_Schedule = ZDatabase.V3.Schedule;
-using m_Coach = ZDatabase.V3.CoachData;
+using g_ = GameState;
 
 public partial class Play {
 	/// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
-using Parse;
-using ZDatabase.V3;
+using g_ = GameState;
 
 
 public partial class Play {
@@ -33,5 +32,18 @@ public partial class Play {
 	/// Lates the update player.
 	/// </summary>
 	private void LateUpdate_player() {
+	}
+
+	/// <summary>
+	/// Turns each player's head, upper body and pelvis by the offsets DrawPlayer worked out, and
+	/// puts the face on the head. It runs after all Updates, once the animation has posed the
+	/// bones.
+	/// </summary>
+	private void LateUpdate_draw() {
+		for (int n = 0; n < 2; n++) {
+			for (int i = 0; i < m_nPlayerCount2_[n]; i++) {
+				DrawPlayer2(ref m_player_[n, i], n, i);
+			}
+		}
 	}
 }

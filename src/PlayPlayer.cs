@@ -1,12 +1,7 @@
 using UnityEngine;
+using g_ = GameState;
+using g_ct = PitchDimensions;
 using System.Linq;
-using ZDatabase.V3;
-using ZDatabase.Path;
-using Parse;
-using m_Team = ZDatabase.V3.TeamData;
-using m_Player = ZDatabase.V3.PlayerData;
-using m_Schedule = ZDatabase.V3.Schedule;
-using m_Coach = ZDatabase.V3.CoachData;
 
 public partial class Play : MonoBehaviour {
 	/// <summary>
@@ -255,5 +250,130 @@ public partial class Play : MonoBehaviour {
 			}
 		}
 		return fHeight;
+	}
+	/// <summary>
+	/// Sets the players up for the round: who takes part (SetRondoStage), their stats, roles and
+	/// rondo spots, kit and first animation. Players left out of the round are hidden.
+	/// </summary>
+	private void Start_player() {
+		SetRondoStage();
+		for (int n = 0; n < 2; n++) {
+			for (int i = 0; i < m_nPlayerCount_[n]; i++) {
+				PLAYER player = m_player_[n, i];
+				player.n = n;
+				player.i = i;
+				UpdatePlayer(ref m_player_[n, i], n, i, 0);
+				player.nPosition = m_formation_[n].nPosition_[i];
+				for (int k = 0; k < 20; k++) {
+					player.posPosition_[k] = m_formation_[n].posPosition_[i, k];
+				}
+				// The rondo table gives each spot at twice its distance from the centre of the
+				// square.
+				player.posPosition_[0] = GetRondoFormation(ref m_team_[n], ref m_player_[n, i], n, i) / 2f;
+				player.pos = new Vector3(player.posPosition_[0].x, player.posPosition_[0].y, player.param.height / 2f);
+				player.posMoveTo = player.posPosition_[0];
+				player.vec = GetUnitVector(GetAngle(player.posPosition_[0], Vector2.zero));
+				player.nMarker = -1;
+				player.param.nMesh = g_.player_[g_.nTeam_[n], i].nMesh;
+				player.param.nNumber = i + 1;
+				// The kit the team wears picks the column of the texture atlas.
+				player.param.nTexture = m_team_[n].param.bHome ? g_.team_[g_.nTeam_[n]].nColor_1 : g_.team_[g_.nTeam_[n]].nColor_2;
+				Texture texture = m_meshPlayer2_[n, i].renderer.material.mainTexture;
+				SetPlayerTexture(n, i, ref texture);
+				player.nAnimTrack = -1;
+				SetAnimTrack(n, i, 0);
+				if (i >= m_nPlayerCount2_[n]) {
+					m_meshPlayer_[n, i].SetActive(false);
+					if (m_meshFace_[n, i] != null) {
+						m_meshFace_[n, i].SetActive(false);
+					}
+				}
+			}
+		}
+	}
+	/// <summary>
+	/// Each frame: both teams' commands, then every player taking part, then the players who run
+	/// into each other. Each team's own copy of the ball moves on as the ball does, as in the
+	/// look-ahead of GetKickPosAndIndex, so that a ball that was played differently shows as a gap.
+	/// </summary>
+	private void Update_player() {
+		int n, i, k, j;
+		Vector2 mv1, mv2;
+		for (n = 0; n < 2; n++) {
+			InputMain(ref m_input_[n], n);
+		}
+		for (n = 0; n < 2; n++) {
+			for (i = 0; i < m_nPlayerCount2_[n]; i++) {
+				CalcPlayer(ref m_input_[n], ref m_team_[n], ref m_player_[n, i], m_timeDelta);
+			}
+		}
+		for (n = 0; n < 2; n++) {
+			CalcBall(ref m_team_[n].ball, m_timeDelta, false);
+		}
+		for (n = 0; n < 2; n++) {
+			for (i = 0; i < m_nPlayerCount2_[n]; i++) {
+				for (k = n; k < 2; k++) {
+					for (j = (k == n ? i + 1 : 0); j < m_nPlayerCount2_[k]; j++) {
+						if (GetCollideVector(out mv1, out mv2, (Vector2)m_player_[n, i].pos, (Vector2)m_player_[k, j].pos, m_player_[n, i].move, m_player_[k, j].move, 1f, 1f)) {
+							m_player_[n, i].move = mv1;
+							m_player_[k, j].move = mv2;
+							// GetCollideVector pushes them apart over half a second; the bump shows and
+							// sounds once in that time.
+							if (m_time - m_player_[n, i].timeTumble > 500 && m_time - m_player_[k, j].timeTumble > 500) {
+								CollidePlayer(ref m_player_[n, i], ref m_player_[k, j]);
+								m_player_[n, i].timeTumble = m_time;
+								m_player_[k, j].timeTumble = m_time;
+							}
+						}
+					}
+				}
+			}
+		}
+	}
+	/// <summary>
+	/// Moves the player. His movement turns toward vec at speed by at most accelerate each ms and
+	/// carries him; a jump falls back under the ball's gravity to half his height, where his body
+	/// centre stands. A lean grows by angleLeanMove until he lies on the ground: then he is
+	/// released (bStateSub_[4]) and gets up a second later.
+	/// </summary>
+	private void CalcPlayerPhysics(ref TEAM team, ref PLAYER player, int timeDelta) {
+		Vector2 vecDiff = player.vec * player.speed - player.move;
+		float length = GetLength(vecDiff);
+		if (length > player.accelerate * timeDelta) {
+			vecDiff = vecDiff / length * player.accelerate * timeDelta;
+		}
+		player.move += vecDiff;
+		// The body leans with the change of movement.
+		player.vecMotionLean = vecDiff;
+		player.pos.x += player.move.x * timeDelta;
+		player.pos.y += player.move.y * timeDelta;
+
+		if (player.jump != 0 || player.pos.z > player.param.height / 2) {
+			player.pos.z += player.jump * timeDelta;
+			player.jump -= g_base.speedBallFall * timeDelta;
+			if (player.pos.z <= player.param.height / 2) {
+				player.pos.z = player.param.height / 2;
+				player.jump = 0;
+			}
+		}
+
+		if (player.angleLeanMove != 0) {
+			player.angleLean += player.angleLeanMove * timeDelta;
+			if (player.angleLean >= Mathf.PI / 2) {
+				player.angleLean = Mathf.PI / 2;
+				player.angleLeanMove = 0;
+				player.bStateSub_[4] = true;
+				player.timeTumble = m_time;
+				player.nState = PLAYER.STATE.RELEASED;
+			}
+		} else if (player.angleLean > 0 && (!player.bStateSub_[4] || player.timeTumble + 1000 < m_time)) {
+			// Getting up takes half a second.
+			player.angleLean = Max(0, player.angleLean - Mathf.PI / 1000f * timeDelta);
+			if (player.angleLean == 0) {
+				player.bStateSub_[4] = false;
+			}
+		}
+
+		CollideStudium(ref player);
 	}
 }

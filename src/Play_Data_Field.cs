@@ -1,7 +1,33 @@
 using UnityEngine;
+using g_ = GameState;
+using g_ct = PitchDimensions;
 
 public partial class Play : MonoBehaviour
 {
+	/// <summary>
+	/// フォーメーションを設定する。 The team's shape nFormation sets forwards, midfielders and
+	/// defenders in rows (0: 4-4-2, 1: 4-3-3, 2: 3-5-2) with the keeper last, each numbered by its
+	/// ID_POSITION, every spot of posPosition_ at the row's place. Side 0 defends the +y goal.
+	/// </summary>
+	void SetFormation( ref FORMATION formation, int nFormation, int n )
+	{
+		int[,] nRow_ = new int[3, 3] { { 2, 4, 4 }, { 3, 3, 4 }, { 2, 5, 3 } };
+		float fSide = ( n == 0 ) ? 1f : -1f;
+		Vector2 pos;
+		int i = 0;
+		for ( int nPosition = 0; nPosition < 3; nPosition++ ) {
+			int nCount = nRow_[ nFormation % 3, nPosition ];
+			for ( int j = 0; j < nCount; j++, i++ ) {
+				formation.nPosition_[i] = nPosition;
+				pos = new Vector2( g_ct.width * ( ( j + 0.5f ) / nCount - 0.5f ), fSide * g_ct.height * ( 0.1f + 0.15f * nPosition ) );
+				for ( int k = 0; k < 20; k++ ) formation.posPosition_[i, k] = pos;
+			}
+		}
+		formation.nPosition_[10] = 3;
+		pos = new Vector2( 0f, fSide * ( g_ct.height / 2 - 2f ) );
+		for ( int k = 0; k < 20; k++ ) formation.posPosition_[10, k] = pos;
+	}
+
 	/// <summary>
 	/// ロンドフォーメーションを取得。
 	/// </summary>

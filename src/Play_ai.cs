@@ -340,6 +340,12 @@ public partial class Play : MonoBehaviour {
         }
     }
 
+    bool GetComInputDataKick(int n)
+    {
+        // A kick input runs the player in to kick, state 32 (SHOOT).
+        return SetAiStateKick(ref m_input_[n], n, 32);
+    }
+
     void GetComInputDataDribbling(ref INPUTDATA input, int n)
     {
         // A fast-moving player or ball makes a kick twice as likely (2 in 3) as when slow (1 in
@@ -373,6 +379,12 @@ public partial class Play : MonoBehaviour {
                 }
             }
         }
+    }
+
+    bool GetComInputDataDribble(int n)
+    {
+        // A dribble input runs the player in to touch the ball, state 30 (RUNTO).
+        return SetAiStateKick(ref m_input_[n], n, 30);
     }
 
     /// <summary>
@@ -428,6 +440,13 @@ public partial class Play : MonoBehaviour {
         }
     }
 
+    bool GetComInputDataReceive(int n)
+    {
+        // A dribble input while receiving makes the player meet the moving ball, state 36
+        // (CHASECOVER).
+        return SetAiStateKick(ref m_input_[n], n, 36);
+    }
+
     void GetComInputDataDirectKicking(ref INPUTDATA input, int n)
     {
         if (GetComInputDataDirectKick(n)) {
@@ -452,6 +471,12 @@ public partial class Play : MonoBehaviour {
         }
     }
 
+    bool GetComInputDataDirectKick(int n)
+    {
+        // A kick input while receiving kicks the moving ball first time, state 34 (KEEPER).
+        return SetAiStateKick(ref m_input_[n], n, 34);
+    }
+
     void GetComInputDataSetPlaying(ref INPUTDATA input, int n)
     {
         if (m_nMode == 13 || m_nMode == 14) {
@@ -466,6 +491,12 @@ public partial class Play : MonoBehaviour {
                 m_nAiIndex = 0;
             }
         }
+    }
+
+    bool GetComInputDataSetplay(ref INPUTDATA input, int n)
+    {
+        // The kicker runs in from his spot to kick, state 32 (SHOOT).
+        return SetAiStateKick(ref input, n, 32);
     }
 
 
@@ -568,6 +599,31 @@ public partial class Play : MonoBehaviour {
         m_ball.Clone(ref ball);
         m_time = timeBackup;
         return bSuccess;
+    }
+
+    /// <summary>
+    /// Runs the selected player ahead in nState and, when he reaches the ball, sets aiState for
+    /// the searches: him, where and when he touches it, and every player carried along his
+    /// movement to that time. aiState.nPlayer is left alone for the reserve step.
+    /// </summary>
+    bool SetAiStateKick(ref INPUTDATA input, int n, int nState)
+    {
+        int time;
+        Vector2 pos;
+        Vector3 vecTouch;
+        if (!GetKickPosAndIndex(out time, out pos, out vecTouch, ref input, ref m_team_[n], ref m_player_[n, m_team_[n].nSel], n, m_team_[n].nSel, nState)) {
+            return false;
+        }
+        aiState.player.Clone(ref m_player_[n, m_team_[n].nSel]);
+        aiState.posKick = pos;
+        aiState.vecTouch = vecTouch;
+        aiState.timeKick = time;
+        for (int k = 0; k < 2; k++) {
+            for (int i = 0; i < m_nPlayerCount2_[k]; i++) {
+                aiState.posPlayer_[k, i] = (Vector2)m_player_[k, i].pos + m_player_[k, i].move * (float)(time - m_time);
+            }
+        }
+        return true;
     }
 
 }
@@ -844,7 +900,7 @@ public partial class Play : MonoBehaviour {
             }
             // Kick speed is distance / 4, capped at 12. A distance of 30 gives 7; 60 gives 15,
             // capped to 12.
-            input.nSpeed = Min(12, (int)(GetLength(aiState.player.pos, new Vector2(input.nX,input.nY))/4.0f));
+            input.nSpeed = Min(12, (int)(GetLength((Vector2)aiState.player.pos, new Vector2(input.nX,input.nY))/4.0f));
             // nComPlay 2 marks a chosen play. At the next decision with nComPlay 2, the reserve
             // step is tried and nComPlay is reset to 0.
             m_team_[n].nComPlay = 2;

@@ -21,6 +21,12 @@ public class MenuTests
         return Run.Script(new[] { "0.5 click OnClickBtnPlay", "5 click OnClickBtnPlay" }, "sceneMenu", "--seconds", "6", "--prefs", prefs);
     }
 
+    // Up to the moment the match is handed over, before the play scene has taken it.
+    static string ToTheHandOver()
+    {
+        return Run.Script(new[] { "0.5 click OnClickBtnPlay", "5 click OnClickBtnPlay" }, "sceneMenu", "--seconds", "5.6");
+    }
+
     // Your match comes back from scenePlay2 with this result, and the screen takes it.
     static string Return(int goals, int against)
     {
@@ -53,18 +59,18 @@ public class MenuTests
     [Fact]
     public void PlayDrawsSimulatesUpToYourMatchThenHandsItOver()
     {
-        string output = ToYourFirstMatch(Run.NewPrefs());
+        string output = ToTheHandOver();
 
         Assert.Contains("text cvsStage/txtMsg \"( 組み合せ )\"", output);
         Assert.Contains("\"★\"", output);
         Assert.Contains("\"△\"", output);
-        Assert.EndsWith("scene scenePlay2 (not in the scene table: loaded empty)", output.Split('\n')[^3].Trim());
         Assert.Equal(Opponent(), GameState.nTeam_[1]);
         Assert.Equal(new[] { 5, 5 }, g_play.nPlayerCount1st_);
         Assert.Equal(new[] { 5, 5 }, g_play.nPlayerCount2nd_);
         Assert.Equal(new[] { 0, 0 }, g_play.nGoal_);
         Assert.Equal(1, g_play.nTime);
         Assert.Equal(1, GameState.nStadium);
+        Assert.Contains("scene scenePlay2", Run.More(null, 0.5f));
     }
 
     [Fact]

@@ -204,6 +204,7 @@ namespace UnityEngine
         static readonly List<GameObject> s_roots = new List<GameObject>();
         static readonly List<MonoBehaviour> s_behaviours = new List<MonoBehaviour>();
         static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
+        static readonly List<KeyValuePair<float, Action>> s_timers = new List<KeyValuePair<float, Action>>();
         static readonly Dictionary<string, MethodInfo> s_methods = new Dictionary<string, MethodInfo>();
 
         // Back to a fresh start: no objects, time 0, the fixed random seed.
@@ -213,6 +214,8 @@ namespace UnityEngine
             s_roots.Clear();
             s_behaviours.Clear();
             s_coroutines.Clear();
+            s_timers.Clear();
+            Everyplay.Reset();
             Exceptions.Clear();
             s_dialogs.Clear();
             s_frame = 0;
@@ -230,6 +233,12 @@ namespace UnityEngine
         internal static void Show(string what)
         {
             Out.WriteLine(string.Format(CultureInfo.InvariantCulture, "[{0,7:F3}] {1}", Time.time, what));
+        }
+
+        // What a stand-in does a while later, at the start of the frame it falls in.
+        internal static void After(float seconds, Action action)
+        {
+            s_timers.Add(new KeyValuePair<float, Action>(Time.time + seconds, action));
         }
 
         internal static IEnumerable<GameObject> Roots() { return s_roots.ToArray(); }
@@ -273,6 +282,12 @@ namespace UnityEngine
         // One frame: Start where due, Update, coroutines, LateUpdate, then a scene load if asked.
         internal static void Step()
         {
+            foreach (var timer in s_timers.ToArray())
+            {
+                if (Time.time + 0.0001f < timer.Key) continue;
+                s_timers.Remove(timer);
+                timer.Value();
+            }
             foreach (MonoBehaviour mb in s_behaviours.ToArray())
             {
                 if (!mb.m_started && mb.m_awoken && Runs(mb))
