@@ -33,6 +33,37 @@ static class Run
         return file;
     }
 
+    // A saved-prefs file holding these "key=value" lines, as an earlier run would have left it.
+    public static string Prefs(params string[] lines)
+    {
+        string file = NewPrefs();
+        File.WriteAllLines(file, lines);
+        return file;
+    }
+
+    // A finger flicked over the ground from one point to another in a fifth of a second.
+    public static string[] Flick(float time, float x0, float z0, float x1, float z1)
+    {
+        string[] lines = new string[5];
+        for (int k = 0; k < 5; k++)
+        {
+            string at = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0} touch {1} at {2} {3}",
+                time + 0.05f * k, k == 0 ? "began" : k == 4 ? "ended" : "moved", x0 + (x1 - x0) * k / 4f, z0 + (z1 - z0) * k / 4f);
+            lines[k] = at;
+        }
+        return lines;
+    }
+
+    // The play scene's Play, and what it holds.
+    public static Play Play { get { return (Play)UnityEngine.Object.FindObjectOfType(typeof(Play)); } }
+
+    public static T Field<T>(object owner, string name)
+    {
+        return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(owner);
+    }
+
+    public static Play.PLAYER Player(int n, int i) { return Field<Play.PLAYER[,]>(Play, "m_player_")[n, i]; }
+
     public static string Host(params string[] args) { return Script(new string[0], args); }
 
     public static string Script(string[] input, params string[] args) { return Prepared(null, input, args); }
