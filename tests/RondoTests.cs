@@ -106,6 +106,7 @@ public class RondoTests
 
         Assert.Contains("text cvsPoint/txtPointThrough_ on", output);
         Assert.Contains("audio sound Explosives-IntoTheLilt", output);
+        Assert.Contains("particles airBall4", output);
         Assert.Contains("text cvsWarmup/txtScore \"10\"", output);
         Assert.Contains("text cvsPoint/txtPointClear_ on", output);
         Assert.Equal(3, g_play.nTime);

@@ -517,11 +517,7 @@ namespace UnityEngine
 
     public enum WrapMode
     {
-        Once = 1,
         Loop = 2,
-        PingPong = 4,
-        Default = 0,
-        ClampForever = 8,
     }
 
     public sealed class AnimationState
@@ -530,12 +526,11 @@ namespace UnityEngine
         public WrapMode wrapMode { get; set; }
     }
 
-    // The animation clips are art: each named state keeps its time and wrap mode, and Play only
-    // records which one runs.
+    // The animation clips are art: each named state keeps its time and wrap mode, and Play
+    // starts nothing.
     public sealed class Animation : Behaviour
     {
         readonly Dictionary<string, AnimationState> m_states = new Dictionary<string, AnimationState>();
-        internal string m_playing;
 
         public AnimationState this[string name]
         {
@@ -553,7 +548,6 @@ namespace UnityEngine
 
         public bool Play(string animation)
         {
-            m_playing = animation;
             return true;
         }
     }
@@ -563,9 +557,7 @@ namespace UnityEngine
         public Color startColor { get; set; } = new Color(1f, 1f, 1f, 1f);
         public float startSize { get; set; } = 1f;
 
-        internal int m_plays;
-
-        public void Play() { m_plays++; }
+        public void Play() { EngineLoop.Show("particles " + path); }
     }
 
     public static class RenderSettings

@@ -40,7 +40,6 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0,
         Escape = 27,
     }
 
@@ -111,7 +110,6 @@ namespace UnityEngine
     {
         English = 10,
         Japanese = 22,
-        Unknown = 42,
     }
 
     public enum RuntimePlatform
@@ -120,7 +118,6 @@ namespace UnityEngine
         WindowsPlayer = 2,
         IPhonePlayer = 8,
         Android = 11,
-        LinuxPlayer = 13,
     }
 
     public static class Application
