@@ -7,27 +7,19 @@ using Xunit;
 // unlocks, the leaderboard and the camera, through Play as the host runs it, by touch.
 public class PlayScreenTests
 {
-    static string[] Joined(params string[][] parts) { return parts.SelectMany(p => p).ToArray(); }
-
-    static readonly string[] Start = { "1 click OnButtonPlay" };
 
     // Round one's through ball: the kick at about 6.7 s, the touch that clears the round at 7.6 s.
-    static readonly string[] ThroughBall = Joined(Start, Run.Flick(6f, 0f, 0f, 0f, 7f));
+    static readonly string[] ThroughBall = Run.Joined(Run.Start, Run.Flick(6f, 0f, 0f, 0f, 7f));
 
     // From 119 the pass clears the world; the next round (120) has loaded and settled by 11 s.
-    static readonly string[] IntoWorldTwo = Joined(Start, Run.Flick(3f, 0f, 0f, 1.4f, 7f));
-
-    static string Android(string[] input, float seconds, string prefs)
-    {
-        return Run.Script(input, "--seconds", seconds.ToString(System.Globalization.CultureInfo.InvariantCulture), "--platform", "Android", "--prefs", prefs);
-    }
+    static readonly string[] IntoWorldTwo = Run.Joined(Run.Start, Run.Flick(3f, 0f, 0f, 1.4f, 7f));
 
     static string Last(string output, string about) { return output.Split('\n').Last(l => l.Contains(about)).Substring(10); }
 
     [Fact]
     public void PauseFreezesTheRoundAndResumeGoesOn()
     {
-        string output = Android(Joined(ThroughBall, new[] { "7 click OnButtonPause" }), 7.5f, Run.NewPrefs());
+        string output = Run.Android(Run.Joined(ThroughBall, new[] { "7 click OnButtonPause" }), 7.5f, Run.NewPrefs());
         int time = Run.Field<int>(Run.Play, "m_time");
         Vector3 ball = Run.Field<Play.BALL>(Run.Play, "m_ball").pos;
 
@@ -59,12 +51,12 @@ public class PlayScreenTests
     public void MenuAndBackSaveAndFadeToTheRondoMenu()
     {
         string prefs = Run.NewPrefs();
-        string output = Android(Joined(ThroughBall, new[] { "7 click OnButtonPause", "7.5 click OnButtonMenu" }), 9f, prefs);
+        string output = Run.Android(Run.Joined(ThroughBall, new[] { "7 click OnButtonPause", "7.5 click OnButtonMenu" }), 9f, prefs);
 
         Assert.Contains("scene sceneRondo", output);
         Assert.Contains("Sound=2", File.ReadAllText(prefs));
 
-        output = Android(Joined(ThroughBall, new[] { "7.8 click OnButtonPause", "8.1 click OnButtonBack" }), 9f, prefs);
+        output = Run.Android(Run.Joined(ThroughBall, new[] { "7.8 click OnButtonPause", "8.1 click OnButtonBack" }), 9f, prefs);
 
         Assert.Contains("scene sceneRondo", output);
         Assert.Contains("TopRondoScore=10", File.ReadAllText(prefs));
@@ -77,7 +69,7 @@ public class PlayScreenTests
         Assert.Contains("scene sceneRondo", Run.Script(new[] { "1 key Escape" }, "--seconds", "1.5").Split("scene scenePlay1")[1]);
 
         string prefs = Run.Prefs("RondoScore=119", "LastRondoScore=119", "TopRondoScore=119");
-        string output = Android(Joined(IntoWorldTwo, new[] { "11 click OnButtonPause", "11.5 key Escape" }), 12f, prefs);
+        string output = Run.Android(Run.Joined(IntoWorldTwo, new[] { "11 click OnButtonPause", "11.5 key Escape" }), 12f, prefs);
 
         Assert.Contains("dialog \"World 1 cleared\"", output);
     }
@@ -87,10 +79,10 @@ public class PlayScreenTests
     [Fact]
     public void AbortingAfterAWorldIsClearedUnlocksItsReward()
     {
-        string[] abort = Joined(IntoWorldTwo, new[] { "11 click OnButtonPause", "11.5 click OnButtonAbort", "13 dialog close" });
+        string[] abort = Run.Joined(IntoWorldTwo, new[] { "11 click OnButtonPause", "11.5 click OnButtonAbort", "13 dialog close" });
         string prefs = Run.Prefs("RondoScore=119", "LastRondoScore=119", "TopRondoScore=119");
 
-        string output = Android(abort, 14f, prefs);
+        string output = Run.Android(abort, 14f, prefs);
 
         Assert.Contains("leaderboard YOUR_LEADERBOARD_ID: score 120", output);
         Assert.Contains("dialog \"World 1 cleared\": \"Unlocked [Run to space] in the menu\" [Close]", output);
@@ -98,7 +90,7 @@ public class PlayScreenTests
         Assert.Contains("ItemRunToSpace=1", File.ReadAllText(prefs));
         Assert.Contains("RunToSpace=1", File.ReadAllText(prefs));
 
-        output = Android(abort, 14f, Run.Prefs("RondoScore=239", "LastRondoScore=239", "TopRondoScore=239", "ItemRunToSpace=1"));
+        output = Run.Android(abort, 14f, Run.Prefs("RondoScore=239", "LastRondoScore=239", "TopRondoScore=239", "ItemRunToSpace=1"));
 
         Assert.Contains("dialog \"World 2 cleared\": \"Unlocked [Power kick] in the menu\" [Close]", output);
         Assert.Equal(1, GameState.nPowerKick);
@@ -107,9 +99,9 @@ public class PlayScreenTests
     [Fact]
     public void PastThreeHundredAndSixtyTheGameAsksForARating()
     {
-        string[] abort = Joined(IntoWorldTwo, new[] { "11 click OnButtonPause", "11.5 click OnButtonAbort", "13 dialog RATED" });
+        string[] abort = Run.Joined(IntoWorldTwo, new[] { "11 click OnButtonPause", "11.5 click OnButtonAbort", "13 dialog RATED" });
 
-        string output = Android(abort, 14f, Run.Prefs("RondoScore=359", "LastRondoScore=359", "TopRondoScore=359", "ItemRunToSpace=1", "ItemPowerKick=1"));
+        string output = Run.Android(abort, 14f, Run.Prefs("RondoScore=359", "LastRondoScore=359", "TopRondoScore=359", "ItemRunToSpace=1", "ItemPowerKick=1"));
 
         Assert.Contains("dialog \"Rate us\"", output);
         Assert.Equal(1, GameState.nReview);
@@ -133,7 +125,7 @@ public class PlayScreenTests
     [Fact]
     public void TraceOnShowsTheStrokeOfAKick()
     {
-        string output = Android(Joined(new[] { "0.8 click OnButtonTrace" }, ThroughBall), 6.3f, Run.NewPrefs());
+        string output = Run.Android(Run.Joined(new[] { "0.8 click OnButtonTrace" }, ThroughBall), 6.3f, Run.NewPrefs());
 
         Assert.Contains("canvas cvsTrace on", output);
         Assert.True(Run.Field<GameObject>(Run.Play, "m_planeCursorTrace").GetComponent<Renderer>().enabled);
@@ -143,7 +135,7 @@ public class PlayScreenTests
     [Fact]
     public void RecordingRunsFromTheFirstCommandAndReplays()
     {
-        string output = Android(Joined(new[] { "0.8 click OnButtonRec" }, ThroughBall, new[] { "7 click OnButtonPause", "8 click OnButtonRecPlay" }), 8.5f,
+        string output = Run.Android(Run.Joined(new[] { "0.8 click OnButtonRec" }, ThroughBall, new[] { "7 click OnButtonPause", "8 click OnButtonRecPlay" }), 8.5f,
             Run.Prefs("Rec=0", "RondoScore=30", "LastRondoScore=30", "TopRondoScore=30"));
 
         Assert.Equal(2, GameState.nRec);
@@ -158,15 +150,15 @@ public class PlayScreenTests
     [Fact]
     public void AnAdShowsAfterAClearedRoundAndTheMusicComesBack()
     {
-        string[] clear = Joined(Start, Run.Flick(3f, 0f, 0f, 0f, 7f));
-        string output = Android(clear, 9f, Run.Prefs("RondoScore=129", "LastRondoScore=129", "TopRondoScore=129", "AdSlotPrimary=2"));
+        string[] clear = Run.Joined(Run.Start, Run.Flick(3f, 0f, 0f, 0f, 7f));
+        string output = Run.Android(clear, 9f, Run.Prefs("RondoScore=129", "LastRondoScore=129", "TopRondoScore=129", "AdSlotPrimary=2"));
 
         string afterAd = output.Split("ad (AppLovin): interstitial shown")[1];
         Assert.StartsWith("audio stop", afterAd.Split('\n')[1].Substring(10));
         Assert.Contains("ad (AppLovin): interstitial closed", afterAd);
         Assert.Contains("audio play", afterAd.Split("interstitial closed")[1]);
 
-        Assert.DoesNotContain("ad (", Android(clear, 9f, Run.Prefs("RondoScore=129", "LastRondoScore=129", "TopRondoScore=129", "AdSlotPrimary=2", "RemoveAds=1")));
+        Assert.DoesNotContain("ad (", Run.Android(clear, 9f, Run.Prefs("RondoScore=129", "LastRondoScore=129", "TopRondoScore=129", "AdSlotPrimary=2", "RemoveAds=1")));
     }
 
     // The camera takes the kick-off look before the first touch, the player's look in play, and the
@@ -174,7 +166,7 @@ public class PlayScreenTests
     [Fact]
     public void TheCameraFollowsTheLookOfEachPhase()
     {
-        Android(Joined(Start, Run.Flick(3f, 0f, 0f, -3f, -3f)), 3.5f, Run.Prefs("RondoScore=240", "LastRondoScore=240", "TopRondoScore=240"));
+        Run.Android(Run.Joined(Run.Start, Run.Flick(3f, 0f, 0f, -3f, -3f)), 3.5f, Run.Prefs("RondoScore=240", "LastRondoScore=240", "TopRondoScore=240"));
         Assert.Equal(16, Run.Field<int>(Run.Play, "m_nLook"));
 
         Run.More(null, 2.5f);

@@ -7,21 +7,13 @@ using Xunit;
 // the rounds. The scenarios play by touch over ground points unless they say otherwise.
 public class RondoTests
 {
-    static string[] Joined(params string[][] parts) { return parts.SelectMany(p => p).ToArray(); }
-
-    static readonly string[] Start = { "1 click OnButtonPlay" };
 
     // Score 240 fields three attackers against one defender: the kicker at the ball, team-mates
     // near (-7.6, 7.6) and (-7.6, -7.6).
-    static readonly string[] ThreePasses = Joined(Start,
+    static readonly string[] ThreePasses = Run.Joined(Run.Start,
         Run.Flick(3f, 0f, 0f, -7.5f, 7.5f),
         Run.Flick(5.6f, -10f, 10f, -8.5f, -5f),
         Run.Flick(8f, -8f, -6f, 3f, 0f));
-
-    static string Android(string[] input, float seconds, string prefs)
-    {
-        return Run.Script(input, "--seconds", seconds.ToString(System.Globalization.CultureInfo.InvariantCulture), "--platform", "Android", "--prefs", prefs);
-    }
 
     [Fact]
     public void TheStageSelectMovesWorldAndLevelAsFarAsTheTopScoreAllows()
@@ -44,7 +36,7 @@ public class RondoTests
     [Fact]
     public void PlayStartsRoundOneWithItsHintsAndRunsAMinuteUntouched()
     {
-        string output = Run.Script(Start, "--seconds", "61");
+        string output = Run.Script(Run.Start, "--seconds", "61");
 
         Assert.Contains("text cvsWarmup/txtStage \"1-1\"", output);
         Assert.Contains("text cvsWarmup/txtStage on", output);
@@ -69,7 +61,7 @@ public class RondoTests
     [Fact]
     public void AFlickIsAKickFromTheGestureToTheBall()
     {
-        Run.Script(Joined(Start, Run.Flick(6f, 0f, 0f, 0f, 7f)), "--seconds", "6.3", "--platform", "Android");
+        Run.Script(Run.Joined(Run.Start, Run.Flick(6f, 0f, 0f, 0f, 7f)), "--seconds", "6.3", "--platform", "Android");
 
         Play.PLAYER kicker = Run.Player(0, Run.Field<Play.TEAM[]>(Run.Play, "m_team_")[0].nSel);
         Assert.Equal(Play.PLAYER.STATE.SHOOT, kicker.nState);
@@ -89,7 +81,7 @@ public class RondoTests
     [Fact]
     public void TheMouseAimsAndKicks()
     {
-        string output = Run.Script(Joined(Start, new[] { "6 mouse down 0", "6.1 mouse move 0 0.92", "6.15 mouse move 0 0.92",
+        string output = Run.Script(Run.Joined(Run.Start, new[] { "6 mouse down 0", "6.1 mouse move 0 0.92", "6.15 mouse move 0 0.92",
             "6.2 mouse move 0 0.92", "6.25 mouse move 0 0.92", "6.4 mouse up 0" }), "--seconds", "8");
 
         Assert.Equal(2, GameState.nOperation);
@@ -102,7 +94,7 @@ public class RondoTests
     [Fact]
     public void AThroughBallClearsTheRoundAndTheNextOneLoads()
     {
-        string output = Android(Joined(Start, Run.Flick(6f, 0f, 0f, 0f, 7f)), 9f, Run.NewPrefs());
+        string output = Run.Android(Run.Joined(Run.Start, Run.Flick(6f, 0f, 0f, 0f, 7f)), 9f, Run.NewPrefs());
 
         Assert.Contains("text cvsPoint/txtPointThrough_ on", output);
         Assert.Contains("audio sound Explosives-IntoTheLilt", output);
@@ -123,7 +115,7 @@ public class RondoTests
     [Fact]
     public void ThreePassesScoreThree()
     {
-        string output = Android(ThreePasses, 11f, Run.Prefs("RondoScore=240", "LastRondoScore=240", "TopRondoScore=240"));
+        string output = Run.Android(ThreePasses, 11f, Run.Prefs("RondoScore=240", "LastRondoScore=240", "TopRondoScore=240"));
 
         Assert.Contains("text cvsWarmup/txtScore \"241\"", output);
         Assert.Contains("text cvsWarmup/txtScore \"242\"", output);
@@ -138,7 +130,7 @@ public class RondoTests
     public void ADefenderWinningTheBallEndsTheRoundOnTheResultPanel()
     {
         string prefs = Run.Prefs("RondoScore=240", "LastRondoScore=240", "TopRondoScore=240");
-        string output = Android(Joined(Start, Run.Flick(3f, 0f, 0f, -3f, -3f)), 11f, prefs);
+        string output = Run.Android(Run.Joined(Run.Start, Run.Flick(3f, 0f, 0f, -3f, -3f)), 11f, prefs);
 
         Assert.Contains("text cvsWarmup/txtScore \"241\"", output);
         // The defender dribbles the ball he wins: only the attackers' pass was a kick.
@@ -159,16 +151,16 @@ public class RondoTests
     [Fact]
     public void PlayOnTheResultPanelRetries()
     {
-        string[] kickOut = Joined(Start, Run.Flick(3f, 0f, 0f, 8f, 0f), new[] { "9 click OnButtonPlay" });
+        string[] kickOut = Run.Joined(Run.Start, Run.Flick(3f, 0f, 0f, 8f, 0f), new[] { "9 click OnButtonPlay" });
 
-        string output = Android(kickOut, 11f, Run.Prefs("RondoScore=250", "LastRondoScore=250", "TopRondoScore=250"));
+        string output = Run.Android(kickOut, 11f, Run.Prefs("RondoScore=250", "LastRondoScore=250", "TopRondoScore=250"));
 
         Assert.Contains("canvas cvsScore_4_1 on", output);
         Assert.Equal(250, GameState.nRondoScore);
         Assert.Equal(1, g_play.nTime);
         Assert.Equal("canvas cvsWarmup_1 off", output.Split('\n').Last(l => l.Contains("canvas cvsWarmup_1")).Substring(10));
 
-        output = Android(kickOut, 11f, Run.Prefs("RondoScore=240", "LastRondoScore=240", "TopRondoScore=240"));
+        output = Run.Android(kickOut, 11f, Run.Prefs("RondoScore=240", "LastRondoScore=240", "TopRondoScore=240"));
 
         Assert.Equal(240, GameState.nRondoScore);
         Assert.Equal("canvas cvsWarmup_1 on", output.Split('\n').Last(l => l.Contains("canvas cvsWarmup_1")).Substring(10));
@@ -180,7 +172,7 @@ public class RondoTests
     [Fact]
     public void ATapIsADribbleTouch()
     {
-        Android(Joined(Start, new[] { "6 touch began at 0 -3", "6.1 touch ended at 0 -3" }), 6.3f,
+        Run.Android(Run.Joined(Run.Start, new[] { "6 touch began at 0 -3", "6.1 touch ended at 0 -3" }), 6.3f,
             Run.Prefs("RondoScore=10", "LastRondoScore=10", "TopRondoScore=10"));
 
         Play.PLAYER player = Run.Player(0, Run.Field<Play.TEAM[]>(Run.Play, "m_team_")[0].nSel);
@@ -200,7 +192,7 @@ public class RondoTests
     [Fact]
     public void TheTutorialGatesTheFirstCommandAndShowsItsHintsUntilTheFirstTouch()
     {
-        string output = Android(Joined(Start, Run.Flick(3f, 0f, 0f, 0f, 7f), new[] { "6 touch began at 0 -3", "6.1 touch ended at 0 -3" }), 7f, Run.NewPrefs());
+        string output = Run.Android(Run.Joined(Run.Start, Run.Flick(3f, 0f, 0f, 0f, 7f), new[] { "6 touch began at 0 -3", "6.1 touch ended at 0 -3" }), 7f, Run.NewPrefs());
 
         Assert.DoesNotContain("audio sound", output);
         Assert.False(Run.Field<bool>(Run.Play, "m_bFirstInput"));
@@ -218,7 +210,7 @@ public class RondoTests
     [Fact]
     public void AKnockedDownDefenderGetsUpAgain()
     {
-        Android(Joined(Start, Run.Flick(6f, 0f, 0f, 0f, 7f)), 8f, Run.NewPrefs());
+        Run.Android(Run.Joined(Run.Start, Run.Flick(6f, 0f, 0f, 0f, 7f)), 8f, Run.NewPrefs());
 
         Assert.Contains(new[] { Run.Player(1, 0), Run.Player(1, 1) }, p => p.nState == Play.PLAYER.STATE.RELEASED2 && p.bStateSub_[4]);
 

@@ -41,6 +41,16 @@ static class Run
         return file;
     }
 
+    public static readonly string[] Start = { "1 click OnButtonPlay" };
+
+    public static string[] Joined(params string[][] parts) { return parts.SelectMany(p => p).ToArray(); }
+
+    // A run played by touch, with its own saved prefs.
+    public static string Android(string[] input, float seconds, string prefs)
+    {
+        return Script(input, "--seconds", seconds.ToString(System.Globalization.CultureInfo.InvariantCulture), "--platform", "Android", "--prefs", prefs);
+    }
+
     // A finger flicked over the ground from one point to another in a fifth of a second.
     public static string[] Flick(float time, float x0, float z0, float x1, float z1)
     {
