@@ -45,9 +45,8 @@ sealed class InputScript
         if (m_touch.HasValue)
         {
             Touch t = m_touch.Value;
-            if (t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled) m_touch = null;
-            else t.phase = TouchPhase.Stationary;
-            if (m_touch.HasValue) m_touch = t;
+            if (t.phase == TouchPhase.Ended) m_touch = null;
+            else m_touch = new Touch { position = t.position, phase = TouchPhase.Stationary };
         }
         while (m_next < m_events.Count && m_events[m_next].Key <= now + 0.0001f)
         {
@@ -120,10 +119,11 @@ sealed class InputScript
     {
         foreach (GameObject root in EngineLoop.Roots())
         {
+            if (root.m_persistent) continue;
             foreach (MonoBehaviour mb in root.m_components.OfType<MonoBehaviour>())
             {
                 MethodInfo m = mb.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-                if (m == null || root.m_persistent) continue;
+                if (m == null) continue;
                 EngineLoop.Show("click " + handler);
                 EngineLoop.Invoke(mb, handler, null);
                 return;

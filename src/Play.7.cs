@@ -608,23 +608,30 @@ public partial class Play : MonoBehaviour {
 
         if (bStateDef)
         {
-
-            // The target is always 10 ahead toward the intercept, so nSpeed works out to 4.
-            pos = (Vector2)m_player_[n, aiState.nPlayer].pos + GetUnitVector(GetAngle(m_player_[n, aiState.nPlayer].pos, aiState.pos)) * 10f;
-            input.nX = (int)pos.x;
-            input.nY = (int)pos.y;
-            input.nState = (int)STATE_INPUT.RECEIVE;
-            input.nDribbleAngle = (int)(GetAngle(m_player_[n, aiState.nPlayer].pos, pos) * 40.743664f);
-            input.nVAngle = (int)VANGLE.LOW;
-            input.nSpeed = Max(1, Min(15, (int)(GetLength((Vector2)m_player_[n, aiState.nPlayer].pos, pos) / 2.5f)));
-            input.nPlayer = aiState.nPlayer;
-            m_team_[n].nCatchAuto = Define.nDummyNone;
-            m_team_[n].bDribbleAuto = false;
-
-            m_team_[n].nComPlay = 1;
+            SetComInputReceive(ref input, n, aiState.nPlayer, aiState.pos);
         }
 
         return 0;
+    }
+
+    /// <summary>
+    /// The receive input that sends player nPlayer toward posTo to meet the ball.
+    /// </summary>
+    void SetComInputReceive(ref INPUTDATA input, int n, int nPlayer, Vector2 posTo)
+    {
+        // The target is always 10 ahead toward the intercept, so nSpeed works out to 4.
+        Vector2 pos = (Vector2)m_player_[n, nPlayer].pos + GetUnitVector(GetAngle(m_player_[n, nPlayer].pos, posTo)) * 10f;
+        input.nX = (int)pos.x;
+        input.nY = (int)pos.y;
+        input.nState = (int)STATE_INPUT.RECEIVE;
+        input.nDribbleAngle = (int)(GetAngle(m_player_[n, nPlayer].pos, pos) * 40.743664f);
+        input.nVAngle = (int)VANGLE.LOW;
+        input.nSpeed = Max(1, Min(15, (int)(GetLength((Vector2)m_player_[n, nPlayer].pos, pos) / 2.5f)));
+        input.nPlayer = nPlayer;
+        m_team_[n].nCatchAuto = Define.nDummyNone;
+        m_team_[n].bDribbleAuto = false;
+
+        m_team_[n].nComPlay = 1;
     }
 
     /// <summary>
@@ -661,18 +668,7 @@ public partial class Play : MonoBehaviour {
             return;
         }
 
-        pos = (Vector2)m_player_[n, nPlayer].pos + GetUnitVector(GetAngle(m_player_[n, nPlayer].pos, posMeet)) * 10f;
-        input.nX = (int)pos.x;
-        input.nY = (int)pos.y;
-        input.nState = (int)STATE_INPUT.RECEIVE;
-        input.nDribbleAngle = (int)(GetAngle(m_player_[n, nPlayer].pos, pos) * 40.743664f);
-        input.nVAngle = (int)VANGLE.LOW;
-        input.nSpeed = Max(1, Min(15, (int)(GetLength((Vector2)m_player_[n, nPlayer].pos, pos) / 2.5f)));
-        input.nPlayer = nPlayer;
-        m_team_[n].nCatchAuto = Define.nDummyNone;
-        m_team_[n].bDribbleAuto = false;
-
-        m_team_[n].nComPlay = 1;
+        SetComInputReceive(ref input, n, nPlayer, posMeet);
     }
 
     /// <summary>
@@ -683,15 +679,7 @@ public partial class Play : MonoBehaviour {
     /// </summary>
     void GetComInputDataSetplayed(ref INPUTDATA input, int n)
     {
-        input.nState = (int)INPUT.PLAYERSELL;
-        input.nPlayer = Define.nDummyNone;
-        // As there, two or fewer opponents also allow -1, no mark.
-        int nMin = (m_nPlayerCount2_[Inv(n)] <= 2 ? -1 : 0);
-        input.nVAngle = UnityEngine.Random.Range(nMin, m_nPlayerCount2_[Inv(n)]);
-        input.nSpeed = UnityEngine.Random.Range(nMin, m_nPlayerCount2_[Inv(n)]);
-        input.nCurve = UnityEngine.Random.Range(nMin, m_nPlayerCount2_[Inv(n)]);
-        input.nDrive = UnityEngine.Random.Range(nMin, m_nPlayerCount2_[Inv(n)]);
-        input.nIAngle = UnityEngine.Random.Range(nMin, m_nPlayerCount2_[Inv(n)]);
+        SetComInputMarking(ref input, n);
     }
 
     int GetAiValueRunEnd(ref INPUTDATA input, int n)

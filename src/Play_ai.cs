@@ -277,25 +277,7 @@ public partial class Play : MonoBehaviour {
                             // leave it alone.
                             if (m_timeMarking != m_timeLastBallTouch) {
                                 m_timeMarking = m_timeLastBallTouch;
-                                input.nState = 3;
-                                input.nPlayer = -1;
-                                // Random.Range with int arguments excludes the maximum. With two
-                                // or fewer opponents each value lies in -1..count-1, so -1 can be
-                                // drawn. Otherwise it lies in 0..count-1.
-                                if (m_nPlayerCount2_[Inv(n)] <= 2) {
-                                    input.nVAngle = UnityEngine.Random.Range(-1, m_nPlayerCount2_[Inv(n)]);
-                                    input.nSpeed = UnityEngine.Random.Range(-1, m_nPlayerCount2_[Inv(n)]);
-                                    input.nCurve = UnityEngine.Random.Range(-1, m_nPlayerCount2_[Inv(n)]);
-                                    input.nDrive = UnityEngine.Random.Range(-1, m_nPlayerCount2_[Inv(n)]);
-                                    input.nIAngle = UnityEngine.Random.Range(-1, m_nPlayerCount2_[Inv(n)]);
-                                }
-                                else {
-                                    input.nVAngle = UnityEngine.Random.Range(0, m_nPlayerCount2_[Inv(n)]);
-                                    input.nSpeed = UnityEngine.Random.Range(0, m_nPlayerCount2_[Inv(n)]);
-                                    input.nCurve = UnityEngine.Random.Range(0, m_nPlayerCount2_[Inv(n)]);
-                                    input.nDrive = UnityEngine.Random.Range(0, m_nPlayerCount2_[Inv(n)]);
-                                    input.nIAngle = UnityEngine.Random.Range(0, m_nPlayerCount2_[Inv(n)]);
-                                }
+                                SetComInputMarking(ref input, n);
                             }
                         }
                     }
@@ -337,6 +319,32 @@ public partial class Play : MonoBehaviour {
                 m_nAiCalc = 5;
                 m_nAiIndex = 0;
             }
+        }
+    }
+
+    /// <summary>
+    /// The random marking input: each value is the opponent a defender marks.
+    /// </summary>
+    void SetComInputMarking(ref INPUTDATA input, int n)
+    {
+        input.nState = 3;
+        input.nPlayer = -1;
+        // Random.Range with int arguments excludes the maximum. With two
+        // or fewer opponents each value lies in -1..count-1, so -1 can be
+        // drawn. Otherwise it lies in 0..count-1.
+        if (m_nPlayerCount2_[Inv(n)] <= 2) {
+            input.nVAngle = UnityEngine.Random.Range(-1, m_nPlayerCount2_[Inv(n)]);
+            input.nSpeed = UnityEngine.Random.Range(-1, m_nPlayerCount2_[Inv(n)]);
+            input.nCurve = UnityEngine.Random.Range(-1, m_nPlayerCount2_[Inv(n)]);
+            input.nDrive = UnityEngine.Random.Range(-1, m_nPlayerCount2_[Inv(n)]);
+            input.nIAngle = UnityEngine.Random.Range(-1, m_nPlayerCount2_[Inv(n)]);
+        }
+        else {
+            input.nVAngle = UnityEngine.Random.Range(0, m_nPlayerCount2_[Inv(n)]);
+            input.nSpeed = UnityEngine.Random.Range(0, m_nPlayerCount2_[Inv(n)]);
+            input.nCurve = UnityEngine.Random.Range(0, m_nPlayerCount2_[Inv(n)]);
+            input.nDrive = UnityEngine.Random.Range(0, m_nPlayerCount2_[Inv(n)]);
+            input.nIAngle = UnityEngine.Random.Range(0, m_nPlayerCount2_[Inv(n)]);
         }
     }
 

@@ -66,8 +66,7 @@ public class RondoTests
         Play.PLAYER kicker = Run.Player(0, Run.Field<Play.TEAM[]>(Run.Play, "m_team_")[0].nSel);
         Assert.Equal(Play.PLAYER.STATE.SHOOT, kicker.nState);
         Assert.InRange(kicker.posKickTo.y, 5f, 10f);
-        int timeKick = Run.Player(0, Run.Field<Play.TEAM[]>(Run.Play, "m_team_")[0].nSel).timeAnimKick;
-        Assert.InRange(timeKick - Run.Field<int>(Run.Play, "m_time"), 0, 1500);
+        Assert.InRange(kicker.timeAnimKick - Run.Field<int>(Run.Play, "m_time"), 0, 1500);
         Assert.Equal(15, Run.Field<int>(Run.Play, "m_nMode"));
 
         string output = Run.More(null, 1f);

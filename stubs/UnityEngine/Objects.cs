@@ -569,7 +569,7 @@ namespace UnityEngine
     // local +z; the ray through a screen point and the screen point of a world point are inverses.
     public sealed class Camera : Behaviour
     {
-        internal float m_fieldOfView = 60f;
+        const float FieldOfView = 60f;
 
         public static Camera main
         {
@@ -580,7 +580,7 @@ namespace UnityEngine
             }
         }
 
-        float TanHalf { get { return (float)Math.Tan(m_fieldOfView * Mathf.Deg2Rad / 2f); } }
+        float TanHalf { get { return (float)Math.Tan(FieldOfView * Mathf.Deg2Rad / 2f); } }
         float Aspect { get { return (float)Screen.width / Screen.height; } }
 
         public Ray ScreenPointToRay(Vector3 pos)
