@@ -759,7 +759,7 @@ public partial class Play : MonoBehaviour
 			if (g_.nRemoveAds != 1) {
 				if (g_.AdSlotPrimary > 0 || g_.AdSlotSecondary > 0) {
 					if (g_.nRondoScore > 120 && g_play.nTime != 7) {
-						// Ads wait until Max(nAd1, nAd2) seconds have passed since secStartInput.
+						// Ads wait until Max(AdSlotPrimary, AdSlotSecondary) seconds have passed since secStartInput.
 						// Showing a Unity ad pushes secStartInput 30 seconds ahead, which holds
 						// back the next ad.
 						if (g_.secStartInput + Max(g_.AdSlotPrimary, g_.AdSlotSecondary) < (int)Time.realtimeSinceStartup) {

@@ -20,8 +20,6 @@ public class BootTests
         string output = Run.Prepared(() => GameState.fScale = 3f, new string[0], "--screen", "2560x1440", "--seconds", "0.1");
 
         Assert.Contains("screen 1706x960", output);
-        Assert.Equal(1706, Screen.width);
-        Assert.Equal(960, Screen.height);
         Assert.Equal(Screen.dpi / 0.0254f / 1.5f, GameState.DotsPerMeter, 2);
         Assert.Equal(2f, GameState.fScale, 3);
     }

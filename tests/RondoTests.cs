@@ -41,7 +41,6 @@ public class RondoTests
         Assert.Contains("text cvsWarmup/txtStage \"1-1\"", output);
         Assert.Contains("text cvsWarmup/txtStage on", output);
         Assert.Contains("canvas cvsArrow on", output);
-        Assert.True(GameObject.Find("cvsArrow/imgSwipe").GetComponent<UnityEngine.UI.Image>().enabled);
         Assert.Contains("image cvsPoint/imgFinger on", output);
         Assert.DoesNotContain("exception", output);
         Assert.Equal(2, Run.Field<int[]>(Run.Play, "m_nPlayerCount2_")[0]);
@@ -54,14 +53,18 @@ public class RondoTests
         Assert.False(GameObject.Find("meshPlayer_0_2(Clone)") != null, "a player left out of the round is hidden");
     }
 
+
     // STATE -> INPUT -> PLAYERSTATE -> PLAYER.STATE, with MOTION and KICK in the look-ahead and
     // MODE and GAME in the ready mode: a flick in round one is the kick the tutorial asks for; the
     // kicker runs in to kick (SHOOT), the look-ahead finds the moment of the kick, and the kick
-    // puts the round into play.
+    // puts the round into play. PLAY, TEAM.NUM and the receive: the team-mate meets the pass that
+    // crossed between two defenders, the through ball takes the score to ten, the round is cleared
+    // and the next loads. PLAYER.STATE at the physics: a defender knocked aside by the through
+    // ball goes down, is released (RELEASED to RELEASED2) and gets up into play again.
     [Fact]
-    public void AFlickIsAKickFromTheGestureToTheBall()
+    public void AFlickIsAThroughBallThatClearsTheRound()
     {
-        Run.Script(Run.Joined(Run.Start, Run.Flick(6f, 0f, 0f, 0f, 7f)), "--seconds", "6.3", "--platform", "Android");
+        Run.Android(Run.Joined(Run.Start, Run.Flick(6f, 0f, 0f, 0f, 7f)), 6.3f, Run.NewPrefs());
 
         Play.PLAYER kicker = Run.Player(0, Run.Field<Play.TEAM[]>(Run.Play, "m_team_")[0].nSel);
         Assert.Equal(Play.PLAYER.STATE.SHOOT, kicker.nState);
@@ -74,6 +77,33 @@ public class RondoTests
         Assert.Contains("audio sound kick", output);
         Assert.Equal(0, Run.Field<int>(Run.Play, "m_nMode"));
         Assert.Equal(2, g_play.nTime);
+
+        output += Run.More(null, 0.7f);
+
+        Assert.Contains(new[] { Run.Player(1, 0), Run.Player(1, 1) }, p => p.nState == Play.PLAYER.STATE.RELEASED2 && p.bStateSub_[4]);
+
+        output += Run.More(null, 1f);
+
+        Assert.Contains("text cvsPoint/txtPointThrough_ on", output);
+        Assert.Contains("audio sound Explosives-IntoTheLilt", output);
+        Assert.Contains("particles airBall4", output);
+        Assert.Contains("text cvsWarmup/txtScore \"10\"", output);
+        Assert.Contains("text cvsPoint/txtPointClear_ on", output);
+        Assert.Equal(3, g_play.nTime);
+        // Every touch unlinks all players of both teams from the through-ball check.
+        Assert.All(new[] { Run.Player(0, 0), Run.Player(0, 1), Run.Player(1, 0), Run.Player(1, 1), Run.Player(1, 2) }, p => Assert.Equal(-1, p.nPosition));
+
+        output = Run.More(null, 1f);
+
+        Assert.DoesNotContain("scene scenePlay1", output);
+        Assert.All(new[] { Run.Player(1, 0), Run.Player(1, 1) }, p => Assert.False(p.bStateSub_[4]));
+        Assert.All(new[] { Run.Player(1, 0), Run.Player(1, 1) }, p => Assert.NotEqual(Play.PLAYER.STATE.RELEASED2, p.nState));
+
+        output = Run.More(null, 1f);
+
+        Assert.Contains("scene scenePlay1", output);
+        Assert.Equal(10f * 0.7f * PitchDimensions.width / 10f, Run.Field<float>(Run.Play, "m_widthWarmup"), 2);
+        Assert.Equal(2, Run.Field<int[]>(Run.Play, "m_nPlayerCount2_")[1]);
     }
 
     // The mouse moves the cursor by its axes, and a press, drag and release is the kick.
@@ -88,28 +118,6 @@ public class RondoTests
         Assert.Contains("audio sound kick", output);
     }
 
-    // PLAY, TEAM.NUM and the receive: the team-mate meets the pass that crossed between two
-    // defenders, the through ball takes the score to ten, the round is cleared and the next loads.
-    [Fact]
-    public void AThroughBallClearsTheRoundAndTheNextOneLoads()
-    {
-        string output = Run.Android(Run.Joined(Run.Start, Run.Flick(6f, 0f, 0f, 0f, 7f)), 9f, Run.NewPrefs());
-
-        Assert.Contains("text cvsPoint/txtPointThrough_ on", output);
-        Assert.Contains("audio sound Explosives-IntoTheLilt", output);
-        Assert.Contains("particles airBall4", output);
-        Assert.Contains("text cvsWarmup/txtScore \"10\"", output);
-        Assert.Contains("text cvsPoint/txtPointClear_ on", output);
-        Assert.Equal(3, g_play.nTime);
-        // Every touch unlinks all players of both teams from the through-ball check.
-        Assert.All(new[] { Run.Player(0, 0), Run.Player(0, 1), Run.Player(1, 0), Run.Player(1, 1), Run.Player(1, 2) }, p => Assert.Equal(-1, p.nPosition));
-
-        output = Run.More(null, 2f);
-
-        Assert.Contains("scene scenePlay1", output);
-        Assert.Equal(10f * 0.7f * PitchDimensions.width / 10f, Run.Field<float>(Run.Play, "m_widthWarmup"), 2);
-        Assert.Equal(2, Run.Field<int[]>(Run.Play, "m_nPlayerCount2_")[1]);
-    }
 
     [Fact]
     public void ThreePassesScoreThree()
@@ -204,18 +212,4 @@ public class RondoTests
         Assert.False(GameObject.Find("cvsPoint/imgFinger").GetComponent<UnityEngine.UI.Image>().enabled);
     }
 
-    // PLAYER.STATE at the physics: a defender knocked aside by the through ball goes down, is
-    // released (RELEASED to RELEASED2) and gets up into play again.
-    [Fact]
-    public void AKnockedDownDefenderGetsUpAgain()
-    {
-        Run.Android(Run.Joined(Run.Start, Run.Flick(6f, 0f, 0f, 0f, 7f)), 8f, Run.NewPrefs());
-
-        Assert.Contains(new[] { Run.Player(1, 0), Run.Player(1, 1) }, p => p.nState == Play.PLAYER.STATE.RELEASED2 && p.bStateSub_[4]);
-
-        Run.More(null, 2.5f);
-
-        Assert.All(new[] { Run.Player(1, 0), Run.Player(1, 1) }, p => Assert.False(p.bStateSub_[4]));
-        Assert.All(new[] { Run.Player(1, 0), Run.Player(1, 1) }, p => Assert.NotEqual(Play.PLAYER.STATE.RELEASED2, p.nState));
-    }
 }

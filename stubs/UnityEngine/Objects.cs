@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's object model (UnityEngine.Object, GameObject, Component, Transform,
 // Behaviour, MonoBehaviour and the components the game reaches): names, parent/child paths, transforms,
-// activation, Instantiate, Destroy, DontDestroyOnLoad and FindObjectOfType. Scenes are not written:
+// activation, Instantiate, DontDestroyOnLoad and FindObjectOfType. Scenes are not written:
 // GameObject.Find makes the object at a path on its first lookup, and GetComponent adds a component
 // the object lacks. It is not an engine rebuild.
 using System;
@@ -36,25 +36,18 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
-            GameObject source = original as GameObject ?? ((Component)original).gameObject;
-            GameObject copy = source.Clone(null);
+            GameObject source = (GameObject)original;
+            GameObject copy = source.Clone();
             copy.name = source.name + "(Clone)";
             copy.transform.position = position;
             copy.transform.rotation = rotation;
             copy.Awaken();
-            return original is Component c ? (Object)copy.GetExisting(c.GetType()) : copy;
-        }
-
-        public static void Destroy(Object obj)
-        {
-            if (obj is GameObject go) go.DestroyNow();
-            else if (obj is Component c) c.DestroyComponent();
+            return copy;
         }
 
         public static void DontDestroyOnLoad(Object target)
         {
-            GameObject go = target as GameObject ?? ((Component)target).gameObject;
-            go.transform.root.gameObject.m_persistent = true;
+            ((GameObject)target).transform.root.gameObject.m_persistent = true;
         }
 
         public static Object FindObjectOfType(Type type)
@@ -222,24 +215,12 @@ namespace UnityEngine
         public Light light { get { return GetComponent<Light>(); } }
         public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }
 
-        internal GameObject Clone(Transform parent)
+        // A prefab is a blank: its copy is an object with its transform.
+        internal GameObject Clone()
         {
             GameObject copy = new GameObject(name, false);
-            if (parent != null) copy.transform.SetParentKeepLocal(parent);
             copy.m_activeSelf = m_activeSelf;
             copy.transform.CopyLocal(m_transform);
-            foreach (Component c in m_components)
-            {
-                if (c is Transform || c.m_destroyed) continue;
-                Component cc = c.CloneComponent();
-                cc.Attach(copy);
-                copy.m_components.Add(cc);
-                if (cc is MonoBehaviour mb) EngineLoop.AddBehaviour(mb);
-            }
-            foreach (Transform child in m_transform.m_children)
-            {
-                child.gameObject.Clone(copy.transform);
-            }
             return copy;
         }
 
@@ -274,14 +255,6 @@ namespace UnityEngine
         {
             get { return m_gameObject.name; }
             set { m_gameObject.name = value; }
-        }
-
-        internal virtual Component CloneComponent() { return (Component)MemberwiseClone(); }
-
-        internal void DestroyComponent()
-        {
-            m_destroyed = true;
-            m_gameObject.m_components.Remove(this);
         }
 
         // The object's path, as the screen prints it.
@@ -423,11 +396,6 @@ namespace UnityEngine
         {
             EngineLoop.StopRoutines(this, c => c.m_methodName == methodName);
         }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            EngineLoop.StopRoutines(this, c => c.m_routine == routine);
-        }
     }
 
     public sealed class Coroutine
@@ -436,7 +404,6 @@ namespace UnityEngine
         internal IEnumerator m_routine;
         internal string m_methodName;
         internal float m_resumeTime;
-        internal Coroutine m_waitFor;
         internal int m_lastFrame;
         internal bool m_done;
     }
@@ -459,13 +426,6 @@ namespace UnityEngine
         public Material material
         {
             get { return m_material ?? (m_material = new Material()); }
-        }
-
-        internal override Component CloneComponent()
-        {
-            Renderer r = (Renderer)base.CloneComponent();
-            r.m_material = null;
-            return r;
         }
     }
 
@@ -499,13 +459,6 @@ namespace UnityEngine
         Mesh m_mesh;
 
         public Mesh mesh { get { return m_mesh ?? (m_mesh = new Mesh()); } }
-
-        internal override Component CloneComponent()
-        {
-            MeshFilter f = (MeshFilter)base.CloneComponent();
-            f.m_mesh = null;
-            return f;
-        }
     }
 
     public sealed class Light : Behaviour { }

@@ -143,7 +143,7 @@ namespace UnityEngine
         // and loads as a blank prefab of that name.
         public static Object Load(string path)
         {
-            foreach (string ext in new[] { ".xml", ".txt", ".csv", ".json" })
+            foreach (string ext in new[] { ".xml", ".txt" })
             {
                 string file = Path.Combine(EngineLoop.ResourcesRoot, path + ext);
                 if (File.Exists(file)) return new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) };
@@ -189,7 +189,6 @@ namespace UnityEngine
 
         internal static int s_frame;
         internal static string s_pendingScene;
-        internal static string s_sceneName;
         internal static TextWriter Out = Console.Out;
         internal static string ResourcesRoot = Path.Combine(AppContext.BaseDirectory, "Resources");
         internal static Func<string, Type[]> SceneTable = name => null;
@@ -217,7 +216,6 @@ namespace UnityEngine
             s_dialogs.Clear();
             s_frame = 0;
             s_pendingScene = null;
-            s_sceneName = null;
             Random.s_random = new System.Random(0);
             Application.platform = RuntimePlatform.WindowsPlayer;
             Screen.s_width = 1280;
@@ -258,7 +256,6 @@ namespace UnityEngine
             }
             s_behaviours.RemoveAll(b => b.m_destroyed);
             s_coroutines.RemoveAll(c => c.m_owner.m_destroyed);
-            s_sceneName = name;
             Type[] scripts = SceneTable(name);
             Show("scene " + name + (scripts == null ? " (not in the scene table: loaded empty)" : ""));
             List<GameObject> made = new List<GameObject>();
@@ -407,7 +404,6 @@ namespace UnityEngine
             }
             object current = c.m_routine.Current;
             c.m_resumeTime = current is WaitForSeconds w ? Time.time + w.m_seconds : 0f;
-            c.m_waitFor = current as Coroutine;
         }
 
         static void RunCoroutines()
@@ -420,7 +416,6 @@ namespace UnityEngine
                     continue;
                 }
                 if (c.m_lastFrame == s_frame) continue;
-                if (c.m_waitFor != null && !c.m_waitFor.m_done) continue;
                 if (Time.time + 0.0001f < c.m_resumeTime) continue;
                 Advance(c);
             }
