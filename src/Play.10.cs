@@ -764,10 +764,10 @@ public partial class Play : MonoBehaviour
 			m_planeCursorDribbleRv_[i - 1].transform.position = new Vector3(m_player_[n, m_team_[n].nSel].pos.x + unit.x * (m_team_[n].inputNext_[i].nSpeed * 2.75f / 4f + 1), 0.05f, m_player_[n, m_team_[n].nSel].pos.y + unit.y * (m_team_[n].inputNext_[i].nSpeed * 2.75f / 4f + 1));
 			m_planeCursorDribbleRv_[i - 1].transform.rotation = qua1 * qua0;
 		}
-		if (m_team_[n].nNext <= 0) m_planeCursorDribbleRv_[0].GetComponent<Renderer>().enabled = false;
-		if (m_team_[n].nNext <= 1) m_planeCursorDribbleRv_[1].GetComponent<Renderer>().enabled = false;
-		if (m_team_[n].nNext <= 2) m_planeCursorDribbleRv_[2].GetComponent<Renderer>().enabled = false;
-		if (m_team_[n].nNext <= 3) m_planeCursorDribbleRv_[3].GetComponent<Renderer>().enabled = false;
+		if (m_team_[n].nNext <= 1) m_planeCursorDribbleRv_[0].GetComponent<Renderer>().enabled = false;
+		if (m_team_[n].nNext <= 2) m_planeCursorDribbleRv_[1].GetComponent<Renderer>().enabled = false;
+		if (m_team_[n].nNext <= 3) m_planeCursorDribbleRv_[2].GetComponent<Renderer>().enabled = false;
+		if (m_team_[n].nNext <= 4) m_planeCursorDribbleRv_[3].GetComponent<Renderer>().enabled = false;
 		
 		
 		//スプリント

@@ -193,7 +193,14 @@ public partial class Play : MonoBehaviour
 						if (m_posCursorSv2_[k].x == 1.0f)
 						{
 							v3 = (m_posCursor - m_posCursorSv_[k]) / (float)(sz + 1);
-							szap = (m_time - (int)m_posCursorSv2_[k].y) / (sz + 1);
+							// The time from slot k to now: the steps of the newer slots and this
+							// frame's.
+							szap = m_timeDelta;
+							for (j = 0; j < sz; j++)
+							{
+								szap += (int)m_posCursorSv2_[j].y;
+							}
+							szap /= sz + 1;
 							break;
 						}
 

@@ -531,7 +531,7 @@ public partial class Play : MonoBehaviour
 
 		// The result is the ray origin moved by distanceOrigin along the direction.
 		distanceOrigin =
-			-plane.distance - Vector3.Dot(plane.normal, ray.origin) / Vector3.Dot(plane.normal, ray.direction);
+			(-plane.distance - Vector3.Dot(plane.normal, ray.origin)) / Vector3.Dot(plane.normal, ray.direction);
 		result = ray.origin + distanceOrigin * ray.direction;
 		return result;
 	}

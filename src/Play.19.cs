@@ -496,7 +496,7 @@ public partial class Play : MonoBehaviour
             fAnimKickTime = pl.fAnimKickTime;
             nAnimTrack = pl.nAnimTrack;
             fAnimTime = pl.fAnimTime;
-            for( int b = 0; b < 6; ++b ) posPosition_[b] = pl.posPosition_[b];
+            for( int b = 0; b < 20; ++b ) posPosition_[b] = pl.posPosition_[b];
             // Copies into this player's own PLAYER_PARAM, so the two players never share one.
             param.Clone( ref pl.param );
         }
@@ -546,7 +546,7 @@ public partial class Play : MonoBehaviour
             fAnimKickTime = 0.0f;
             nAnimTrack = 0;
             fAnimTime = 0.0f;
-            for( int b = 0; b < 6; ++b ) posPosition_[b] = Vector2.zero;
+            for( int b = 0; b < 20; ++b ) posPosition_[b] = Vector2.zero;
             param.Initialize();
         }
     }

@@ -303,7 +303,7 @@ public partial class Play : MonoBehaviour
                 PitchDimensions.width = 24.5f; PitchDimensions.height = 36.399998f; PitchDimensions.lengthFreeKick = 3.2024999f; PitchDimensions.radiusCircle = 3.2024999f;
                 PitchDimensions.widthPenaltyArea = 14.1119995f; PitchDimensions.heightPenaltyArea = 5.775f;
                 PitchDimensions.widthGoalArea = 6.4119997f; PitchDimensions.heightGoalArea = 1.925f; PitchDimensions.lengthPenaltySpot = 3.85f;
-                PitchDimensions.widthWallArea = 24.5f; PitchDimensions.heightWallArea = 46.199997f; PitchDimensions.lengthWallArea = 150.0f;
+                PitchDimensions.widthWallArea = 24.5f; PitchDimensions.heightWallArea = 46.199997f; PitchDimensions.lengthWallArea = 1.5f;
                 PitchDimensions.widthGoal = 7.32f; PitchDimensions.heightGoal = 2.44f; PitchDimensions.lengthGoal = 2.44f;
                 break;
             case 0: // 小フィールド

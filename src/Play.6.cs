@@ -440,6 +440,6 @@ public partial class Play : MonoBehaviour {
     /// Sort order is by descending fSuccess, so the best option comes first.
     /// </summary>
     static int Compare(Autopilot a, Autopilot b) {
-        return (int)(b.fSuccess - a.fSuccess);
+        return b.fSuccess.CompareTo(a.fSuccess);
     }
 }

@@ -66,7 +66,7 @@ public partial class Play : MonoBehaviour {
                         angleTemp = GetLength(out pos2, pos + vecTemp * timeTemp, m_player_[(n + 1) % 2, i].pos, aiState.posPlayer_[(n + 1) % 2, i] + m_player_[(n + 1) % 2, i].move * 401f, true);
                     }
 
-                    if (Mathf.Abs(GetCalcAngle(GetAngle(pos, aiState.posPlayer_[(n + 1) % 2, i]) + GetAngle(vecTemp))) < Mathf.PI / 3f)
+                    if (Mathf.Abs(GetCalcAngle(GetAngle(pos, aiState.posPlayer_[(n + 1) % 2, i]) - GetAngle(vecTemp))) < Mathf.PI / 3f)
                     {
                         angleTemp *= 2f;
                     }

@@ -295,8 +295,8 @@ public partial class Play : MonoBehaviour {
 
 		ball.jump += ball.jump * Pow2(g_base.speedBallDownAir) * timeDelta * Mathf.Cos(direction);
 		ball.jump -= g_base.speedBallFall * timeDelta;
-		if (ball.pos.y > 0.5f) {
-			// Drive pulls the ball down only while pos.y is past 0.5.
+		if (ball.pos.z > 0.5f) {
+			// Drive pulls the ball down only while it is higher than 0.5.
 			ball.jump -= ball.drive / 2000f / 16f;
 		}
 

@@ -64,7 +64,7 @@ public partial class Play : MonoBehaviour {
 					GetLength((Vector2)ball.pos + ball.vec * ball.speed,pos2) < ball.speed)){
 					// 角度計算
 					// 交点からの距離
-					float length2 = Mathf.Sqrt(Pow2(rv) + Pow2(GetLength(pos, pos2)));
+					float length2 = Mathf.Sqrt(Pow2(rv) - Pow2(GetLength(pos, pos2)));
 					Vector2 pos4;
 					pos4.x = pos2.x + length2 * ball.vec.x;
 					pos4.y = pos2.y + length2 * ball.vec.y;

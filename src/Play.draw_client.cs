@@ -584,9 +584,9 @@ public partial class Play : MonoBehaviour
         //スライディングだった場合は足音を出す
         if (player.nAnimMotion == 20 || player.nAnimMotion == 35)
         {
-            // The sound plays only in the first step after the kick time, not on every step of the
+            // The sound plays only in the step that reaches the kick time, not on every step of the
             // slide.
-            if (player.timeAnimKick < m_time && m_time - player.timeAnimKick < m_timeDelta)
+            if (player.timeAnimKick <= m_time && m_time - player.timeAnimKick < m_timeDelta)
             {
                 AudioManager.Instance.PlaySE("sliding");
             }

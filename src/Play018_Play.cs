@@ -762,7 +762,7 @@ partial class Play : MonoBehaviour
 							aiState.posPlayer_[(n + 1) % 2, j] + m_player_[(n + 1) % 2, j].move * 401,
 							true);
 				}
-				if(Mathf.Abs(GetCalcAngle(GetAngle(apos, aiState.posPlayer_[(n + 1) % 2, j]) + GetAngle(type))) < Mathf.PI / 3)
+				if(Mathf.Abs(GetCalcAngle(GetAngle(apos, aiState.posPlayer_[(n + 1) % 2, j]) - GetAngle(type))) < Mathf.PI / 3)
 				{
 					t *= 2;
 				}

@@ -639,9 +639,9 @@ public class scriptMenu : MonoBehaviour
 			break;
 		case 6:
 			// When the final is decided, the finalist who lost is hidden. Which tile to hide is
-			// chosen by side: a left win hides imgTeamWin4. The cup then switches to its second
+			// chosen by side: a left win hides imgTeamWin5. The cup then switches to its second
 			// image.
-			if (bWin) {
+			if (!bWin) {
 				GameObject.Find ("cvsStage/imgTeamWin4").GetComponent<Image> ().enabled = false;
 				GameObject.Find ("cvsStage/imgTeamWin4/txtTeam").GetComponent<Text> ().enabled = false;
 			} else {

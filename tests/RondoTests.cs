@@ -118,6 +118,38 @@ public class RondoTests
         Assert.Contains("audio sound kick", output);
     }
 
+    // A left press dropped for a right one in the same frame leaves the newest samples unpressed;
+    // the release that follows rewrites them as one straight stroke from the older pressed sample,
+    // each with the average frame step of that time.
+    [Fact]
+    public void AReleaseRewritesTheUnpressedSamplesWithFrameSteps()
+    {
+        Run.Script(Run.Joined(Run.Start, new[] { "6 mouse down 0", "6.1 mouse move 0 0.92", "6.2 mouse move 0 0.92", "6.4 mouse up 0",
+            "6.5 mouse down 1", "6.5 mouse down 0", "6.55 mouse up 0" }), "--seconds", "6.64");
+
+        Vector2[] samples = Run.Field<Vector2[]>(Run.Play, "m_posCursorSv2_");
+        Assert.Equal(0f, samples[0].x);
+        Assert.Equal(1f, samples[1].x);
+        Assert.All(samples, s => Assert.InRange(s.y, 1f, 48f));
+    }
+
+
+    // Topspin pulls a ball in the air down by its height alone: a flick ahead and one behind,
+    // mirror images, bounce alike.
+    [Fact]
+    public void TopspinActsAlikeInBothHalves()
+    {
+        float[] height = new float[2];
+        for (int k = 0; k < 2; k++)
+        {
+            Run.Android(Run.Joined(Run.Start, Run.Flick(6f, 0f, 0f, 0f, k == 0 ? 7f : -7f)), 7.45f, Run.NewPrefs());
+            Play.BALL ball = Run.Field<Play.BALL>(Run.Play, "m_ball");
+            Assert.NotEqual(0f, ball.drive);
+            height[k] = ball.pos.z;
+        }
+
+        Assert.Equal(height[0], height[1], 4);
+    }
 
     [Fact]
     public void ThreePassesScoreThree()
