@@ -268,7 +268,7 @@ public partial class Play : MonoBehaviour
     ////////////////////////////////////////////////////////////////////////////////
     public class BALL
     {
-        // The lift of a dribble touch, as Play.13's automatic dribble gives it.
+        // The lift of a dribble touch, as CalcPlayerStay's automatic dribble gives it.
         public const float JUMP = 0.00084374996f;
 
         public Vector3 pos;
@@ -332,8 +332,8 @@ public partial class Play : MonoBehaviour
     public class PLAYER
     {
         /// <summary>
-        /// nState, the ID_STATE numbers. Below 27 CalcPlayerAction (Play.12) acts once and hands
-        /// the player on; from 27 CalcPlayerStay (Play.13) holds him until it hands him back.
+        /// nState, the ID_STATE numbers. Below 27 CalcPlayerAction acts once and hands
+        /// the player on; from 27 CalcPlayerStay holds him until it hands him back.
         /// </summary>
         public static class STATE
         {
