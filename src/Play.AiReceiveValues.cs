@@ -37,7 +37,7 @@ public partial class Play : MonoBehaviour {
             {
                 // Probe length / 2.51, clamped to 1..15. For r=0, 6 / 2.51 truncates to 2; for
                 // r=1, 9 / 2.51 gives 3.
-                int speedRoll = Max(1, Min(15, (int)((float)(7 + r * 3 - 1) / 2.51f)));
+                int speedRoll = Max(1, Min(15, (int)((7 + r * 3 - 1) / 2.51f)));
                 if (m_ball.nKick != 0)
                 {
                     // Once the ball has been kicked, the dribble speed roll is at least 2.
@@ -277,7 +277,7 @@ public partial class Play : MonoBehaviour {
                     angle -= g_base.speedRun * 250f;
                 }
 
-                vec = GetUnitVector(index * Mathf.PI / 8) * angle * (float)(q + 1) / 3f;
+                vec = GetUnitVector(index * Mathf.PI / 8) * angle * (q + 1) / 3f;
                 if (IsFieldArea(pos + vec))
                 {
                     float angle1, angleTemp2;
@@ -517,7 +517,7 @@ public partial class Play : MonoBehaviour {
         angle = GetLength((Vector2)m_ball.pos, m_player_[Inv(n), m_team_[Inv(n)].nSel].posMoveTo);
         angle1 = GetLength((Vector2)m_player_[Inv(n), m_team_[Inv(n)].nSel].pos, m_player_[Inv(n), m_team_[Inv(n)].nSel].posMoveTo);
         if (angle + 2f < GetLength((Vector2)m_ball.pos, pos)
-         && angle1 / Max(0.001f, (float)GetIndexBallMove(angle, m_ball.speed, 0f)) < g_base.speedRun
+         && angle1 / Max(0.001f, GetIndexBallMove(angle, m_ball.speed, 0f)) < g_base.speedRun
          && m_ball.nKick != 2)
         {
             return;

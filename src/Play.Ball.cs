@@ -208,7 +208,7 @@ public partial class Play : MonoBehaviour {
 			// The player first drifts along his movement for the ball's time, capped at 250, as the
 			// opponents do in GetAiValueKick. He reaches 0.75, as GetAiValueKicked allows, and only
 			// a ball below his height (twice his centre).
-			Vector2 posRun = (Vector2)posPlayer + move * (float)Min(250, k);
+			Vector2 posRun = (Vector2)posPlayer + move * Min(250, k);
 			if (Max(0, GetLength(posRun, (Vector2)b.pos) - 0.75f) <= speed * k && Mathf.Abs(b.pos.z - posPlayer.z) < posPlayer.z) {
 				break;
 			}

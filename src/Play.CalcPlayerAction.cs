@@ -85,9 +85,9 @@ using UnityEngine; using UnityEngine.UI; using System; using System.Collections;
 		// The kicker stands behind the ball, facing the target direction shifted by sgn. His
 		// distance is at least 2.5, or an eighth of the distance to the target: 5 for a target 40
 		// away.
-		angle = GetAngle(m_ball.pos, new Vector2((float)input.nX, (float)input.nY)) - sgn;
+		angle = GetAngle(m_ball.pos, new Vector2(input.nX, input.nY)) - sgn;
 		vecBall = GetUnitVector(angle);
-		length = GetLength((Vector2)m_ball.pos, new Vector2((float)input.nX, (float)input.nY));
+		length = GetLength((Vector2)m_ball.pos, new Vector2(input.nX, input.nY));
 		player.posMoveTo = (Vector2)m_ball.pos - vecBall * Max(2.5f, length * 0.125f);
 		// Keeps the run-up spot inside the wall area across the width.
 		if(player.posMoveTo.x < -PitchDimensions.widthWallArea / 2f){

@@ -60,7 +60,7 @@ public partial class Play : MonoBehaviour {
                         // as held before this call, because the new value is only stored below.
                         // With timeDelta 0 the right side is NaN and the test is false, so only
                         // the 0.5 check can stop the player.
-                        if (length < 0.5f || length * (float)timeDelta < Play.Pow2(player.speed * (float)timeDelta) / (2f * player.accelerate * (float)timeDelta))
+                        if (length < 0.5f || length * timeDelta < Play.Pow2(player.speed * timeDelta) / (2f * player.accelerate * timeDelta))
                         {
                             player.speed = 0f;
                             player.accelerate = accelerate * 0.5f;
@@ -120,7 +120,7 @@ public partial class Play : MonoBehaviour {
                         length = Play.GetLength((Vector2)player.pos, player.posMoveTo);
                         player.vec = Play.GetUnitVector(Play.GetAngle((Vector2)player.pos, player.posMoveTo));
                         accelerate = player.param.accelerate1;
-                        if (length < 0.5f || length * (float)timeDelta < Play.Pow2(player.speed * (float)timeDelta) / (2f * player.accelerate * (float)timeDelta))
+                        if (length < 0.5f || length * timeDelta < Play.Pow2(player.speed * timeDelta) / (2f * player.accelerate * timeDelta))
                         {
                             player.speed = 0f;
                             player.accelerate = accelerate * 0.5f;
@@ -154,7 +154,7 @@ public partial class Play : MonoBehaviour {
                         // from 40 units on. Unlike the other branches, stopping keeps this value
                         // instead of halving it.
                         accelerate = player.param.accelerate1 * (50f - this.Min(40f, Play.GetLength((Vector2)this.m_ball.pos, (Vector2)player.pos))) / 50f;
-                        if (length < 0.5f || length * (float)timeDelta < Play.Pow2(player.speed * (float)timeDelta) / (2f * player.accelerate * (float)timeDelta))
+                        if (length < 0.5f || length * timeDelta < Play.Pow2(player.speed * timeDelta) / (2f * player.accelerate * timeDelta))
                         {
                             player.speed = 0f;
                             player.accelerate = accelerate;
@@ -208,7 +208,7 @@ public partial class Play : MonoBehaviour {
                         if (player.nMarker != this.m_team_[nOther].nSel)
                         {
                             accelerate = player.param.accelerate1;
-                            if (length < 0.5f || length * (float)timeDelta < Play.Pow2(player.speed * (float)timeDelta) / (2f * player.accelerate * (float)timeDelta))
+                            if (length < 0.5f || length * timeDelta < Play.Pow2(player.speed * timeDelta) / (2f * player.accelerate * timeDelta))
                             {
                                 player.speed = 0f;
                                 player.accelerate = accelerate * 0.5f;
@@ -222,7 +222,7 @@ public partial class Play : MonoBehaviour {
                         else
                         {
                             accelerate = player.param.accelerate1;
-                            if (length < 0.5f || length * (float)timeDelta < Play.Pow2(player.speed * (float)timeDelta) / (2f * player.accelerate * (float)timeDelta))
+                            if (length < 0.5f || length * timeDelta < Play.Pow2(player.speed * timeDelta) / (2f * player.accelerate * timeDelta))
                             {
                                 player.speed = 0f;
                                 player.accelerate = accelerate * 0.5f;
@@ -285,7 +285,7 @@ public partial class Play : MonoBehaviour {
                     // to state 0 once more than 750 have passed since timeAnimKick.
                     if (player.speed > g_base.speedRun / 4f)
                     {
-                        player.speed -= player.accelerate * (float)timeDelta;
+                        player.speed -= player.accelerate * timeDelta;
                     }
                     else if (this.m_time - player.timeAnimKick > 750)
                     {
@@ -326,7 +326,7 @@ public partial class Play : MonoBehaviour {
                     }
                     else
                     {
-                        posNext = (Vector2)team.ball.pos + team.ball.vec * team.ball.speed * (float)(timeKick - this.m_time);
+                        posNext = (Vector2)team.ball.pos + team.ball.vec * team.ball.speed * (timeKick - this.m_time);
                     }
                     // All three angles are measured from the player-to-ball direction, as absolute
                     // values. They compare it with the planned heading, the player's motion and
@@ -405,7 +405,7 @@ public partial class Play : MonoBehaviour {
                     }
                     else
                     {
-                        posNext = (Vector2)this.m_ball.pos + this.m_ball.vec * this.m_ball.speed * (float)(timeKick - this.m_time);
+                        posNext = (Vector2)this.m_ball.pos + this.m_ball.vec * this.m_ball.speed * (timeKick - this.m_time);
                     }
                     if (player.nState == 31)
                     {
@@ -413,7 +413,7 @@ public partial class Play : MonoBehaviour {
                         // it by three quarters. This pulls pointD nearer the ball. It also brakes
                         // harder, because the ladder below uses the shrunk value. A real gap of 3
                         // with the input 25 away reads as 1.5 and crosses the 2 step.
-                        lengthInput = Play.GetLength((Vector2)player.pos, new Vector2((float)input.nX, (float)input.nY));
+                        lengthInput = Play.GetLength((Vector2)player.pos, new Vector2(input.nX, input.nY));
                         if (lengthInput > 20f)
                         {
                             length *= 0.5f;
@@ -437,31 +437,31 @@ public partial class Play : MonoBehaviour {
                         // 0.
                         if (length < 2f)
                         {
-                            player.speed -= team.speedPlayerDown * (float)timeDelta;
+                            player.speed -= team.speedPlayerDown * timeDelta;
                         }
                         if (length < 1.5f)
                         {
-                            player.speed -= team.speedPlayerDown * (float)timeDelta;
+                            player.speed -= team.speedPlayerDown * timeDelta;
                         }
                         if (length < 1.25f)
                         {
-                            player.speed -= team.speedPlayerDown * (float)timeDelta;
+                            player.speed -= team.speedPlayerDown * timeDelta;
                         }
                         if (length < 1f)
                         {
-                            player.speed -= team.speedPlayerDown * (float)timeDelta;
+                            player.speed -= team.speedPlayerDown * timeDelta;
                         }
                         if (length < 0.75f)
                         {
-                            player.speed -= team.speedPlayerDown * (float)timeDelta;
+                            player.speed -= team.speedPlayerDown * timeDelta;
                         }
                         if (length < 0.5f)
                         {
-                            player.speed -= team.speedPlayerDown * (float)timeDelta;
+                            player.speed -= team.speedPlayerDown * timeDelta;
                         }
                         if (length < 0.25f)
                         {
-                            player.speed -= team.speedPlayerDown * (float)timeDelta;
+                            player.speed -= team.speedPlayerDown * timeDelta;
                         }
                         if (player.speed < 0f)
                         {
@@ -515,7 +515,7 @@ public partial class Play : MonoBehaviour {
                     }
                     else
                     {
-                        posNext = (Vector2)team.ball.pos + team.ball.vec * team.ball.speed * (float)(timeKick - this.m_time);
+                        posNext = (Vector2)team.ball.pos + team.ball.vec * team.ball.speed * (timeKick - this.m_time);
                     }
                     // A ball faster than speed1 is chased straight at its predicted point, with no
                     // pull-back.
@@ -542,7 +542,7 @@ public partial class Play : MonoBehaviour {
                     // Contact needs the ball within 0.5 horizontally and within half a height
                     // vertically. It also needs either 250 since the swing, or the next-frame
                     // extrapolations of ball and player more than 0.5 apart.
-                    if (Play.GetLength((Vector2)team.ball.pos, (Vector2)player.pos) < 0.5f && Mathf.Abs(team.ball.pos.z - player.pos.z) < player.param.height / 2f && (this.m_time - team.timeSwing > 250 || Play.GetLength((Vector2)team.ball.pos + team.ball.vec * team.ball.speed * (float)timeDelta, (Vector2)player.pos + player.move * (float)timeDelta) > 0.5f))
+                    if (Play.GetLength((Vector2)team.ball.pos, (Vector2)player.pos) < 0.5f && Mathf.Abs(team.ball.pos.z - player.pos.z) < player.param.height / 2f && (this.m_time - team.timeSwing > 250 || Play.GetLength((Vector2)team.ball.pos + team.ball.vec * team.ball.speed * timeDelta, (Vector2)player.pos + player.move * timeDelta) > 0.5f))
                     {
                         // The state-31 path has no break, so the slide and drift checks below can
                         // still change it.
@@ -610,7 +610,7 @@ public partial class Play : MonoBehaviour {
                     // posMoveTo; lengthNext uses the ball's position one frame earlier. length >
                     // lengthNext means the ball is now moving away from that point.
                     length = Play.GetLength((Vector2)team.ball.pos, player.posMoveTo + team.ball.vec);
-                    lengthNext = Play.GetLength((Vector2)team.ball.pos - team.ball.vec * team.ball.speed * (float)timeDelta, player.posMoveTo + team.ball.vec);
+                    lengthNext = Play.GetLength((Vector2)team.ball.pos - team.ball.vec * team.ball.speed * timeDelta, player.posMoveTo + team.ball.vec);
                     if (length > lengthNext)
                     {
                         // Moving away for more than 100 since timeNear, which is refreshed while
@@ -676,7 +676,7 @@ public partial class Play : MonoBehaviour {
                     // This is the same contact test as in state 32, except the drift alternative
                     // also needs sub-flag 0 clear. No break follows, so states 19 or 20 below can
                     // still override.
-                    if (Play.GetLength((Vector2)team.ball.pos, (Vector2)player.pos) < 0.5f && Mathf.Abs(team.ball.pos.z - player.pos.z) < player.param.height / 2f && (this.m_time - team.timeSwing > 250 || !player.bStateSub_[0] && Play.GetLength((Vector2)team.ball.pos + team.ball.vec * team.ball.speed * (float)timeDelta, (Vector2)player.pos + player.move * (float)timeDelta) > 0.5f))
+                    if (Play.GetLength((Vector2)team.ball.pos, (Vector2)player.pos) < 0.5f && Mathf.Abs(team.ball.pos.z - player.pos.z) < player.param.height / 2f && (this.m_time - team.timeSwing > 250 || !player.bStateSub_[0] && Play.GetLength((Vector2)team.ball.pos + team.ball.vec * team.ball.speed * timeDelta, (Vector2)player.pos + player.move * timeDelta) > 0.5f))
                     {
                         if (!this.m_bVirtual && player.bStateSub_[0])
                         {
@@ -773,7 +773,7 @@ public partial class Play : MonoBehaviour {
                     else
                     {
                         length = Play.GetLength((Vector2)team.ball.pos, player.posMoveTo + team.ball.vec);
-                        lengthNext = Play.GetLength((Vector2)team.ball.pos - team.ball.vec * team.ball.speed * (float)timeDelta, player.posMoveTo + team.ball.vec);
+                        lengthNext = Play.GetLength((Vector2)team.ball.pos - team.ball.vec * team.ball.speed * timeDelta, player.posMoveTo + team.ball.vec);
                         if (length > lengthNext)
                         {
                             if (this.m_time - player.timeNear > 100)
@@ -829,7 +829,7 @@ public partial class Play : MonoBehaviour {
                         break;
                     }
                     length = Play.GetLength((Vector2)team.ball.pos, player.posMoveTo);
-                    lengthNext = Play.GetLength((Vector2)team.ball.pos - team.ball.vec * team.ball.speed * (float)timeDelta, player.posMoveTo);
+                    lengthNext = Play.GetLength((Vector2)team.ball.pos - team.ball.vec * team.ball.speed * timeDelta, player.posMoveTo);
                     if (length > lengthNext)
                     {
                         if (this.m_time - player.timeNear > 100)
@@ -915,7 +915,7 @@ public partial class Play : MonoBehaviour {
                     // Here the player is tested, not the ball. lengthNext uses the player's
                     // position one frame back, so length > lengthNext means it is moving away from
                     // posMoveTo. This only counts once 300 have passed since the swing.
-                    lengthNext = Play.GetLength((Vector2)player.pos - player.move * (float)timeDelta, player.posMoveTo);
+                    lengthNext = Play.GetLength((Vector2)player.pos - player.move * timeDelta, player.posMoveTo);
                     if (this.m_time - team.timeSwing > 300 && length > lengthNext)
                     {
                         if (this.m_time - player.timeNear > 100)
@@ -952,7 +952,7 @@ public partial class Play : MonoBehaviour {
             case 38:
                 {
                     length = Play.GetLength((Vector2)team.ball.pos, player.posMoveTo);
-                    lengthNext = Play.GetLength((Vector2)team.ball.pos - team.ball.vec * team.ball.speed * (float)timeDelta, player.posMoveTo);
+                    lengthNext = Play.GetLength((Vector2)team.ball.pos - team.ball.vec * team.ball.speed * timeDelta, player.posMoveTo);
                     // Once 300 have passed since timePress and the ball has been moving away for
                     // more than 100, restart the press clock, clear the queue and recover in state
                     // 39.
@@ -1059,7 +1059,7 @@ public partial class Play : MonoBehaviour {
                         player.vec = this.m_ball.vec;
                         player.pos.z = player.param.height / 2f;
                         team.speedPlayerDown = 0f;
-                        team.fPlayerDownSpeedValue = GetPlayerDSpeed(player.speed, this.m_ball.speed) * (float)timeDelta / 16f;
+                        team.fPlayerDownSpeedValue = GetPlayerDSpeed(player.speed, this.m_ball.speed) * timeDelta / 16f;
                         if (this.m_nLastBallTouch == team.n)
                         {
                             player.nState = 31;
@@ -1074,7 +1074,7 @@ public partial class Play : MonoBehaviour {
             case 40:
                 {
                     length = Play.GetLength((Vector2)team.ball.pos, player.posMoveTo);
-                    lengthNext = Play.GetLength((Vector2)team.ball.pos - team.ball.vec * team.ball.speed * (float)timeDelta, player.posMoveTo);
+                    lengthNext = Play.GetLength((Vector2)team.ball.pos - team.ball.vec * team.ball.speed * timeDelta, player.posMoveTo);
                     // Unlike state 38, recovery starts only while leaning, with no time gate.
                     if (player.angleLean != 0f && length > lengthNext)
                     {
@@ -1206,7 +1206,7 @@ public partial class Play : MonoBehaviour {
                 }
             case 43:
                 {
-                    ct = new Vector2((float)input.nX, (float)input.nY);
+                    ct = new Vector2(input.nX, input.nY);
                     // For the team not taking the restart, modes 18 and 17 pin the target's y to
                     // the y of goal 0 and goal 1 respectively.
                     if (this.m_nMode == 18 && this.m_nRestart != team.n)
@@ -1233,7 +1233,7 @@ public partial class Play : MonoBehaviour {
                         if (input.nMSpeed <= 0)
                         {
                             accelerate = player.param.accelerate1;
-                            if (length < 0.5f || length * (float)timeDelta < Play.Pow2(player.speed * (float)timeDelta) / (2f * player.accelerate * (float)timeDelta))
+                            if (length < 0.5f || length * timeDelta < Play.Pow2(player.speed * timeDelta) / (2f * player.accelerate * timeDelta))
                             {
                                 player.speed = 0f;
                                 player.accelerate = accelerate * 0.5f;
@@ -1260,7 +1260,7 @@ public partial class Play : MonoBehaviour {
                             // nMAngle counts sixteenths of a turn offset by 8: 8 is angle 0 and 12
                             // is π/2. The player runs at the mean of speed2 and speed3 while ct
                             // lies within 2π/3 of that angle, and stands otherwise.
-                            angle = (float)(input.nMAngle - 8) * 0.3926991f;
+                            angle = (input.nMAngle - 8) * 0.3926991f;
                             if (Mathf.Abs(Play.GetCalcAngle(Play.GetAngle((Vector2)player.pos, ct) - angle)) <= 2.0943952f)
                             {
                                 player.speed = (player.param.speed2 + player.param.speed3) / 2f;
@@ -1274,7 +1274,7 @@ public partial class Play : MonoBehaviour {
                     }
                     else
                     {
-                        angle = (float)(input.nMAngle - 8) * 0.3926991f;
+                        angle = (input.nMAngle - 8) * 0.3926991f;
                         if (Mathf.Abs(Play.GetCalcAngle(Play.GetAngle((Vector2)player.pos, ct) - angle)) <= 2.0943952f)
                         {
                             player.speed = (player.param.speed2 + player.param.speed3) / 2f;
@@ -1327,7 +1327,7 @@ public partial class Play : MonoBehaviour {
                     // that.
                     if (player.nState == 45)
                     {
-                        player.speed -= player.param.accelerate1 / 50f * (float)timeDelta;
+                        player.speed -= player.param.accelerate1 / 50f * timeDelta;
                         if (player.speed < g_base.speedRun / 5f)
                         {
                             player.nState = 0;

@@ -505,7 +505,7 @@ public partial class Play : MonoBehaviour
 		}
 		float fRate;
 		float f;
-		f = (float)(m_time - timeStart) / (float)(timeEnd - timeStart);
+		f = (float)(m_time - timeStart) / (timeEnd - timeStart);
 		fRate = Mathf.Sin(Mathf.PI * (0.5f * f));
 		return fStart + (fEnd - fStart) * fRate;
 	}
@@ -520,7 +520,7 @@ public partial class Play : MonoBehaviour
 		}
 		float fRate;
 		float f;
-		f = (float)(time - timeStart) / (float)(timeEnd - timeStart);
+		f = (float)(time - timeStart) / (timeEnd - timeStart);
 		fRate = Mathf.Sin(Mathf.PI * (0.5f * f));
 		return fStart + (fEnd - fStart) * fRate;
 	}
@@ -668,8 +668,8 @@ public partial class Play : MonoBehaviour
 		// Transform positions are in units of screen height, with the origin at screen center. x
 		// maps to pixels as height·(x + 0.5·width/height). For example, at 1920x1080, x = 0 gives
 		// 960.
-		if (pos.x > (Screen.height * (oj.transform.position.x + 0.5f * (float)Screen.width / (float)Screen.height) - (Screen.height * oj.transform.localScale.x / 2))) {
-			if (pos.x < (Screen.height * (oj.transform.position.x + 0.5f * (float)Screen.width / (float)Screen.height) + (Screen.height * oj.transform.localScale.x / 2))) {
+		if (pos.x > (Screen.height * (oj.transform.position.x + 0.5f * Screen.width / Screen.height) - (Screen.height * oj.transform.localScale.x / 2))) {
+			if (pos.x < (Screen.height * (oj.transform.position.x + 0.5f * Screen.width / Screen.height) + (Screen.height * oj.transform.localScale.x / 2))) {
 				if (pos.y > (Screen.height * (oj.transform.position.y + 0.5f) - (Screen.height * oj.transform.localScale.y / 2))) {
 					// With bTop the top edge is not checked, so taps above the button still count.
 					if (bTop || (pos.y < (Screen.height * (oj.transform.position.y + 0.5f) + (Screen.height * oj.transform.localScale.y / 2)))) {

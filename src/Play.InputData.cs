@@ -192,7 +192,7 @@ public partial class Play : MonoBehaviour
 					{
 						if (m_posCursorSv2_[k].x == 1.0f)
 						{
-							v3 = (m_posCursor - m_posCursorSv_[k]) / (float)(sz + 1);
+							v3 = (m_posCursor - m_posCursorSv_[k]) / (sz + 1);
 							// The time from slot k to now: the steps of the newer slots and this
 							// frame's.
 							szap = m_timeDelta;
@@ -209,7 +209,7 @@ public partial class Play : MonoBehaviour
 
 					for (j = 0; j < sz; j++)
 					{
-						m_posCursorSv_[j] = m_posCursor - v3 * (float)(j + 1);
+						m_posCursorSv_[j] = m_posCursor - v3 * (j + 1);
 						m_posCursorSv2_[j] = new Vector2(1.0f, szap);
 					}
 

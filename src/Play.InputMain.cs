@@ -113,7 +113,7 @@ public partial class Play : MonoBehaviour
                     }
                 }
 
-                if (m_nMode == (int)MODE.BATTLE)
+                if (m_nMode == MODE.BATTLE)
                 {
                     // Keeper auto-intercept in open play: it runs when the ball was last touched
                     // by the other side and kicked with TOUCH.TEAM. nCatchAuto makes it run once
@@ -181,19 +181,19 @@ public partial class Play : MonoBehaviour
                 {
                     switch (m_nMode)
                     {
-                        case (int)MODE.PENALTY_SHOOT:
-                        case (int)MODE.THROW_SHOOT:
-                        case (int)MODE.CORNER:
-                        case (int)MODE.FREEKICK:
-                        case (int)MODE.KICKOFF:
+                        case MODE.PENALTY_SHOOT:
+                        case MODE.THROW_SHOOT:
+                        case MODE.CORNER:
+                        case MODE.FREEKICK:
+                        case MODE.KICKOFF:
                             // In these set-piece modes every other command is dropped without
                             // clearing nState.
                             return;
-                        case (int)MODE.GOALKICK:
-                        case (int)MODE.PENALTY_CHANCE:
-                        case (int)MODE.PENALTY_SHOOT_NEXT:
-                        case (int)MODE.PENALTY_PRE:
-                        case (int)MODE.PENALTY_SHOOT_READY:
+                        case MODE.GOALKICK:
+                        case MODE.PENALTY_CHANCE:
+                        case MODE.PENALTY_SHOOT_NEXT:
+                        case MODE.PENALTY_PRE:
+                        case MODE.PENALTY_SHOOT_READY:
                             {
                                 // For the team that last touched the ball, a kick is held back in
                                 // these modes, and in the penalty phases a dribble is too. The
@@ -207,7 +207,7 @@ public partial class Play : MonoBehaviour
                                         case (int)INPUT.BALLDRIBBLE:
                                         case (int)INPUT.BALLDRIBBLEJOY:
                                             {
-                                                if (m_nMode == (int)MODE.PENALTY_SHOOT_NEXT || m_nMode == (int)MODE.PENALTY_PRE || m_nMode == (int)MODE.PENALTY_SHOOT_READY)
+                                                if (m_nMode == MODE.PENALTY_SHOOT_NEXT || m_nMode == MODE.PENALTY_PRE || m_nMode == MODE.PENALTY_SHOOT_READY)
                                                 {
                                                     return;
                                                 }
@@ -228,8 +228,8 @@ public partial class Play : MonoBehaviour
 
                                 break;
                             }
-                        case (int)MODE.BATTLE_READY:
-                        case (int)MODE.THROWIN_READY:
+                        case MODE.BATTLE_READY:
+                        case MODE.THROWIN_READY:
                             {
                                 // In these ready modes the team in possession is not filtered at
                                 // all. The other team's dribble and kick are cleared and dropped.
@@ -252,22 +252,22 @@ public partial class Play : MonoBehaviour
 
                                 break;
                             }
-                        case (int)MODE.FK:
-                        case (int)MODE.CORNER2:
-                        case (int)MODE.THROWIN:
-                        case (int)MODE.GOAL:
-                        case (int)MODE.HALFTIME_END:
-                        case (int)MODE.NEXT:
-                        case (int)MODE.NEXT_OT:
-                        case (int)MODE.TIMEOVER:
-                        case (int)MODE.KICKOFF_START:
-                        case (int)MODE.KICKOFF_END:
-                        case (int)MODE.HALFTIME:
-                        case (int)MODE.CORNER2_READY:
-                        case (int)MODE.FK_READY:
-                        case (int)MODE.OT:
-                        case (int)MODE.GOAL_END:
-                        case (int)MODE.OT_END:
+                        case MODE.FK:
+                        case MODE.CORNER2:
+                        case MODE.THROWIN:
+                        case MODE.GOAL:
+                        case MODE.HALFTIME_END:
+                        case MODE.NEXT:
+                        case MODE.NEXT_OT:
+                        case MODE.TIMEOVER:
+                        case MODE.KICKOFF_START:
+                        case MODE.KICKOFF_END:
+                        case MODE.HALFTIME:
+                        case MODE.CORNER2_READY:
+                        case MODE.FK_READY:
+                        case MODE.OT:
+                        case MODE.GOAL_END:
+                        case MODE.OT_END:
                             {
                                 // Here the side in possession cannot dribble or switch players,
                                 // and the other side cannot dribble or kick.
@@ -416,30 +416,30 @@ public partial class Play : MonoBehaviour
             bool bKickerBall = false;
             // Outside open play, in the listed modes, a team with a kicker on record always
             // dribbles with that kicker. The nearest-by-angle pick is not used.
-            if (m_nMode != (int)MODE.BATTLE)
+            if (m_nMode != MODE.BATTLE)
             {
                 if (m_team_[n].nKickerPlayer != -1)
                 {
                     switch (m_nMode)
                     {
-                        case (int)MODE.FK:
-                        case (int)MODE.CORNER2:
-                        case (int)MODE.THROWIN:
-                        case (int)MODE.GOAL:
-                        case (int)MODE.HALFTIME_END:
-                        case (int)MODE.NEXT:
-                        case (int)MODE.NEXT_OT:
-                        case (int)MODE.TIMEOVER:
-                        case (int)MODE.KICKOFF_START:
-                        case (int)MODE.KICKOFF_END:
-                        case (int)MODE.HALFTIME:
-                        case (int)MODE.CORNER2_READY:
-                        case (int)MODE.FK_READY:
-                        case (int)MODE.OT:
-                        case (int)MODE.GOAL_END:
-                        case (int)MODE.OT_END:
-                        case (int)MODE.BATTLE_READY:
-                        case (int)MODE.THROWIN_READY:
+                        case MODE.FK:
+                        case MODE.CORNER2:
+                        case MODE.THROWIN:
+                        case MODE.GOAL:
+                        case MODE.HALFTIME_END:
+                        case MODE.NEXT:
+                        case MODE.NEXT_OT:
+                        case MODE.TIMEOVER:
+                        case MODE.KICKOFF_START:
+                        case MODE.KICKOFF_END:
+                        case MODE.HALFTIME:
+                        case MODE.CORNER2_READY:
+                        case MODE.FK_READY:
+                        case MODE.OT:
+                        case MODE.GOAL_END:
+                        case MODE.OT_END:
+                        case MODE.BATTLE_READY:
+                        case MODE.THROWIN_READY:
                             {
                                 bKickerBall = true;
                                 break;

@@ -690,7 +690,7 @@ public partial class Play : MonoBehaviour
 		}
 		if (k != 0)
 		{
-			center /= (float)k;
+			center /= k;
 		}
 
 		for (i = 0; i < m_nPlayerCount2_[n]; i++)
@@ -866,7 +866,7 @@ public partial class Play : MonoBehaviour
 					}
 					if (k != 0)
 					{
-						center /= (float)k;
+						center /= k;
 						angle1 = GetAngle((Vector2)m_player_[Inv(n), m_team_[Inv(n)].nSel].pos, center);
 						angle2 = GetAngle(center, (Vector2)m_player_[Inv(n), i].pos);
 

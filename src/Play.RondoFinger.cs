@@ -71,7 +71,7 @@ public partial class Play
 				// pos2. With span 800 and 200 ms left, f is 0.25 and the shade sits three quarters
 				// of the way to pos2. Elapsed time is compared in whole milliseconds, so f stays
 				// within 0 and 1 inside the loop.
-				float f = (float)(time - (int)(Time.time * 1000)) / (float)span;
+				float f = (float)(time - (int)(Time.time * 1000)) / span;
 				m_uiShade.transform.position = pos1 * f + pos2 * (1.0f - f);
 
 				yield return null;
@@ -154,7 +154,7 @@ public partial class Play
 			int time = (int)(Time.time * 1000) + span;
 			while((int)(Time.time * 1000) < time)
 			{
-				float f = (float)(time - (int)(Time.time * 1000)) / (float)span;
+				float f = (float)(time - (int)(Time.time * 1000)) / span;
 				m_uiShade.transform.position = pos1 * f + pos2 * (1.0f - f);
 				
 				yield return null;
@@ -176,7 +176,7 @@ public partial class Play
 			time = (int)(Time.time * 1000) + span;
 			while((int)(Time.time * 1000) < time)
 			{
-				float f = (float)(time - (int)(Time.time * 1000)) / (float)span;
+				float f = (float)(time - (int)(Time.time * 1000)) / span;
 				m_uiShade.transform.position = pos1 * f + pos2 * (1.0f - f);
 				
 				yield return null;
@@ -292,7 +292,7 @@ public partial class Play
 			int time = (int)(Time.time * 1000) + span;
 			while((int)(Time.time * 1000) < time)
 			{
-				float f = (float)(time - (int)(Time.time * 1000)) / (float)span;
+				float f = (float)(time - (int)(Time.time * 1000)) / span;
 				m_uiShade.transform.position = pos1 * f + pos2 * (1.0f - f);
 				
 				yield return null;
@@ -369,7 +369,7 @@ public partial class Play
 			int time = (int)(Time.time * 1000) + span;
 			while((int)(Time.time * 1000) < time)
 			{
-				float f = (float)(time - (int)(Time.time * 1000)) / (float)span;
+				float f = (float)(time - (int)(Time.time * 1000)) / span;
 				m_uiShade.transform.position = pos1 * f + pos2 * (1.0f - f);
 				
 				yield return null;
@@ -443,7 +443,7 @@ public partial class Play
 			int time = (int)(Time.time * 1000) + span;
 			while((int)(Time.time * 1000) < time)
 			{
-				float f = (float)(time - (int)(Time.time * 1000)) / (float)span;
+				float f = (float)(time - (int)(Time.time * 1000)) / span;
 				m_uiShade.transform.position = pos1 * f + pos2 * (1.0f - f);
 				
 				yield return null;
@@ -517,7 +517,7 @@ public partial class Play
 			int time = (int)(Time.time * 1000) + span;
 			while((int)(Time.time * 1000) < time)
 			{
-				float f = (float)(time - (int)(Time.time * 1000)) / (float)span;
+				float f = (float)(time - (int)(Time.time * 1000)) / span;
 				m_uiShade.transform.position = pos1 * f + pos2 * (1.0f - f);
 				
 				yield return null;
@@ -574,7 +574,7 @@ public partial class Play
 			time = (int)(Time.time * 1000) + span;
 			while((int)(Time.time * 1000) < time)
 			{
-				float f = (float)(time - (int)(Time.time * 1000)) / (float)span;
+				float f = (float)(time - (int)(Time.time * 1000)) / span;
 				m_uiShade.transform.position = pos1 * f + pos2 * (1.0f - f);
 				yield return null;
 			}
@@ -637,7 +637,7 @@ public partial class Play
 			int time = (int)(Time.time * 1000) + span;
 			while((int)(Time.time * 1000) < time)
 			{
-				float f = (float)(time - (int)(Time.time * 1000)) / (float)span;
+				float f = (float)(time - (int)(Time.time * 1000)) / span;
 				m_uiShade.transform.position = pos1 * f + pos2 * (1.0f - f);
 				
 				yield return null;
@@ -710,7 +710,7 @@ public partial class Play
 			int time = (int)(Time.time * 1000) + span;
 			while((int)(Time.time * 1000) < time)
 			{
-				float f = (float)(time - (int)(Time.time * 1000)) / (float)span;
+				float f = (float)(time - (int)(Time.time * 1000)) / span;
 				m_uiShade.transform.position = pos1 * f + pos2 * (1.0f - f);
 				
 				yield return null;

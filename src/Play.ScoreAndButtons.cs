@@ -353,7 +353,7 @@ public partial class Play : MonoBehaviour
         MobileNativeMessage messageDialog = new MobileNativeMessage(title, message, msg4);
         // Closing the dialog either shows the next pending unlock or leaves the scene. In this way
         // several unlocks are shown one after another.
-        messageDialog.OnComplete += (System.Action) (() => OnMessageClose());
+        messageDialog.OnComplete += () => OnMessageClose();
     }
 
     void OnMessageClose()
@@ -463,7 +463,7 @@ public partial class Play : MonoBehaviour
         // before nTopRondoScore is updated below. Reordering these lines would stop any report
         // from being sent.
         if (g_.nTopRondoScore < g_.nRondoScore)
-            Social.ReportScore((long)g_.nRondoScore, "YOUR_LEADERBOARD_ID", success =>
+            Social.ReportScore(g_.nRondoScore, "YOUR_LEADERBOARD_ID", success =>
         {
             if (success)
                 return;
@@ -479,7 +479,7 @@ public partial class Play : MonoBehaviour
     {
         if (SingletonMonoBehaviour<FadeManager>.Instance.isFading) return;
         if (g_.nTopRondoScore < g_.nRondoScore)
-            Social.ReportScore((long)g_.nRondoScore, "YOUR_LEADERBOARD_ID", success =>
+            Social.ReportScore(g_.nRondoScore, "YOUR_LEADERBOARD_ID", success =>
             {
                 if (success)
                     return;

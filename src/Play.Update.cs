@@ -46,7 +46,7 @@ public partial class Play : MonoBehaviour {
             while ((int)(Time.time * 1000) < time) {
                 // t runs from 1 down to 0, so the blend moves from pos1 to pos2. Halfway through
                 // the 1100 ms span, t is 0.5.
-                float t = (float)(time - (int)(Time.time * 1000)) / (float)span;
+                float t = (float)(time - (int)(Time.time * 1000)) / span;
                 m_uiShade.transform.position = pos1 * t + pos2 * (1 - t);
                 yield return null;
             }
@@ -91,7 +91,7 @@ public partial class Play : MonoBehaviour {
             int span = 600;
             int time = (int)(Time.time * 1000) + span;
             while ((int)(Time.time * 1000) < time) {
-                float t = (float)(time - (int)(Time.time * 1000)) / (float)span;
+                float t = (float)(time - (int)(Time.time * 1000)) / span;
                 m_uiShade.transform.position = pos1 * t + pos2 * (1 - t);
                 yield return null;
             }
@@ -127,7 +127,7 @@ public partial class Play : MonoBehaviour {
             m_uiFinger.transform.position = new Vector3(pos3.x, pos3.y, 0);
             // 25.4 * height / dpi is the screen height in millimetres. Dividing 240 by it makes
             // the finger smaller on physically larger screens.
-            scale = 240 / (25.4f * (float)Screen.height / (float)Screen.dpi) * scale;
+            scale = 240 / (25.4f * Screen.height / Screen.dpi) * scale;
             if (Screen.width >= 1920 || Screen.height >= 1920) {
                 scale /= 1.5f;
             }

@@ -543,8 +543,8 @@ public partial class Play : MonoBehaviour {
         // The simulated run uses at least accelerate1, so a player standing still still reaches
         // the ball.
         player.accelerate = Max(player.accelerate, player.param.accelerate1);
-        player.posKickTo.x = (float)inputIn.nX;
-        player.posKickTo.y = (float)inputIn.nY;
+        player.posKickTo.x = inputIn.nX;
+        player.posKickTo.y = inputIn.nY;
         
         team.fBallJumpNext = 0.0f;
         team.fBallSpeedNext = GetKickSpeed(4, 0.0f, n);
@@ -628,7 +628,7 @@ public partial class Play : MonoBehaviour {
         aiState.timeKick = time;
         for (int k = 0; k < 2; k++) {
             for (int i = 0; i < m_nPlayerCount2_[k]; i++) {
-                aiState.posPlayer_[k, i] = (Vector2)m_player_[k, i].pos + m_player_[k, i].move * (float)(time - m_time);
+                aiState.posPlayer_[k, i] = (Vector2)m_player_[k, i].pos + m_player_[k, i].move * (time - m_time);
             }
         }
         return true;
@@ -783,7 +783,7 @@ public partial class Play : MonoBehaviour {
                                 // Each opponent is projected along its movement for the ball's
                                 // travel time, capped at 250.
                                 int ind2 = Min(250, GetIndexBallMove(GetLength(aiState.posKick, aiState.posPlayer_[Inv(n), n2]), fBallSpeed, 0.0f));
-                                Vector2 vel2 = (aiState.posPlayer_[Inv(n), n2]+m_player_[Inv(n), n2].move*(float)ind2);
+                                Vector2 vel2 = (aiState.posPlayer_[Inv(n), n2]+m_player_[Inv(n), n2].move*ind2);
                                 Vector2 posResult;
                                 fSpeed2 = GetInterceptSpeed(out posResult, vel2, aiState.posKick, posPlayer_+posKickLength, 0.0f, 0);
                                 // When the receiver is closer to the intercept point than the
@@ -816,7 +816,7 @@ public partial class Play : MonoBehaviour {
                             for (int n2 = 0; n2 < m_nPlayerCount2_[Inv(n)]; n2++) {
                                 float fSpeed2;
                                 int ind2 = Min(250, GetIndexBallMove(GetLength(aiState.posKick, aiState.posPlayer_[Inv(n), n2]), fBallSpeed, 0.0f));
-                                Vector2 vel2 = (aiState.posPlayer_[Inv(n), n2]+m_player_[Inv(n), n2].move*(float)ind2);
+                                Vector2 vel2 = (aiState.posPlayer_[Inv(n), n2]+m_player_[Inv(n), n2].move*ind2);
                                 Vector2 posResult;
                                 fSpeed2 = GetInterceptSpeed(out posResult, vel2, aiState.posKick, posPlayer_+posKickLength, 0.0f, 0);
                                 if (GetLength(posPlayer_, posResult) < GetLength(aiState.posPlayer_[Inv(n), n2], posResult)) {

@@ -1147,8 +1147,8 @@ public class scriptMenu : MonoBehaviour
 			// Tries random slots until an empty one is found, so the eight teams end up shuffled
 			// over the four first-round pairs.
 			do {
-				a = (int)Random.Range (0, 4);
-				b = (int)Random.Range (0, 2);
+				a = Random.Range (0, 4);
+				b = Random.Range (0, 2);
 			} while (g_.nRoundTeam_ [a, b] != 0);
 			if (nBreak == i) {
 				g_.nRoundTeam_ [a, b] = g_.nTeam_ [0];
