@@ -1,4 +1,9 @@
-using UnityEngine; using UnityEngine.UI; using System; using System.Collections; using System.Collections.Generic; using Vector2 = UnityEngine.Vector2; using Vector3 = UnityEngine.Vector3; public partial class Play : MonoBehaviour {
+using UnityEngine;
+using UnityEngine.UI;
+using Vector2 = UnityEngine.Vector2;
+using Vector3 = UnityEngine.Vector3;
+
+public partial class Play : MonoBehaviour {
     private void CalcPlayerAction(
 	ref INPUTDATA input
     , ref TEAM team

@@ -1,8 +1,6 @@
 using UnityEngine;
 using g_ = GameState;
 using g_ct = PitchDimensions;
-using System;
-using UnityEngine.UI;
 
 public partial class Play : MonoBehaviour
 {

@@ -1,8 +1,6 @@
 using UnityEngine;
 using g_ = GameState;
 using g_ct = PitchDimensions;
-using UnityEngine.UI;
-using System.Xml.Serialization;
 
 public partial class Play : MonoBehaviour
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using System;
 
 public partial class Play : MonoBehaviour
 {	void Update_mode()

@@ -1,7 +1,6 @@
 using UnityEngine;
 using g_ = GameState;
 using System.Collections;
-using System.Collections.Generic;
 
 public partial class Play : MonoBehaviour {
     /// <summary>

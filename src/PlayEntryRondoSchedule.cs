@@ -1,4 +1,3 @@
-using UnityEngine;
 using g_ = GameState;
 
 public partial class Play {

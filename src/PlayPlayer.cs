@@ -1,7 +1,6 @@
 using UnityEngine;
 using g_ = GameState;
 using g_ct = PitchDimensions;
-using System.Linq;
 
 public partial class Play : MonoBehaviour {
 	/// <summary>

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// Every value starts at 0f until something assigns it, so an earlier read gets zero.
 /// </summary>
