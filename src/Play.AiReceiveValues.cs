@@ -10,7 +10,7 @@ public partial class Play : MonoBehaviour {
     void GetAiValueReceive(int n, int r)
     {
         Vector2 pos, vec, vec2, vecTemp, pos1, pos2;
-        float angle, angle1, angle2, angleTemp, timeTemp, speed, score, interceptSpeed;
+        float angle, angle1, angle2, angleTemp, lengthMove, speed, score, interceptSpeed;
         int index, i;
 
         for (index = 0; index < 16; index++)
@@ -48,7 +48,7 @@ public partial class Play : MonoBehaviour {
                 angle = index * Mathf.PI / 8;
                 vecTemp = GetUnitVector(angle);
 
-                timeTemp = GetLengthBallMove(1501, speed, 0f);
+                lengthMove = GetLengthBallMove(1501, speed, 0f);
 
                 angle1 = 9999f;
                 angle2 = 9999f;
@@ -56,14 +56,14 @@ public partial class Play : MonoBehaviour {
                 {
                     // The clearance is measured against the opponent's path from the current
                     // position to 401 steps of movement ahead. Crossing that path gives 0.
-                    if (GetCrossPoint(out pos1, pos, pos + vecTemp * timeTemp
+                    if (GetCrossPoint(out pos1, pos, pos + vecTemp * lengthMove
                         , m_player_[(n + 1) % 2, i].pos, aiState.posPlayer_[(n + 1) % 2, i] + m_player_[(n + 1) % 2, i].move * 401f))
                     {
                         angleTemp = 0f;
                     }
                     else
                     {
-                        angleTemp = GetLength(out pos2, pos + vecTemp * timeTemp, m_player_[(n + 1) % 2, i].pos, aiState.posPlayer_[(n + 1) % 2, i] + m_player_[(n + 1) % 2, i].move * 401f, true);
+                        angleTemp = GetLength(out pos2, pos + vecTemp * lengthMove, m_player_[(n + 1) % 2, i].pos, aiState.posPlayer_[(n + 1) % 2, i] + m_player_[(n + 1) % 2, i].move * 401f, true);
                     }
 
                     if (Mathf.Abs(GetCalcAngle(GetAngle(pos, aiState.posPlayer_[(n + 1) % 2, i]) - GetAngle(vecTemp))) < Mathf.PI / 3f)
@@ -77,9 +77,9 @@ public partial class Play : MonoBehaviour {
                     // This test does not depend on i, so either every opponent adds its intercept
                     // speed to angle1 or angle1 is forced to 0; once it is 0, Min keeps it there.
                     // With no opponents at all, angle1 and angle2 both stay at 9999.
-                    if (Mathf.Abs(GetCalcAngle(angle - GetAngle(pos + vecTemp * timeTemp, GetGoalPos(Inv(n))))) < Mathf.PI / 2f && r > 0 && IsDefendingThird(Inv(n), (pos + vecTemp * timeTemp)))
+                    if (Mathf.Abs(GetCalcAngle(angle - GetAngle(pos + vecTemp * lengthMove, GetGoalPos(Inv(n))))) < Mathf.PI / 2f && r > 0 && IsDefendingThird(Inv(n), (pos + vecTemp * lengthMove)))
                     {
-                        interceptSpeed = GetInterceptSpeed(aiState.posPlayer_[(n + 1) % 2, i], (pos + vecTemp * timeTemp), GetGoalPos((n + 1) % 2), aiState.player.param.speedShot, 0);
+                        interceptSpeed = GetInterceptSpeed(aiState.posPlayer_[(n + 1) % 2, i], (pos + vecTemp * lengthMove), GetGoalPos((n + 1) % 2), aiState.player.param.speedShot, 0);
                         angle1 = Min(angle1, interceptSpeed);
                     }
                     else
@@ -88,7 +88,7 @@ public partial class Play : MonoBehaviour {
                     }
                 }
 
-                GetLength(out pos1, pos + vecTemp * timeTemp, pos, GetGoalPos((n + 1) % 2), true);
+                GetLength(out pos1, pos + vecTemp * lengthMove, pos, GetGoalPos((n + 1) % 2), true);
                 angleTemp = GetLength(pos, pos1);
                 // The flag is true when the target lies past the opponent's offside line and more
                 // than 10 short of the top edge.
@@ -691,11 +691,11 @@ public partial class Play : MonoBehaviour {
         }
 
         int i, nPlayerDef, nPlayerOff, nPlayer;
-        bool bDunt;
+        bool bFound;
         Vector2 pos, pos2;
 
 
-        bDunt = false;
+        bFound = false;
         pos = new Vector2();
         pos2 = new Vector2();
         nPlayer = -1;
@@ -719,7 +719,7 @@ public partial class Play : MonoBehaviour {
                  && nPlayer != m_team_[n].nSel
                  && pos.y > pos2.y)
                 {
-                    bDunt = true;
+                    bFound = true;
                     break;
                 }
             }
@@ -739,7 +739,7 @@ public partial class Play : MonoBehaviour {
                  && nPlayer != m_team_[n].nSel
                  && pos.y > pos2.y)
                 {
-                    bDunt = true;
+                    bFound = true;
                     break;
                 }
             }
@@ -764,7 +764,7 @@ public partial class Play : MonoBehaviour {
                      && nPlayer != m_team_[n].nSel
                      && pos.y > pos2.y)
                     {
-                        bDunt = true;
+                        bFound = true;
                         break;
                     }
                 }
@@ -783,7 +783,7 @@ public partial class Play : MonoBehaviour {
                      && nPlayer != m_team_[n].nSel
                      && pos.y > pos2.y)
                     {
-                        bDunt = true;
+                        bFound = true;
                         break;
                     }
                 }
@@ -807,7 +807,7 @@ public partial class Play : MonoBehaviour {
                  && m_player_[n, nPlayer].nState != 44
                  && pos2.y < m_team_[Inv(n)].fOffsideLine)
                 {
-                    bDunt = true;
+                    bFound = true;
                     break;
                 }
 
@@ -823,7 +823,7 @@ public partial class Play : MonoBehaviour {
                  && m_player_[n, nPlayer].nState != 44
                  && pos2.y < m_team_[Inv(n)].fOffsideLine)
                 {
-                    bDunt = true;
+                    bFound = true;
                     break;
                 }
             }
@@ -831,7 +831,7 @@ public partial class Play : MonoBehaviour {
 
         // The runner must not have nPosition 3, must be more than 10 from the ball, and must be at
         // least 2.5 onside.
-        if (bDunt && m_player_[n, nPlayer].nPosition != 3 && GetLength(m_player_[n, nPlayer].pos, m_ball.pos) > 10f * PitchDimensions.height / 104f && m_team_[Inv(n)].fOffsideLine - 2.5f > m_player_[n, nPlayer].pos.y)
+        if (bFound && m_player_[n, nPlayer].nPosition != 3 && GetLength(m_player_[n, nPlayer].pos, m_ball.pos) > 10f * PitchDimensions.height / 104f && m_team_[Inv(n)].fOffsideLine - 2.5f > m_player_[n, nPlayer].pos.y)
         {
             input.nX = (int)pos.x;
             input.nY = (int)pos.y;

@@ -102,9 +102,9 @@ partial class Play : MonoBehaviour
 		// Scores pass targets around receiver i on 16 directions and three rings. A candidate
 		// replaces the stored choice only when its score is strictly higher, so ties keep the
 		// earlier candidate.
-		Vector2		ppos, gpos, vec;
-		float		al1, al2, al3, al5, al6, speed, speed2, speedRecv, speedMove, speedKick, f, offside;
-		int			j, k, cnt, cnt2, nc;
+		Vector2		ppos, posIntercept, vec;
+		float		al1, al2, al3, al5, speedIntercept, speed, speed2, speedRecv, speedMove, speedKick, f, offside;
+		int			j, k, cnt, cnt2, nVAngleLob;
 
 		if(m_player_[n, i].bStateSub_[11])
 		{
@@ -139,7 +139,7 @@ partial class Play : MonoBehaviour
 		cnt = (int)Min(15f, GetLength(aiState.posKick, ppos) / 2.5f);
 		speedKick = GetKickSpeed(cnt, 0, n);
 		al1 = Mathf.Abs(GetCalcAngle(GetAngle(m_player_[n, m_team_[n].nSel].pos, aiState.posKick) - GetAngle(aiState.posKick, ppos)));
-		nc = GetVAngle(GetLength(aiState.posKick, ppos), true, false, al1);
+		nVAngleLob = GetVAngle(GetLength(aiState.posKick, ppos), true, false, al1);
 		for(j = 0; j < 16; j++)
 		{
 			for(k = 0; k < 3; k++)
@@ -173,15 +173,15 @@ partial class Play : MonoBehaviour
 						{
 							// Each opponent is projected along its move for at most 250 steps.
 							cnt2 = Mathf.Min(250, GetIndexBallMove(GetLength(aiState.posKick, aiState.posPlayer_[(n + 1) % 2, cnt]), speedKick, 0));
-							al6 = GetInterceptSpeed(out gpos, aiState.posPlayer_[(n + 1) % 2, cnt] + m_player_[(n + 1) % 2, cnt].move * cnt2, aiState.posKick, ppos + vec, 0f, 0);
+							speedIntercept = GetInterceptSpeed(out posIntercept, aiState.posPlayer_[(n + 1) % 2, cnt] + m_player_[(n + 1) % 2, cnt].move * cnt2, aiState.posKick, ppos + vec, 0f, 0);
 							// If the receiver is nearer the interception point than the opponent,
 							// the opponent's value is raised to at least speedRun, so the
 							// receiver's lead makes the pass count as harder to cut out.
-							if(GetLength(ppos, gpos) < GetLength(aiState.posPlayer_[(n + 1) % 2, cnt], gpos))
+							if(GetLength(ppos, posIntercept) < GetLength(aiState.posPlayer_[(n + 1) % 2, cnt], posIntercept))
 							{
-								al6 = Max(al6, g_base.speedRun);
+								speedIntercept = Max(speedIntercept, g_base.speedRun);
 							}
-							speed = Min(speed, al6);
+							speed = Min(speed, speedIntercept);
 							// speed2 leaves out the goalkeeper and rates how well a shot from the
 							// target would be blocked.
 							if(cnt != m_nPlayerGk_[Inv(n)])
@@ -216,12 +216,12 @@ partial class Play : MonoBehaviour
 						for(cnt = 0; cnt < m_nPlayerCount2_[Inv(n)]; cnt++)
 						{
 							cnt2 = Mathf.Min(250, GetIndexBallMove(GetLength(aiState.posKick, aiState.posPlayer_[(n + 1) % 2, cnt]), speedKick, 0));
-							al6 = GetInterceptSpeed(out gpos, aiState.posPlayer_[(n + 1) % 2, cnt] + m_player_[(n + 1) % 2, cnt].move * cnt2, aiState.posKick, ppos + vec, 0f, 0);
-							if(GetLength(ppos, gpos) < GetLength(aiState.posPlayer_[(n + 1) % 2, cnt], gpos))
+							speedIntercept = GetInterceptSpeed(out posIntercept, aiState.posPlayer_[(n + 1) % 2, cnt] + m_player_[(n + 1) % 2, cnt].move * cnt2, aiState.posKick, ppos + vec, 0f, 0);
+							if(GetLength(ppos, posIntercept) < GetLength(aiState.posPlayer_[(n + 1) % 2, cnt], posIntercept))
 							{
-								al6 = Max(al6, g_base.speedRun);
+								speedIntercept = Max(speedIntercept, g_base.speedRun);
 							}
-							speed = Min(speed, al6);
+							speed = Min(speed, speedIntercept);
 							if(cnt != m_nPlayerGk_[Inv(n)])
 							{
 								speed2 = Min(speed2,
@@ -246,12 +246,12 @@ partial class Play : MonoBehaviour
 							for(cnt = 0; cnt < m_nPlayerCount2_[Inv(n)]; cnt++)
 							{
 								cnt2 = Mathf.Min(250, GetIndexBallMove(GetLength(aiState.posKick, aiState.posPlayer_[(n + 1) % 2, cnt]), speedKick, 0));
-								al6 = GetInterceptSpeed(out gpos, aiState.posPlayer_[(n + 1) % 2, cnt] + m_player_[(n + 1) % 2, cnt].move * cnt2, aiState.posKick, ppos + vec, 0, nc);
-								if(GetLength(ppos, gpos) < GetLength(aiState.posPlayer_[(n + 1) % 2, cnt], gpos))
+								speedIntercept = GetInterceptSpeed(out posIntercept, aiState.posPlayer_[(n + 1) % 2, cnt] + m_player_[(n + 1) % 2, cnt].move * cnt2, aiState.posKick, ppos + vec, 0, nVAngleLob);
+								if(GetLength(ppos, posIntercept) < GetLength(aiState.posPlayer_[(n + 1) % 2, cnt], posIntercept))
 								{
-									al6 = Max(al6, g_base.speedRun);
+									speedIntercept = Max(speedIntercept, g_base.speedRun);
 								}
-								speed = Min(speed, al6);
+								speed = Min(speed, speedIntercept);
 								if(cnt != m_nPlayerGk_[Inv(n)])
 								{
 									speed2 = Min(speed2, GetInterceptSpeed(
@@ -427,9 +427,9 @@ partial class Play : MonoBehaviour
 	// セットプレー内容のAi値を算出
 	private void					GetAiValueSetplay(int n, int i)
 	{
-		Vector2		ppos, gpos, vec;
-		float		al1, al2, al3, al5, al6, speed, speed2, speedRecv, speedMove, speedKick, f, offside;
-		int			j, k, cnt, cnt2, nc;
+		Vector2		ppos, posIntercept, vec;
+		float		al1, al2, al3, al5, speedIntercept, speed, speed2, speedRecv, speedMove, speedKick, f, offside;
+		int			j, k, cnt, cnt2, nVAngleLob;
 
 		if(m_player_[n, i].bStateSub_[11])
 		{
@@ -470,7 +470,7 @@ partial class Play : MonoBehaviour
 		cnt = (int)Min(15f, GetLength(aiState.posKick, ppos) / 2.5f);
 		speedKick = GetKickSpeed(cnt, 0, n);
 		al1 = Mathf.Abs(GetCalcAngle(GetAngle(m_player_[n, m_team_[n].nSel].pos, aiState.posKick) - GetAngle(aiState.posKick, ppos)));
-		nc = GetVAngle(GetLength(aiState.posKick, ppos), true, false, al1);
+		nVAngleLob = GetVAngle(GetLength(aiState.posKick, ppos), true, false, al1);
 		for(j = 0; j < 16; j++)
 		{
 			for(k = 0; k < 3; k++)
@@ -501,12 +501,12 @@ partial class Play : MonoBehaviour
 							for(cnt = 0; cnt < m_nPlayerCount2_[Inv(n)]; cnt++)
 							{
 								cnt2 = Mathf.Min(250, GetIndexBallMove(GetLength(aiState.posKick, aiState.posPlayer_[(n + 1) % 2, cnt]), speedKick, 0));
-								al6 = GetInterceptSpeed(out gpos, aiState.posPlayer_[(n + 1) % 2, cnt] + m_player_[(n + 1) % 2, cnt].move * cnt2, aiState.posKick, ppos + vec, 0f, 0);
-								if(GetLength(ppos, gpos) < GetLength(aiState.posPlayer_[(n + 1) % 2, cnt], gpos))
+								speedIntercept = GetInterceptSpeed(out posIntercept, aiState.posPlayer_[(n + 1) % 2, cnt] + m_player_[(n + 1) % 2, cnt].move * cnt2, aiState.posKick, ppos + vec, 0f, 0);
+								if(GetLength(ppos, posIntercept) < GetLength(aiState.posPlayer_[(n + 1) % 2, cnt], posIntercept))
 								{
-									al6 = Max(al6, g_base.speedRun);
+									speedIntercept = Max(speedIntercept, g_base.speedRun);
 								}
-								speed = Min(speed, al6);
+								speed = Min(speed, speedIntercept);
 								if(cnt != m_nPlayerGk_[Inv(n)])
 								{
 									speed2 = Min(speed2, GetInterceptSpeed(
@@ -547,12 +547,12 @@ partial class Play : MonoBehaviour
 							for(cnt = 0; cnt < m_nPlayerCount2_[Inv(n)]; cnt++)
 							{
 								cnt2 = Mathf.Min(250, GetIndexBallMove(GetLength(aiState.posKick, aiState.posPlayer_[(n + 1) % 2, cnt]), speedKick, 0));
-								al6 = GetInterceptSpeed(out gpos, aiState.posPlayer_[(n + 1) % 2, cnt] + m_player_[(n + 1) % 2, cnt].move * cnt2, aiState.posKick, ppos + vec, 0f, 0);
-								if(GetLength(ppos, gpos) < GetLength(aiState.posPlayer_[(n + 1) % 2, cnt], gpos))
+								speedIntercept = GetInterceptSpeed(out posIntercept, aiState.posPlayer_[(n + 1) % 2, cnt] + m_player_[(n + 1) % 2, cnt].move * cnt2, aiState.posKick, ppos + vec, 0f, 0);
+								if(GetLength(ppos, posIntercept) < GetLength(aiState.posPlayer_[(n + 1) % 2, cnt], posIntercept))
 								{
-									al6 = Max(al6, g_base.speedRun);
+									speedIntercept = Max(speedIntercept, g_base.speedRun);
 								}
-								speed = Min(speed, al6);
+								speed = Min(speed, speedIntercept);
 								if(cnt != m_nPlayerGk_[Inv(n)])
 								{
 									speed2 = Min(speed2, GetInterceptSpeed(
@@ -582,12 +582,12 @@ partial class Play : MonoBehaviour
 								for(cnt = 0; cnt < m_nPlayerCount2_[Inv(n)]; cnt++)
 								{
 									cnt2 = Mathf.Min(250, GetIndexBallMove(GetLength(aiState.posKick, aiState.posPlayer_[(n + 1) % 2, cnt]), speedKick, 0));
-									al6 = GetInterceptSpeed(out gpos, aiState.posPlayer_[(n + 1) % 2, cnt] + m_player_[(n + 1) % 2, cnt].move * cnt2, aiState.posKick, ppos + vec, 0, nc);
-									if(GetLength(ppos, gpos) < GetLength(aiState.posPlayer_[(n + 1) % 2, cnt], gpos))
+									speedIntercept = GetInterceptSpeed(out posIntercept, aiState.posPlayer_[(n + 1) % 2, cnt] + m_player_[(n + 1) % 2, cnt].move * cnt2, aiState.posKick, ppos + vec, 0, nVAngleLob);
+									if(GetLength(ppos, posIntercept) < GetLength(aiState.posPlayer_[(n + 1) % 2, cnt], posIntercept))
 									{
-										al6 = Max(al6, g_base.speedRun);
+										speedIntercept = Max(speedIntercept, g_base.speedRun);
 									}
-									speed = Min(speed, al6);
+									speed = Min(speed, speedIntercept);
 									if(cnt != m_nPlayerGk_[Inv(n)])
 									{
 										speed2 = Min(speed2, GetInterceptSpeed(
@@ -666,7 +666,7 @@ partial class Play : MonoBehaviour
 	{
 		// Scores dribble targets in 16 directions at a length of 7 + 3r. The scoring combines the
 		// chance of being cut off on the way and, in the defending third, the shot interception.
-		Vector2		apos, gpos, type, tmp, vec;
+		Vector2		apos, gpos, vecDir, tmp, vec;
 		float		al1, t, speed, speed2, af, a;
 		int			c;
 
@@ -736,9 +736,9 @@ partial class Play : MonoBehaviour
 			speed = GetDribbleSpeed(c, ref aiState.player);
 
 			al1 = i * (float)Math.PI / 8;
-			type = GetUnitVector(al1);
+			vecDir = GetUnitVector(al1);
 
-			float time = GetLengthBallMove(1500+1, speed, 0);
+			float lengthMove = GetLengthBallMove(1500+1, speed, 0);
 			
 			speed = 9999;
 			speed2 = 9999;
@@ -747,7 +747,7 @@ partial class Play : MonoBehaviour
 				if(GetCrossPoint(
 						out gpos,
 						apos,
-						apos + type * time,
+						apos + vecDir * lengthMove,
 						m_player_[(n + 1) % 2, j].pos,
 						aiState.posPlayer_[(n + 1) % 2, j] + m_player_[(n + 1) % 2, j].move * 401))
 				{
@@ -757,27 +757,27 @@ partial class Play : MonoBehaviour
 				{
 					t = GetLength(
 							out gpos,
-							apos + type * time,
+							apos + vecDir * lengthMove,
 							m_player_[(n + 1) % 2, j].pos, 
 							aiState.posPlayer_[(n + 1) % 2, j] + m_player_[(n + 1) % 2, j].move * 401,
 							true);
 				}
-				if(Mathf.Abs(GetCalcAngle(GetAngle(apos, aiState.posPlayer_[(n + 1) % 2, j]) - GetAngle(type))) < Mathf.PI / 3)
+				if(Mathf.Abs(GetCalcAngle(GetAngle(apos, aiState.posPlayer_[(n + 1) % 2, j]) - GetAngle(vecDir))) < Mathf.PI / 3)
 				{
 					t *= 2;
 				}
 				
-				// The divisor matches the 1500+1 passed at the time calculation above.
+				// The divisor matches the 1500+1 passed at the lengthMove calculation above.
 				speed2 = Min(speed2, t / 1501);
 				// This condition does not depend on j, so speed ends as the minimum over all
 				// opponents, or as 0 for every one of them.
-				if(Mathf.Abs(GetCalcAngle(al1 - GetAngle(apos + type * time, GetGoalPos(Inv(n))))) < Mathf.PI / 2
+				if(Mathf.Abs(GetCalcAngle(al1 - GetAngle(apos + vecDir * lengthMove, GetGoalPos(Inv(n))))) < Mathf.PI / 2
 						&& r > 0
-						&& IsDefendingThird(Inv(n), apos + type * time))
+						&& IsDefendingThird(Inv(n), apos + vecDir * lengthMove))
 				{
 					a = GetInterceptSpeed(
 							aiState.posPlayer_[(n + 1) % 2, j],
-							apos + type * time,
+							apos + vecDir * lengthMove,
 							GetGoalPos((n + 1) % 2),
 							aiState.player.param.speedShot, 0);
 					speed = Min(speed, a);
@@ -790,7 +790,7 @@ partial class Play : MonoBehaviour
 
 			GetLength(
 				out tmp,
-				apos + type * time,
+				apos + vecDir * lengthMove,
 				apos,
 				GetGoalPos((n + 1) % 2),
 				true);

@@ -139,17 +139,17 @@ public partial class Play : MonoBehaviour {
 		float speed;
 		if (nVAngle > 0) {
 			int n = (int)Min(15, GetLength(pos1, pos2) / 2.5f);
-			float speed2 = GetKickSpeed(n, speedShot, 1);
+			float speedBall = GetKickSpeed(n, speedShot, 1);
 			float ball_s0 = GetBallJumpSpeed(n, nVAngle);
 			float h = ball_s0 * ball_s0 / g_base.speedBallFall / 2;
 			if (h > 1.75f) {
 				Vector2 pos2Sv = pos2;
 				Vector2 vec = GetUnitVector(GetAngle(pos1, pos2));
 				int nIndex = GetIndexBallMove(1.75f, ball_s0, g_base.speedBallFall);
-				pos2 = pos1 + vec * GetLengthBallMove(nIndex, speed2, 0);
+				pos2 = pos1 + vec * GetLengthBallMove(nIndex, speedBall, 0);
 
 				nIndex = (int)(ball_s0 / g_base.speedBallFall) + GetIndexBallMove(h - 1.75f, 0, g_base.speedBallFall);
-				Vector2 posDown = pos1 + vec * GetLengthBallMove(nIndex, speed2, 0);
+				Vector2 posDown = pos1 + vec * GetLengthBallMove(nIndex, speedBall, 0);
 
 				if (GetLength(pos1, pos2Sv) < GetLength(pos1, posDown)) {
 					pos2Sv = posDown;
@@ -173,12 +173,12 @@ public partial class Play : MonoBehaviour {
 
 	private float GetInterceptSpeedLow(out Vector2 pos, Vector2 pos0, Vector2 pos1, Vector2 pos2, float speedShot) {
 		int n = (int)Min(15, GetLength(pos1, pos2) / 2.5f);
-		float speed2 = GetKickSpeed(n, speedShot, 1);
+		float speedBall = GetKickSpeed(n, speedShot, 1);
 
 		float speed = 9999;
 
 		float len = GetLength(out pos, pos0, pos1, pos2, true);
-		int nTime = GetIndexBallMove(GetLength(pos1, pos), speed2, 0);
+		int nTime = GetIndexBallMove(GetLength(pos1, pos), speedBall, 0);
 		speed = Min(speed, Max(0, GetLength(pos0, pos) - 1) / Max(0.001f, nTime));
 
 		if (pos == pos1) {
@@ -186,7 +186,7 @@ public partial class Play : MonoBehaviour {
 		}
 
 		if (pos != pos1 && pos != pos2) {
-			nTime = GetIndexBallMove(GetLength(pos1, pos2), speed2, 0);
+			nTime = GetIndexBallMove(GetLength(pos1, pos2), speedBall, 0);
 			speed = Min(speed, GetLength(pos1, pos2) / Max(0.001f, nTime));
 		}
 

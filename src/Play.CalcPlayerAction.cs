@@ -27,70 +27,70 @@ public partial class Play : MonoBehaviour {
 	switch(player.nState){
 	case PLAYER.STATE.IDLE:
 	    if(m_nMode != MODE.PLAYON && team.nKickerPlayer == player.i){
-		float sgn = 0;
+		float angleOffset = 0;
 		switch(m_nMode){
 		case MODE.RESTART1: case MODE.RESTART4:
 		    break;
 		case MODE.RESTART2: case MODE.RESTART3:
 		    break;
 		case MODE.FREEKICK1:
-		    sgn = 0.8975979f;
+		    angleOffset = 0.8975979f;
 		    break;
 		case MODE.FREEKICK2:
-		    sgn = 0.8975979f;
+		    angleOffset = 0.8975979f;
 		    break;
 		case MODE.FREEKICK3:
-		    sgn = 0.8975979f;
+		    angleOffset = 0.8975979f;
 		    break;
 		case MODE.FREEKICK4:
-		    sgn = 0.8975979f;
+		    angleOffset = 0.8975979f;
 		    break;
 		case MODE.FREEKICK5:
-		    sgn = 0.8975979f;
+		    angleOffset = 0.8975979f;
 		    break;
 		case MODE.FREEKICK6:
-		    sgn = 0.8975979f;
+		    angleOffset = 0.8975979f;
 		    break;
 		case MODE.FREEKICK7:
-		    sgn = 0.8975979f;
+		    angleOffset = 0.8975979f;
 		    break;
 		case MODE.FREEKICK8:
-		    sgn = 0.8975979f;
+		    angleOffset = 0.8975979f;
 		    break;
 		case MODE.FREEKICK9:
 		case MODE.FREEKICK11:
 		case MODE.FREEKICK13:
 		case MODE.FREEKICK15:
-		    sgn = 0.8975979f;
+		    angleOffset = 0.8975979f;
 		    break;
 		case MODE.FREEKICK10:
 		case MODE.FREEKICK12:
 		case MODE.FREEKICK16:
-		    sgn = 0.8975979f;
+		    angleOffset = 0.8975979f;
 		    break;
 		case MODE.KICKOFF1:
-		    sgn = 0.8975979f;
+		    angleOffset = 0.8975979f;
 		    break;
 		case MODE.KICKOFF2:
-		    sgn = 0.8975979f;
+		    angleOffset = 0.8975979f;
 		    break;
 		case MODE.CORNER1:
-		    sgn = 0.8975979f;
+		    angleOffset = 0.8975979f;
 		    break;
 		case MODE.CORNER2:
-		    sgn = 0.8975979f;
+		    angleOffset = 0.8975979f;
 		    break;
 		case MODE.CORNER3:
-		    sgn = 0.8975979f;
+		    angleOffset = 0.8975979f;
 		    break;
 		case MODE.CORNER4:
-		    sgn = 0.8975979f;
+		    angleOffset = 0.8975979f;
 		    break;
 		}
-		// The kicker stands behind the ball, facing the target direction shifted by sgn. His
+		// The kicker stands behind the ball, facing the target direction shifted by angleOffset. His
 		// distance is at least 2.5, or an eighth of the distance to the target: 5 for a target 40
 		// away.
-		angle = GetAngle(m_ball.pos, new Vector2(input.nX, input.nY)) - sgn;
+		angle = GetAngle(m_ball.pos, new Vector2(input.nX, input.nY)) - angleOffset;
 		vecBall = GetUnitVector(angle);
 		length = GetLength((Vector2)m_ball.pos, new Vector2(input.nX, input.nY));
 		player.posMoveTo = (Vector2)m_ball.pos - vecBall * Max(2.5f, length * 0.125f);

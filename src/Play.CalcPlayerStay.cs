@@ -15,7 +15,7 @@ public partial class Play : MonoBehaviour {
         Vector2 posGoal;
         Vector2 posCross;
         Vector2 vecDir;
-        Vector2 ct;
+        Vector2 posTarget;
         Vector3 vecUp;
         float angle;
         float angleLeft;
@@ -25,7 +25,7 @@ public partial class Play : MonoBehaviour {
         float angleDribble;
         float angleLean;
         float length;
-        float lengthNext;
+        float lengthPrev;
         float lengthInput;
         float accelerate;
         float speedRel;
@@ -607,11 +607,11 @@ public partial class Play : MonoBehaviour {
                         break;
                     }
                     // Both distances are measured to a point one ball-direction step past
-                    // posMoveTo; lengthNext uses the ball's position one frame earlier. length >
-                    // lengthNext means the ball is now moving away from that point.
+                    // posMoveTo; lengthPrev uses the ball's position one frame earlier. length >
+                    // lengthPrev means the ball is now moving away from that point.
                     length = Play.GetLength((Vector2)team.ball.pos, player.posMoveTo + team.ball.vec);
-                    lengthNext = Play.GetLength((Vector2)team.ball.pos - team.ball.vec * team.ball.speed * timeDelta, player.posMoveTo + team.ball.vec);
-                    if (length > lengthNext)
+                    lengthPrev = Play.GetLength((Vector2)team.ball.pos - team.ball.vec * team.ball.speed * timeDelta, player.posMoveTo + team.ball.vec);
+                    if (length > lengthPrev)
                     {
                         // Moving away for more than 100 since timeNear, which is refreshed while
                         // approaching, counts as passed. Outside virtual runs the kick position is
@@ -773,8 +773,8 @@ public partial class Play : MonoBehaviour {
                     else
                     {
                         length = Play.GetLength((Vector2)team.ball.pos, player.posMoveTo + team.ball.vec);
-                        lengthNext = Play.GetLength((Vector2)team.ball.pos - team.ball.vec * team.ball.speed * timeDelta, player.posMoveTo + team.ball.vec);
-                        if (length > lengthNext)
+                        lengthPrev = Play.GetLength((Vector2)team.ball.pos - team.ball.vec * team.ball.speed * timeDelta, player.posMoveTo + team.ball.vec);
+                        if (length > lengthPrev)
                         {
                             if (this.m_time - player.timeNear > 100)
                             {
@@ -829,8 +829,8 @@ public partial class Play : MonoBehaviour {
                         break;
                     }
                     length = Play.GetLength((Vector2)team.ball.pos, player.posMoveTo);
-                    lengthNext = Play.GetLength((Vector2)team.ball.pos - team.ball.vec * team.ball.speed * timeDelta, player.posMoveTo);
-                    if (length > lengthNext)
+                    lengthPrev = Play.GetLength((Vector2)team.ball.pos - team.ball.vec * team.ball.speed * timeDelta, player.posMoveTo);
+                    if (length > lengthPrev)
                     {
                         if (this.m_time - player.timeNear > 100)
                         {
@@ -912,11 +912,11 @@ public partial class Play : MonoBehaviour {
             case 37:
                 {
                     length = Play.GetLength((Vector2)player.pos, player.posMoveTo);
-                    // Here the player is tested, not the ball. lengthNext uses the player's
-                    // position one frame back, so length > lengthNext means it is moving away from
+                    // Here the player is tested, not the ball. lengthPrev uses the player's
+                    // position one frame back, so length > lengthPrev means it is moving away from
                     // posMoveTo. This only counts once 300 have passed since the swing.
-                    lengthNext = Play.GetLength((Vector2)player.pos - player.move * timeDelta, player.posMoveTo);
-                    if (this.m_time - team.timeSwing > 300 && length > lengthNext)
+                    lengthPrev = Play.GetLength((Vector2)player.pos - player.move * timeDelta, player.posMoveTo);
+                    if (this.m_time - team.timeSwing > 300 && length > lengthPrev)
                     {
                         if (this.m_time - player.timeNear > 100)
                         {
@@ -952,11 +952,11 @@ public partial class Play : MonoBehaviour {
             case 38:
                 {
                     length = Play.GetLength((Vector2)team.ball.pos, player.posMoveTo);
-                    lengthNext = Play.GetLength((Vector2)team.ball.pos - team.ball.vec * team.ball.speed * timeDelta, player.posMoveTo);
+                    lengthPrev = Play.GetLength((Vector2)team.ball.pos - team.ball.vec * team.ball.speed * timeDelta, player.posMoveTo);
                     // Once 300 have passed since timePress and the ball has been moving away for
                     // more than 100, restart the press clock, clear the queue and recover in state
                     // 39.
-                    if (this.m_time - team.timePress > 300 && length > lengthNext)
+                    if (this.m_time - team.timePress > 300 && length > lengthPrev)
                     {
                         if (this.m_time - player.timeNear > 100)
                         {
@@ -1074,9 +1074,9 @@ public partial class Play : MonoBehaviour {
             case 40:
                 {
                     length = Play.GetLength((Vector2)team.ball.pos, player.posMoveTo);
-                    lengthNext = Play.GetLength((Vector2)team.ball.pos - team.ball.vec * team.ball.speed * timeDelta, player.posMoveTo);
+                    lengthPrev = Play.GetLength((Vector2)team.ball.pos - team.ball.vec * team.ball.speed * timeDelta, player.posMoveTo);
                     // Unlike state 38, recovery starts only while leaning, with no time gate.
-                    if (player.angleLean != 0f && length > lengthNext)
+                    if (player.angleLean != 0f && length > lengthPrev)
                     {
                         if (this.m_time - player.timeNear > 100)
                         {
@@ -1206,27 +1206,27 @@ public partial class Play : MonoBehaviour {
                 }
             case 43:
                 {
-                    ct = new Vector2(input.nX, input.nY);
+                    posTarget = new Vector2(input.nX, input.nY);
                     // For the team not taking the restart, modes 18 and 17 pin the target's y to
                     // the y of goal 0 and goal 1 respectively.
                     if (this.m_nMode == 18 && this.m_nRestart != team.n)
                     {
-                        ct.y = GetGoalPos(0).y;
+                        posTarget.y = GetGoalPos(0).y;
                     }
                     else if (this.m_nMode == 17 && this.m_nRestart != team.n)
                     {
-                        ct.y = GetGoalPos(1).y;
+                        posTarget.y = GetGoalPos(1).y;
                     }
                     else if (this.m_nMode != 0 && this.m_nMode != 1 && this.m_nMode != 2 && this.m_nMode != 3 && this.m_nMode != 4 && this.m_nRestart != team.n && Play.GetLength((Vector2)this.m_ball.pos, (Vector2)player.pos) < PitchDimensions.lengthFreeKick)
                     {
                         // In set-piece modes other than 0 to 4, the team not taking the restart is
                         // kept lengthFreeKick + 1 from the ball whenever it is closer than
                         // lengthFreeKick.
-                        ct = GetFarPos((Vector2)this.m_ball.pos, (Vector2)player.pos, ct, PitchDimensions.lengthFreeKick + 1f);
+                        posTarget = GetFarPos((Vector2)this.m_ball.pos, (Vector2)player.pos, posTarget, PitchDimensions.lengthFreeKick + 1f);
                     }
-                    player.vec = Play.GetUnitVector(Play.GetAngle((Vector2)player.pos, ct));
-                    length = Play.GetLength((Vector2)player.pos, ct);
-                    // nMSpeed of 0 or below steers to ct with the usual braking test and distance
+                    player.vec = Play.GetUnitVector(Play.GetAngle((Vector2)player.pos, posTarget));
+                    length = Play.GetLength((Vector2)player.pos, posTarget);
+                    // nMSpeed of 0 or below steers to posTarget with the usual braking test and distance
                     // bands.
                     if (input.nMSpeed <= 1)
                     {
@@ -1258,10 +1258,10 @@ public partial class Play : MonoBehaviour {
                         else
                         {
                             // nMAngle counts sixteenths of a turn offset by 8: 8 is angle 0 and 12
-                            // is π/2. The player runs at the mean of speed2 and speed3 while ct
+                            // is π/2. The player runs at the mean of speed2 and speed3 while posTarget
                             // lies within 2π/3 of that angle, and stands otherwise.
                             angle = (input.nMAngle - 8) * 0.3926991f;
-                            if (Mathf.Abs(Play.GetCalcAngle(Play.GetAngle((Vector2)player.pos, ct) - angle)) <= 2.0943952f)
+                            if (Mathf.Abs(Play.GetCalcAngle(Play.GetAngle((Vector2)player.pos, posTarget) - angle)) <= 2.0943952f)
                             {
                                 player.speed = (player.param.speed2 + player.param.speed3) / 2f;
                             }
@@ -1275,7 +1275,7 @@ public partial class Play : MonoBehaviour {
                     else
                     {
                         angle = (input.nMAngle - 8) * 0.3926991f;
-                        if (Mathf.Abs(Play.GetCalcAngle(Play.GetAngle((Vector2)player.pos, ct) - angle)) <= 2.0943952f)
+                        if (Mathf.Abs(Play.GetCalcAngle(Play.GetAngle((Vector2)player.pos, posTarget) - angle)) <= 2.0943952f)
                         {
                             player.speed = (player.param.speed2 + player.param.speed3) / 2f;
                         }

@@ -438,7 +438,7 @@ public partial class Play : MonoBehaviour {
 	// Camera position of a look
 	//
 	//--------------------------------------
-	private void GetCameraPos(ref Vector3 pos, ref Vector3 posTo, int nLook, int nLookAngle, Vector3 posOrg, Vector3 posTo2) {
+	private void GetCameraPos(ref Vector3 pos, ref Vector3 posTo, int nLook, int nLookAngle, Vector3 posOrg, Vector3 posBall) {
 		// pos and posTo keep the ground plane in x and y and height in z, as m_posCamera does.
 		Vector2 posLook;
 		float f;
@@ -451,7 +451,7 @@ public partial class Play : MonoBehaviour {
 			// The goal and shot looks stand 7.5 up at m_posCameraShot, set by the kick. _SHOT11
 			// follows the ball from there.
 			pos = new Vector3(m_posCameraShot.x, m_posCameraShot.y, 7.5f);
-			if( nLook == 25 )posTo = posTo2;
+			if( nLook == 25 )posTo = posBall;
 			else posTo = (Vector3)m_posCameraShotTo;
 			return;
 		case 27:
@@ -470,7 +470,7 @@ public partial class Play : MonoBehaviour {
 			break;
 		default:
 			// LookAlt1 to LookAlt4 and the set pieces watch the ball in the same way.
-			posLook = (Vector2)posTo2 / 2f;
+			posLook = (Vector2)posBall / 2f;
 			f = (nLook < 8) ? 1f + (nLook - 4) * 0.25f : 1f;
 			break;
 		}
@@ -678,8 +678,8 @@ public partial class Play : MonoBehaviour {
 		//
 		m_meshBall.transform.localScale = new Vector3(1.75f, 1.75f, 1.75f);
 		// ボール方向回転
-		Vector3 n = GetUnitVector(GetAngle(ball.vec) + Mathf.PI / 2f, Mathf.PI / 2f * Mathf.Min(1f, Mathf.Max(-1f, ball.curve * 100f / Mathf.Max(0.001f,Mathf.Abs(ball.drive)))));
-		m_meshBall.transform.rotation = Quaternion.AngleAxis(ball.angleRoll * Mathf.Rad2Deg, -new Vector3(n.x, n.z, n.y));
+		Vector3 vecAxis = GetUnitVector(GetAngle(ball.vec) + Mathf.PI / 2f, Mathf.PI / 2f * Mathf.Min(1f, Mathf.Max(-1f, ball.curve * 100f / Mathf.Max(0.001f,Mathf.Abs(ball.drive)))));
+		m_meshBall.transform.rotation = Quaternion.AngleAxis(ball.angleRoll * Mathf.Rad2Deg, -new Vector3(vecAxis.x, vecAxis.z, vecAxis.y));
 		// パーティクル
 		float f;
 		var ps = m_particleBallAir.GetComponent<ParticleSystem>();

@@ -354,14 +354,14 @@ public partial class Play : MonoBehaviour
 	//----------------------------------------------------
 	static float GetLength(out Vector2 pos, Vector2 pos0, Vector2 pos1, Vector2 pos2, bool bScope)
 	{
-		// The line through pos1 and pos2 is written as ax + by + c = 0, with hec as its unit
+		// The line through pos1 and pos2 is written as ax + by + c = 0, with vecNormal as its unit
 		// normal.
 		float a = pos2.y - pos1.y;
 		float b = pos1.x - pos2.x;
 		float c = -(a * pos1.x + b * pos1.y);
 		float d = Mathf.Sqrt(Pow2(pos2.x - pos1.x) + Pow2(pos2.y - pos1.y));
 		float t;
-		Vector2 hec;
+		Vector2 vecNormal;
 
 		// When pos1 equals pos2 there is no line, so pos is pos1 and 9999 acts as a "too far"
 		// distance.
@@ -370,19 +370,19 @@ public partial class Play : MonoBehaviour
 			return 9999;
 		}
 
-		hec.x = -(pos2.y - pos1.y) / d;
-		hec.y = (pos2.x - pos1.x) / d;
+		vecNormal.x = -(pos2.y - pos1.y) / d;
+		vecNormal.y = (pos2.x - pos1.x) / d;
 
-		if ((a * hec.x + b * hec.y) == 0) {
+		if ((a * vecNormal.x + b * vecNormal.y) == 0) {
 			pos = pos1;
 			return 9999;
 		}
 		// t is the signed distance from pos0 to the line along the normal, so pos becomes the foot
 		// of the perpendicular.
-		t = -(a * pos0.x + b * pos0.y + c) / (a * hec.x + b * hec.y);
+		t = -(a * pos0.x + b * pos0.y + c) / (a * vecNormal.x + b * vecNormal.y);
 
-		pos.x = pos0.x + t*hec.x;
-		pos.y = pos0.y + t*hec.y;
+		pos.x = pos0.x + t*vecNormal.x;
+		pos.y = pos0.y + t*vecNormal.y;
 
 		// With bScope, a foot outside the segment snaps to the nearer endpoint, so the result is a
 		// distance to the segment rather than to the infinite line.
@@ -601,14 +601,14 @@ public partial class Play : MonoBehaviour
 		// The four UVs follow the mesh's vertex order: corner, opposite corner, then the two mixed
 		// corners.
 		MeshFilter filter = oj.gameObject.GetComponent<MeshFilter>();
-		Vector2[] m_uv = new Vector2[4];
+		Vector2[] uv_ = new Vector2[4];
 		
-		m_uv[0] = new Vector2(pos.x, pos.y);
-		m_uv[1] = new Vector2(pos.x + size.x, pos.y + size.y);
-		m_uv[2] = new Vector2(pos.x + size.x, pos.y);
-		m_uv[3] = new Vector2(pos.x, pos.y + size.y);
+		uv_[0] = new Vector2(pos.x, pos.y);
+		uv_[1] = new Vector2(pos.x + size.x, pos.y + size.y);
+		uv_[2] = new Vector2(pos.x + size.x, pos.y);
+		uv_[3] = new Vector2(pos.x, pos.y + size.y);
 		
-		filter.mesh.uv = m_uv;
+		filter.mesh.uv = uv_;
 	}
 	//-----------------------------------------------------------------------------------
 	void SetTextureNo(ref GameObject oj, int n)

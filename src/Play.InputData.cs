@@ -46,7 +46,7 @@ public partial class Play : MonoBehaviour
 		bool bRunUp;
 
 		bool bKick;
-		bool bAttenc;
+		bool bShot;
 		float fv;
 
 		float f;
@@ -58,7 +58,7 @@ public partial class Play : MonoBehaviour
 		float a;
 		float a2;
 		float a3;
-		float fewast;
+		float speedFlick;
 
 		Vector2 v;
 		Vector2 v3;
@@ -72,11 +72,11 @@ public partial class Play : MonoBehaviour
 		int j;
 		int k;
 
-		int nap;
-		int szap;
+		int nTouch;
+		int timeSum;
 		int sz;
-		int curvet;
-		int curvea;
+		int nMoveAngle;
+		int nMoveSpeed;
 		int nPlayer;
 		int nReceive;
 
@@ -180,7 +180,7 @@ public partial class Play : MonoBehaviour
 
 					sz = 0;
 					v3 = new Vector2();
-					szap = 0;
+					timeSum = 0;
 					// A release finds the newest history slot marked as pressed (x == 1). It
 					// rewrites the unmarked slots after it as evenly spaced points on a straight
 					// line to the cursor, each with the average time step. GetFlickSpeed then sees
@@ -195,12 +195,12 @@ public partial class Play : MonoBehaviour
 							v3 = (m_posCursor - m_posCursorSv_[k]) / (sz + 1);
 							// The time from slot k to now: the steps of the newer slots and this
 							// frame's.
-							szap = m_timeDelta;
+							timeSum = m_timeDelta;
 							for (j = 0; j < sz; j++)
 							{
-								szap += (int)m_posCursorSv2_[j].y;
+								timeSum += (int)m_posCursorSv2_[j].y;
 							}
-							szap /= sz + 1;
+							timeSum /= sz + 1;
 							break;
 						}
 
@@ -210,7 +210,7 @@ public partial class Play : MonoBehaviour
 					for (j = 0; j < sz; j++)
 					{
 						m_posCursorSv_[j] = m_posCursor - v3 * (j + 1);
-						m_posCursorSv2_[j] = new Vector2(1.0f, szap);
+						m_posCursorSv2_[j] = new Vector2(1.0f, timeSum);
 					}
 
 					m_posMove.x = 0.0f;
@@ -306,7 +306,7 @@ public partial class Play : MonoBehaviour
 					  m_bTapAuto) &&
 					 !m_bJumping)
 			{
-				nap = 0;
+				nTouch = 0;
 
 				if (Input.touchCount > 0)
 				{
@@ -323,7 +323,7 @@ public partial class Play : MonoBehaviour
 				}
 
 				if (Input.touchCount > 0 &&
-				    Input.GetTouch(nap).phase == TouchPhase.Began)
+				    Input.GetTouch(nTouch).phase == TouchPhase.Began)
 				{
 					if (m_timeUpBegin + 50 < m_time)
 					{
@@ -340,8 +340,8 @@ public partial class Play : MonoBehaviour
 					}
 				}
 				else if (Input.touchCount > 0 &&
-					    (Input.GetTouch(nap).phase == TouchPhase.Ended ||
-					     Input.GetTouch(nap).phase == TouchPhase.Canceled))
+					    (Input.GetTouch(nTouch).phase == TouchPhase.Ended ||
+					     Input.GetTouch(nTouch).phase == TouchPhase.Canceled))
 				{
 					m_timeUpBegin = m_time;
 					m_bEdgeing = IsEdge(Input.mousePosition);
@@ -402,11 +402,11 @@ public partial class Play : MonoBehaviour
 				{
 					if (m_nLastBallTouch == 0)
 					{
-						fewast = GetFlickSpeed(125);
+						speedFlick = GetFlickSpeed(125);
 						if ((m_time - m_timeClickRaw > 250 &&
-							 fewast < g_base.speedRun * 5.0123f &&
+							 speedFlick < g_base.speedRun * 5.0123f &&
 							 m_time - m_timeClick > 501) ||
-							fewast > g_base.speedRun * 5.0123f)
+							speedFlick > g_base.speedRun * 5.0123f)
 						{
 							m_nClicking = 1;
 							m_timeClick = m_time;
@@ -749,7 +749,7 @@ public partial class Play : MonoBehaviour
 						bKick = true;
 					}
 
-					bAttenc = false;
+					bShot = false;
 
 					if (m_nMode == GAME.MODE_NOPLAY_SLIDE)
 					{
@@ -773,7 +773,7 @@ public partial class Play : MonoBehaviour
 
 						f = Mathf.Abs(GetCalcAngle(GetAngle(m_player_[id, m_team_[id].nSel].pos, m_ball.pos) - GetAngle(m_ball.pos, m_posCursor)));
 
-						input.nVAngle = GetVAngle(GetLength((Vector2)m_player_[id, m_team_[id].nSel].pos, m_posCursor), bKick, bAttenc, f);
+						input.nVAngle = GetVAngle(GetLength((Vector2)m_player_[id, m_team_[id].nSel].pos, m_posCursor), bKick, bShot, f);
 						// Below a rondo score of 120, a lofted kick keeps only a third of its
 						// vertical angle.
 						if (GameState.nRondoScore < 120 && bKick)
@@ -782,8 +782,8 @@ public partial class Play : MonoBehaviour
 						}
 						// Speed is distance / 4, capped at 12. Example: 30 units gives 7.
 						input.nSpeed = Min(12, (int)(GetLength((Vector2)m_player_[id, m_team_[id].nSel].pos, m_posCursor) / 4));
-						GetMoveParam(out curvet, out curvea, false);
-						input.nCurve	= curvet;
+						GetMoveParam(out nMoveAngle, out nMoveSpeed, false);
+						input.nCurve	= nMoveAngle;
 						input.nDrive	= 0;
 
 						f = GetAngle(m_player_[id, m_team_[id].nSel].pos, m_posCursor) + Mathf.PI / 8;
@@ -959,7 +959,7 @@ public partial class Play : MonoBehaviour
 		{
 			if (m_nLastBallTouch == id)
 			{
-				szap = 0;
+				timeSum = 0;
 				sz = 0;
 				for (i = 0; i < 8; i++)
 				{
@@ -968,8 +968,8 @@ public partial class Play : MonoBehaviour
 						break;
 					}
 
-					szap += (int)m_posCursorSv2_[i].y;
-					if (szap > 500)
+					timeSum += (int)m_posCursorSv2_[i].y;
+					if (timeSum > 500)
 					{
 						break;
 					}
@@ -1038,9 +1038,9 @@ public partial class Play : MonoBehaviour
 			m_posCursorSv2_[0] = new Vector2(0.0f, m_timeDelta);
 		}
 
-		GetMoveParam(out curvet, out curvea, false);
-		input.nMAngle	= curvet;
-		input.nMSpeed	= curvea;
+		GetMoveParam(out nMoveAngle, out nMoveSpeed, false);
+		input.nMAngle	= nMoveAngle;
+		input.nMSpeed	= nMoveSpeed;
 
 		input.nOperation		= GameState.nOperation;
 
@@ -1049,15 +1049,15 @@ public partial class Play : MonoBehaviour
 
 	/// <summary>
 	/// Picks the fastest single history segment within roughly the last 192 time units. It returns
-	/// its direction as a sector index and its speed as fDis·48, capped at 15. With bDrag, pressed
+	/// its direction as a sector index and its speed as fSpeed·48, capped at 15. With bDrag, pressed
 	/// samples are ignored.
 	/// </summary>
 	void GetMoveParam(out int nAngle, out int nSpeed, bool bDrag)
 	{
-		float fDis = 0.0f;
-		float fDis2;
+		float fSpeed = 0.0f;
+		float fSpeed2;
 		float fAngle = 0.0f;
-		int szap = 0;
+		int timeSum = 0;
 
 		for (int j = 0; j < 15; j++)
 		{
@@ -1066,22 +1066,22 @@ public partial class Play : MonoBehaviour
 				continue;
 			}
 
-			szap += (int)m_posCursorSv2_[j].y;
-			if (szap > 192)
+			timeSum += (int)m_posCursorSv2_[j].y;
+			if (timeSum > 192)
 			{
 				break;
 			}
 
-			fDis2 = GetLength(m_posCursorSv_[j + 1], m_posCursorSv_[j]) / m_posCursorSv2_[j].y;
-			if (fDis < fDis2)
+			fSpeed2 = GetLength(m_posCursorSv_[j + 1], m_posCursorSv_[j]) / m_posCursorSv2_[j].y;
+			if (fSpeed < fSpeed2)
 			{
-				fDis = fDis2;
+				fSpeed = fSpeed2;
 				fAngle = GetAngle(m_posCursorSv_[j + 1], m_posCursorSv_[j]) + Mathf.PI / 8;
 			}
 		}
 
 		nAngle = (int)(fAngle / (Mathf.PI / 8)) + 8;
-		nSpeed = (int)(Min(15, fDis * 16 * 3));
+		nSpeed = (int)(Min(15, fSpeed * 16 * 3));
 	}
 
 	/// <summary>
@@ -1092,9 +1092,9 @@ public partial class Play : MonoBehaviour
 	/// </summary>
 	float GetFlickSpeed(int timeLast)
 	{
+		float fLength = 0.0f;
 		float fSpeed = 0.0f;
-		float fSpeed2 = 0.0f;
-		int szap = 0;
+		int timeSum = 0;
 
 		for (int j = 0; j < 15; j++)
 		{
@@ -1104,21 +1104,21 @@ public partial class Play : MonoBehaviour
 				break;
 			}
 
-			szap += (int)m_posCursorSv2_[j].y;
-			fSpeed += GetLength(m_posCursorSv_[j + 1], m_posCursorSv_[j]);
+			timeSum += (int)m_posCursorSv2_[j].y;
+			fLength += GetLength(m_posCursorSv_[j + 1], m_posCursorSv_[j]);
 
-			if (szap > timeLast)
+			if (timeSum > timeLast)
 			{
 				break;
 			}
 		}
 
-		if (szap != 0)
+		if (timeSum != 0)
 		{
-			fSpeed2 = fSpeed / szap;
+			fSpeed = fLength / timeSum;
 		}
 
-		return fSpeed2;
+		return fSpeed;
 	}
 
 	/// <summary>
@@ -1129,7 +1129,7 @@ public partial class Play : MonoBehaviour
 	float GetFlickAngle(int timeLast)
 	{
 		Vector2 pos = m_posCursor;
-		int szap = 0;
+		int timeSum = 0;
 
 		for (int k = 0; k < 16; k++)
 		{
@@ -1138,10 +1138,10 @@ public partial class Play : MonoBehaviour
 				continue;
 			}
 
-			szap += (int)m_posCursorSv2_[k].y;
+			timeSum += (int)m_posCursorSv2_[k].y;
 			pos = m_posCursorSv_[k];
 
-			if (szap > timeLast)
+			if (timeSum > timeLast)
 			{
 				break;
 			}

@@ -15,7 +15,7 @@ public partial class Play : MonoBehaviour
 		int k;
 		bool f, f2;
 		Vector2 v1, v3;
-		BALL ball = new BALL();
+		BALL ballSv = new BALL();
 
 		int nTimeBase;
 		INPUTDATA inputC = new INPUTDATA();
@@ -29,7 +29,7 @@ public partial class Play : MonoBehaviour
 
 		Vector2 pos = new Vector2();
 		int time = 0;
-		bool b = m_bVirtual;
+		bool bVirtualSv = m_bVirtual;
 		// Virtual mode stays on for the whole simulation; the saved value is put back at the end,
 		// so every exit path must reach the restore block.
 		m_bVirtual = true;
@@ -41,7 +41,7 @@ public partial class Play : MonoBehaviour
 
 		// Snapshot of the shared ball; CalcBall advances m_ball in place below, and this copy is
 		// written back afterwards.
-		ball.Clone(ref m_ball);
+		ballSv.Clone(ref m_ball);
 		nTimeBase = m_time;
 		inputC.Clone(ref inputIn);
 		teamC.Clone(ref teamIn);
@@ -215,9 +215,9 @@ public partial class Play : MonoBehaviour
 			playerIn.vecTouch = vecCatch;
 		}
 
-		m_ball.Clone(ref ball);
+		m_ball.Clone(ref ballSv);
 		m_time = nTimeBase;
-		m_bVirtual = b;
+		m_bVirtual = bVirtualSv;
 
 		return f;
 	}
@@ -242,8 +242,8 @@ public partial class Play : MonoBehaviour
 		INPUTDATA inputC = new INPUTDATA();
 		TEAM teamC = new TEAM();
 		PLAYER playerC = new PLAYER();
-		BALL ball = new BALL();
-		ball.Clone(ref m_ball);
+		BALL ballSv = new BALL();
+		ballSv.Clone(ref m_ball);
 
 		int nTimeBase = m_time;
 		inputC.Clone(ref inputIn);
@@ -253,14 +253,14 @@ public partial class Play : MonoBehaviour
 
 		f = false;
 
-		bool b;
+		bool bVirtualSv;
 		float ang;
 		Vector3 v;
 		// l starts slightly above zero, which keeps it nonzero when passed to SetAnimMotion.
 		float l = 0.001f;
 		float lMax = GetLength(playerC.move);
 
-		b = m_bVirtual;
+		bVirtualSv = m_bVirtual;
 		m_bVirtual = true;
 
 		if (nWait != 0)
@@ -344,8 +344,8 @@ public partial class Play : MonoBehaviour
 			SetAnimMotion(ref teamIn, ref playerIn, n, i, lMax, l, ref teamC, ref playerC);
 		}
 
-		m_bVirtual = b;
-		m_ball.Clone(ref ball);
+		m_bVirtual = bVirtualSv;
+		m_ball.Clone(ref ballSv);
 		m_time = nTimeBase;
 
 		return f;
@@ -378,7 +378,7 @@ public partial class Play : MonoBehaviour
 	/// </summary>
 	bool ChangeReceiveTarget2(ref PLAYER player, out Vector3 posOut, out int timeOut, bool bSpeed2)
 	{
-		float var, varC;
+		float speedNeed, speedNeedOld;
 		bool re;
 		BALL ball = new BALL();
 
@@ -391,9 +391,9 @@ public partial class Play : MonoBehaviour
 
 
 		int k;
-		int nExceedCatchBorderRate = 0;
+		int timeElapsed = 0;
 
-		var = GetLength((Vector2)player.pos, (Vector2)ball.pos) * 16 / Max(16, nExceedCatchBorderRate);
+		speedNeed = GetLength((Vector2)player.pos, (Vector2)ball.pos) * 16 / Max(16, timeElapsed);
 
 		for (k = 0; k < CALC_RANGE; k += CALC_TIME)
 		{
@@ -402,15 +402,15 @@ public partial class Play : MonoBehaviour
 				break;
 			}
 
-			varC = var;
+			speedNeedOld = speedNeed;
 
 			CalcBall(ref ball, CALC_TIME, false);
 
-			var = GetLength((Vector2)player.pos, (Vector2)ball.pos) * 16 / Max(16, nExceedCatchBorderRate);
+			speedNeed = GetLength((Vector2)player.pos, (Vector2)ball.pos) * 16 / Max(16, timeElapsed);
 
 			if (bSpeed2)
 			{
-				if (var < g_base.speedRun2)
+				if (speedNeed < g_base.speedRun2)
 				{
 					posOut = ball.pos;
 					timeOut = m_time + k;
@@ -418,7 +418,7 @@ public partial class Play : MonoBehaviour
 					break;
 				}
 			}
-			else if (var < g_base.speedRun)
+			else if (speedNeed < g_base.speedRun)
 			{
 				posOut = ball.pos;
 				timeOut = m_time + k;
@@ -427,7 +427,7 @@ public partial class Play : MonoBehaviour
 			}
 			// Position 3 takes the first point where the ball starts moving away. If the ball
 			// leaves the field, the target is 1.5 ball vectors back inside.
-			if (varC < var && player.nPosition == 3)
+			if (speedNeedOld < speedNeed && player.nPosition == 3)
 			{
 				posOut = ball.pos;
 				timeOut = m_time + k;
@@ -442,11 +442,11 @@ public partial class Play : MonoBehaviour
 				break;
 			}
 
-			nExceedCatchBorderRate += CALC_TIME;
+			timeElapsed += CALC_TIME;
 		}
 
-		nExceedCatchBorderRate = 0;
-		var = GetLength((Vector2)player.pos, (Vector2)ball.pos) * 16 / Max(16, nExceedCatchBorderRate);
+		timeElapsed = 0;
+		speedNeed = GetLength((Vector2)player.pos, (Vector2)ball.pos) * 16 / Max(16, timeElapsed);
 
 		for (k = 0; k < CALC_RANGE; k += CALC_TIME)
 		{
@@ -455,15 +455,15 @@ public partial class Play : MonoBehaviour
 				break;
 			}
 
-			varC = var;
+			speedNeedOld = speedNeed;
 
 			CalcBall(ref ball, CALC_TIME, false);
 
-			var = GetLength((Vector2)player.pos, (Vector2)ball.pos) * 16 / Max(16, nExceedCatchBorderRate);
+			speedNeed = GetLength((Vector2)player.pos, (Vector2)ball.pos) * 16 / Max(16, timeElapsed);
 
 			if (bSpeed2)
 			{
-				if (var < g_base.speedRun2)
+				if (speedNeed < g_base.speedRun2)
 				{
 					posOut = ball.pos;
 					timeOut += k;
@@ -471,7 +471,7 @@ public partial class Play : MonoBehaviour
 					break;
 				}
 			}
-			else if (var < g_base.speedRun)
+			else if (speedNeed < g_base.speedRun)
 			{
 				posOut = ball.pos;
 				timeOut += k;
@@ -480,7 +480,7 @@ public partial class Play : MonoBehaviour
 			}
 			// In the second pass a receding ball always ends the search. Only position 3 accepts
 			// that point.
-			if (varC < var)
+			if (speedNeedOld < speedNeed)
 			{
 				if (player.nPosition == 3)
 				{
@@ -491,7 +491,7 @@ public partial class Play : MonoBehaviour
 				break;
 			}
 
-			nExceedCatchBorderRate += CALC_TIME;
+			timeElapsed += CALC_TIME;
 		}
 
 		//ボールが落下位置にたどり着くより先に選手の高さを下回った場合は落下位置まで移動する
@@ -666,13 +666,13 @@ public partial class Play : MonoBehaviour
 			return;
 		}
 
-		int opposingPlayerNum = GetNearPlayer2(ref m_team_[n], ref m_player_, m_player_[Inv(n), m_team_[Inv(n)].nSel].pos, 9999f);
-		if (opposingPlayerNum == -1)
+		int nNearCarrier = GetNearPlayer2(ref m_team_[n], ref m_player_, m_player_[Inv(n), m_team_[Inv(n)].nSel].pos, 9999f);
+		if (nNearCarrier == -1)
 		{
 			return;
 		}
 
-		Vector2 storeVector = new Vector2();
+		Vector2 posFirstMarked = new Vector2();
 		Vector2 center = new Vector2();
 
 		k = 0;
@@ -698,7 +698,7 @@ public partial class Play : MonoBehaviour
 				continue;
 			}
 
-			if (opposingPlayerNum == i)
+			if (nNearCarrier == i)
 			{
 				continue;
 			}
@@ -753,7 +753,7 @@ public partial class Play : MonoBehaviour
 					continue;
 				}
 
-				if (opposingPlayerNum == j)
+				if (nNearCarrier == j)
 				{
 					continue;
 				}
@@ -773,15 +773,15 @@ public partial class Play : MonoBehaviour
 
 
 			//対象選手
-			if (storeVector == default(Vector2))
+			if (posFirstMarked == default(Vector2))
 			{
-				storeVector = m_player_[Inv(n), m].pos;
+				posFirstMarked = m_player_[Inv(n), m].pos;
 				m_player_[n, i].nMarker = m;
 
 			}
 			else if (k != 0)
 			{
-				angle1 = GetAngle(center, storeVector);
+				angle1 = GetAngle(center, posFirstMarked);
 				angle2 = GetAngle(center, (Vector2)m_player_[Inv(n), m].pos);
 
 				// After the first mark, other targets must lie within about 119 degrees of the
@@ -794,7 +794,7 @@ public partial class Play : MonoBehaviour
 				j = GetNearPlayer2(ref m_team_[n], ref m_player_, m_player_[Inv(n), m].pos, 9999f);
 				if (j != -1)
 				{
-					if (m_player_[n, j].nMarker == -1 && opposingPlayerNum != j)
+					if (m_player_[n, j].nMarker == -1 && nNearCarrier != j)
 					{
 						m_player_[n, j].nMarker = m;
 
@@ -832,7 +832,7 @@ public partial class Play : MonoBehaviour
 							continue;
 						}
 
-						if (opposingPlayerNum == j)
+						if (nNearCarrier == j)
 						{
 							continue;
 						}
@@ -871,7 +871,7 @@ public partial class Play : MonoBehaviour
 
 						if (Mathf.Abs(GetCalcAngle(angle1 - angle2)) > 1.0367256f)
 						{
-							m_player_[n, opposingPlayerNum].nMarker = i;
+							m_player_[n, nNearCarrier].nMarker = i;
 							break;
 						}
 					}
@@ -901,7 +901,7 @@ public partial class Play : MonoBehaviour
 			return;
 		}
 
-		int opposingPlayerNum = GetNearPlayer2(ref m_team_[n], ref m_player_, m_player_[Inv(n), m_team_[Inv(n)].nSel].pos, 9999f);
+		int nNearCarrier = GetNearPlayer2(ref m_team_[n], ref m_player_, m_player_[Inv(n), m_team_[Inv(n)].nSel].pos, 9999f);
 		int selectedPlayer;
 
 		selectedPlayer = 1;
@@ -975,24 +975,24 @@ public partial class Play : MonoBehaviour
 		Vector3 p01, p02, p03, p04;
 		Vector3 p3, p4;
 
-		BALL b = new BALL();
-		b.Clone(ref ballIn);
+		BALL ball = new BALL();
+		ball.Clone(ref ballIn);
 
 		// The ball is traced to where it leaves the field, mirrored for team 0 so both teams test
 		// the same goal. A double-width plane gives a shot; the goal-width plane gives on target.
 		for (k = 0; k < CALC_RANGE; k += CALC_TIME)
 		{
-			if (b.speed <= 0)
+			if (ball.speed <= 0)
 			{
 				break;
 			}
 
-			p3 = b.pos;
-			CalcBall(ref b, CALC_TIME, false);
+			p3 = ball.pos;
+			CalcBall(ref ball, CALC_TIME, false);
 
-			if (!IsFieldArea(b.pos))
+			if (!IsFieldArea(ball.pos))
 			{
-				p4 = b.pos;
+				p4 = ball.pos;
 
 				if (n == 0)
 				{
@@ -1146,7 +1146,7 @@ public partial class Play : MonoBehaviour
 	{
 		// Base launch angle is 2.8125 degrees. Lobs and shots scale it with the kick angle band.
 		// Lobs get a 1.5 factor.
-		float var = 0.049087387f;
+		float angle = 0.049087387f;
 
 		switch (m_nMode)
 		{
@@ -1154,7 +1154,7 @@ public partial class Play : MonoBehaviour
 			case 20:
 				if (bLob || length > 40)
 				{
-					var = 0.19634955f;
+					angle = 0.19634955f;
 				}
 				break;
 
@@ -1165,11 +1165,11 @@ public partial class Play : MonoBehaviour
 				if (bLob)
 				{
 
-					var = 0.1308997f;
+					angle = 0.1308997f;
 				}
 				else
 				{
-					var = 0.09817477f;
+					angle = 0.09817477f;
 				}
 				break;
 
@@ -1181,49 +1181,49 @@ public partial class Play : MonoBehaviour
 					{
 						if (angleKick < 0.3926991f)
 						{//22.5以下
-							var = 0.049087387f;
+							angle = 0.049087387f;
 						}
 						else if (angleKick < 1.1780972f)
 						{//90-22.5以下
-							var = 0.06544985f;
+							angle = 0.06544985f;
 						}
 						else if (angleKick < 2.7488937f)
 						{//180-22.5以下
-							var = 0.07479983f;
+							angle = 0.07479983f;
 						}
 						else
 						{//180-22.5以上
-							var = 0.06544985f;
+							angle = 0.06544985f;
 						}
 					}
 					else
 					{
 						if (angleKick < 0.3926991f)
 						{//22.5以下
-							var = 0.06544985f;
+							angle = 0.06544985f;
 						}
 						else if (angleKick < 1.1780972f)
 						{//90-22.5以下
-							var = 0.09817477f;
+							angle = 0.09817477f;
 						}
 						else if (angleKick < 2.7488937f)
 						{//180-22.5以下
-							var = 0.1308997f;
+							angle = 0.1308997f;
 						}
 						else
 						{//180-22.5以上
-							var = 0.06544985f;
+							angle = 0.06544985f;
 						}
 
 						if (bLob)
 						{
-							var = Max(var, 0.09817477f);
+							angle = Max(angle, 0.09817477f);
 						}
 					}
 
 					if (bLob)
 					{
-						var *= 1.5f;
+						angle *= 1.5f;
 					}
 				}
 				break;
@@ -1233,7 +1233,7 @@ public partial class Play : MonoBehaviour
 
 		// Converts to nVAngle steps after subtracting 0.75 degree and clamping to 0 to about 14.4
 		// degrees. For example, 0.049087387 gives (0.0359974)/0.016362462, which is 2.
-		return (int)(Max(0, Min(0.2517994f, var - 0.01308997f)) / 0.016362462f);
+		return (int)(Max(0, Min(0.2517994f, angle - 0.01308997f)) / 0.016362462f);
 	}
 
 	#endregion

@@ -104,15 +104,15 @@ public partial class Play : MonoBehaviour
             int nStage = g_.nRondoScore / 120;
             int nSubStage = (g_.nRondoScore / 30) % 4;
             int nRound = (g_.nRondoScore / 10) % 3;
-            Canvas component = GameObject.Find("cvsArrow").GetComponent<Canvas>();
-            bool flag;
+            Canvas canvasArrow = GameObject.Find("cvsArrow").GetComponent<Canvas>();
+            bool bShowArrow;
             // The arrow hint canvas is shown only for the early tutorial positions listed here,
             // and never on the stage-select screen (type 5).
             if (nType != 5)
-                flag = (nStage == 0 && nSubStage == 0) || (nStage == 0 && nSubStage == 2) || (nStage == 1 && nSubStage == 0) || nStage == 0 && nSubStage == 1 && nRound == 0 || nStage == 1 && nSubStage == 1 && nRound == 0 || nStage == 1 && nSubStage == 1 && nRound == 1 || nStage == 1 && nSubStage == 2 && nRound == 0;
+                bShowArrow = (nStage == 0 && nSubStage == 0) || (nStage == 0 && nSubStage == 2) || (nStage == 1 && nSubStage == 0) || nStage == 0 && nSubStage == 1 && nRound == 0 || nStage == 1 && nSubStage == 1 && nRound == 0 || nStage == 1 && nSubStage == 1 && nRound == 1 || nStage == 1 && nSubStage == 2 && nRound == 0;
             else
-                flag = false;
-            component.enabled = flag;
+                bShowArrow = false;
+            canvasArrow.enabled = bShowArrow;
         }
         m_nDispScore = nType;
         // Operation mode 2 hides and locks the cursor while playing (types 0 and 1) and frees it
@@ -281,14 +281,14 @@ public partial class Play : MonoBehaviour
         // Finds the localized button label whose name matches sText among the children of the
         // "sceneRondo" scene element. Other scene elements are skipped through continue, which
         // still advances to the next sibling.
-        foreach (XmlNode nodeold in document.GetElementsByTagName("scene"))
+        foreach (XmlNode sceneNode in document.GetElementsByTagName("scene"))
         {
-            Debug.Log("id : " + nodeold.Attributes.GetNamedItem("id").Value);
-            XmlNode node = nodeold.FirstChild;
+            Debug.Log("id : " + sceneNode.Attributes.GetNamedItem("id").Value);
+            XmlNode node = sceneNode.FirstChild;
             int i = 0;
             do
             {
-                if (nodeold.Attributes.GetNamedItem("id").Value != "sceneRondo")
+                if (sceneNode.Attributes.GetNamedItem("id").Value != "sceneRondo")
                     continue;
                 i += 1;
                 // The scan stops after 100 children per element.
@@ -304,14 +304,14 @@ public partial class Play : MonoBehaviour
         }
         // Collects the dialog texts from the "StageClearMsg" message element. Any name not listed
         // leaves its text empty.
-        foreach (XmlNode nodeold in document.GetElementsByTagName("msg"))
+        foreach (XmlNode msgNode in document.GetElementsByTagName("msg"))
         {
-            Debug.Log("id : " + nodeold.Attributes.GetNamedItem("id").Value);
-            XmlNode node = nodeold.FirstChild;
+            Debug.Log("id : " + msgNode.Attributes.GetNamedItem("id").Value);
+            XmlNode node = msgNode.FirstChild;
             int i = 0;
             do
             {
-                if (nodeold.Attributes.GetNamedItem("id").Value != "StageClearMsg")
+                if (msgNode.Attributes.GetNamedItem("id").Value != "StageClearMsg")
                     continue;
                 i += 1;
                 if (i > 100)
@@ -400,14 +400,14 @@ public partial class Play : MonoBehaviour
         XmlDocument document = new XmlDocument();
         document.XmlResolver = null;
         document.LoadXml(textAsset.text);
-        foreach (XmlNode nodeold in document.GetElementsByTagName("msg"))
+        foreach (XmlNode msgNode in document.GetElementsByTagName("msg"))
         {
-            Debug.Log("id : " + nodeold.Attributes.GetNamedItem("id").Value);
-            XmlNode node = nodeold.FirstChild;
+            Debug.Log("id : " + msgNode.Attributes.GetNamedItem("id").Value);
+            XmlNode node = msgNode.FirstChild;
             int i = 0;
             do
             {
-                if (nodeold.Attributes.GetNamedItem("id").Value != "RateUs")
+                if (msgNode.Attributes.GetNamedItem("id").Value != "RateUs")
                     continue;
                 i += 1;
                 if (i > 100)

@@ -9,15 +9,14 @@ public partial class Play : MonoBehaviour
     /// </summary>
     private void DrawPlayer(ref PLAYER player, int n, int i)
     {
-        float angleLeanPelvis, angle, angleEye, angleAnimAdj, angle1, angle2;
+        float angleLeanPelvis, angle, angleKick, angleAnimAdj, angle1, angle2;
         Vector2 unit;
         Quaternion qLean, qAnimAdj, q2;
-        // bMove is true when the player moves slower than a fifth of run speed. Every later use
-        // depends on that reading.
-        bool bMove = GetLength(player.move) < g_base.speedRun / 5.0f;
+        // bSlow is true when the player moves slower than a fifth of run speed.
+        bool bSlow = GetLength(player.move) < g_base.speedRun / 5.0f;
 
         // A nearly still player with bStateSub_[4] set gets no pelvis lean.
-        if (player.bStateSub_[4] && bMove)
+        if (player.bStateSub_[4] && bSlow)
         {
             angleLeanPelvis = 0;
         }
@@ -28,7 +27,7 @@ public partial class Play : MonoBehaviour
         }
         // The lean is split by the direction of interest relative to the lean direction: the ball
         // when slow, the travel direction when fast.
-        if (bMove)
+        if (bSlow)
         {
             angle = GetAngle(player.pos, m_ball.pos) - GetAngle(player.vecMotionLean);
         }
@@ -71,7 +70,7 @@ public partial class Play : MonoBehaviour
 
         // Body facing: travel direction when fast; the team's angleEye when slow with
         // bStateSub_[0]; otherwise the ball.
-        if (!bMove)
+        if (!bSlow)
         {
             angle = GetAngle(player.move);
         }
@@ -97,18 +96,18 @@ public partial class Play : MonoBehaviour
             // side of the facing. Motions 25 to 29 (except 28) mirror this on the positive side.
             if (player.nAnimMotion == 10 || player.nAnimMotion == 11 || player.nAnimMotion == 12 || player.nAnimMotion == 14)
             {
-                angleEye = GetAngle(player.posMoveTo, player.posKickTo);
-                if (GetCalcAngle(angleEye - angle) < -Mathf.PI / 2)
+                angleKick = GetAngle(player.posMoveTo, player.posKickTo);
+                if (GetCalcAngle(angleKick - angle) < -Mathf.PI / 2)
                 {
-                    angle = GetCalcAngle(angleEye + Mathf.PI / 2);
+                    angle = GetCalcAngle(angleKick + Mathf.PI / 2);
                 }
             }
             if (player.nAnimMotion == 25 || player.nAnimMotion == 26 || player.nAnimMotion == 27 || player.nAnimMotion == 29)
             {
-                angleEye = GetAngle(player.posMoveTo, player.posKickTo);
-                if (GetCalcAngle(angleEye - angle) > Mathf.PI / 2)
+                angleKick = GetAngle(player.posMoveTo, player.posKickTo);
+                if (GetCalcAngle(angleKick - angle) > Mathf.PI / 2)
                 {
-                    angle = GetCalcAngle(angleEye - Mathf.PI / 2);
+                    angle = GetCalcAngle(angleKick - Mathf.PI / 2);
                 }
             }
             // The turn ramps linearly. Example: 200 time units into the wind-up with angleAdjust
@@ -181,8 +180,8 @@ public partial class Play : MonoBehaviour
         switch (player.nState)
         {
             case 46:
-                // && binds tighter than ||: bMove, or team 0 in mode 21, or team 1 in mode 22.
-                if (bMove || n == 0 && m_nMode == 21 || n == 1 && m_nMode == 22)
+                // && binds tighter than ||: bSlow, or team 0 in mode 21, or team 1 in mode 22.
+                if (bSlow || n == 0 && m_nMode == 21 || n == 1 && m_nMode == 22)
                 {
                     angle = GetAngle(player.pos, GetGoalPos(n));
                 }
@@ -222,7 +221,7 @@ public partial class Play : MonoBehaviour
                     {
                         angle = m_team_[n].angleEye;
                     }
-                    else if (bMove)
+                    else if (bSlow)
                     {
                         angle = GetAngle(player.pos, m_ball.pos);
                     }
@@ -292,7 +291,7 @@ public partial class Play : MonoBehaviour
         // On back-run and back-walk tracks, when moving fast, the head is pushed at least 90° off
         // the body, never less. A difference of exactly 0 goes to -90°. All other cases clamp to
         // ±90°.
-        if (!bMove && (player.nAnimTrack == 2 || player.nAnimTrack == 3))
+        if (!bSlow && (player.nAnimTrack == 2 || player.nAnimTrack == 3))
         {
             angle = GetCalcAngle(angle - angle1);
             if (angle > 0)
@@ -344,7 +343,7 @@ public partial class Play : MonoBehaviour
     {
         float angle, angle2, fLengthMove;
         int nAnimMotion;
-        bool bMove = GetLength(player.move) < g_base.speedRun / 5.0f;
+        bool bSlow = GetLength(player.move) < g_base.speedRun / 5.0f;
 
         if (player.timeAnimBegin <= m_time && m_time <= player.timeAnimKick)
         {
@@ -354,7 +353,7 @@ public partial class Play : MonoBehaviour
             // kick moment.
             if (player.nAnimMotion == 23 || player.nAnimMotion == 38 || player.nAnimMotion == 24 || player.nAnimMotion == 39)
             {
-                if (! bMove)
+                if (! bSlow)
                 {
                     player.vecLean = player.move;
                     angle = Mathf.Min(Mathf.PI / 2, Mathf.Atan2(GetLength(player.vecTouch), player.vecTouch.z));
@@ -399,7 +398,7 @@ public partial class Play : MonoBehaviour
                 // slow, both angles point at the ball, so the result is always Walk (1).
                 if (m_time % 500 <= m_timeDelta)
                 {
-                    if (bMove)
+                    if (bSlow)
                     {
                         angle = GetAngle(player.pos, m_ball.pos);
                     }
@@ -443,7 +442,7 @@ public partial class Play : MonoBehaviour
                 {
                     if (player.nState == 43 || player.nState == 35)
                     {
-                        if (bMove)
+                        if (bSlow)
                         {
                             angle = GetAngle(player.pos, m_ball.pos);
                         }
@@ -531,7 +530,7 @@ public partial class Play : MonoBehaviour
                 // stay on the pending action.
                 if (m_nLastBallTouch != team.n || m_nLastBallTouchPlayer != team.nSel)
                 {
-                    if (bMove)
+                    if (bSlow)
                     {
                         angle = GetAngle(player.pos, m_ball.pos);
                     }

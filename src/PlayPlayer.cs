@@ -32,23 +32,23 @@ public partial class Play : MonoBehaviour {
 		if (n == 1) {
 			// The same mixed-radix decoding of nRondoScore as SetRondoStage, so both must change
 			// together.
-			int nCup = g_.nRondoScore / (4 * 3 * 10);
-			int nIteration = g_.nRondoScore / (3 * 10) % 4;
-			int nPenalty = g_.nRondoScore / 10 % 3;
-			if ((nCup == 0) && (nIteration == 1)) {
-				if (nPenalty == 0) {
+			int nStage = g_.nRondoScore / (4 * 3 * 10);
+			int nSubStage = g_.nRondoScore / (3 * 10) % 4;
+			int nRound = g_.nRondoScore / 10 % 3;
+			if ((nStage == 0) && (nSubStage == 1)) {
+				if (nRound == 0) {
 					nSpeed = -23;
-				} else if (nPenalty == 1) {
+				} else if (nRound == 1) {
 					nSpeed = -23;
-				} else if (nPenalty == 2) {
+				} else if (nRound == 2) {
 					nSpeed = -18;
 				}
 			}
 
-			// Position 3 on side 1 overrides the iteration-based speed for cups 0 to 2; later cups
-			// keep -13.
+			// Position 3 on side 1 overrides the sub-stage-based speed for stages 0 to 2; later
+			// stages keep -13.
 			if (player.nPosition == 3) {
-				switch (nCup) {
+				switch (nStage) {
 				case 0: nSpeed = -23; break;
 				case 1: nSpeed = -20; break;
 				case 2: nSpeed = -17; break;

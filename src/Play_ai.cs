@@ -648,31 +648,31 @@ public partial class Play : MonoBehaviour {
             fBallSpeed = aiState.player.param.speedShot * 0.75f;
         }
         
-        Vector2 posGoal_;
-        Vector2 posGoality_;
+        Vector2 posGoal;
+        Vector2 vecAim;
         float fAngle;
         float fAngle2;
         float fAngle3;
-        float fAngle4;
+        float fLength;
         float fSpeed;
         float fSpeed2;
         
-        posGoal_ = GetGoalPos(Inv(n));
+        posGoal = GetGoalPos(Inv(n));
         fAngle = GetAngle(aiState.player.pos, aiState.posKick);
 
         for (int j = 0; j < 5; j++) {
             int index = UnityEngine.Random.Range(0, 9);
             // Nine aim points across the goal, offset (index-4)*0.875. This gives -3.5 to +3.5 in
             // steps of 0.875. Five random draws are tried.
-            posGoality_ = new Vector2((index-4)*0.875f, 0.0f);
-            fAngle2 = GetAngle(aiState.posKick, posGoal_+posGoality_);
+            vecAim = new Vector2((index-4)*0.875f, 0.0f);
+            fAngle2 = GetAngle(aiState.posKick, posGoal+vecAim);
         
             // A shot is considered only within 60 degrees of the approach direction, or from
             // inside the box.
             if (Mathf.Abs(GetCalcAngle(fAngle2-fAngle)) < Mathf.PI/3.0f || IsShotedArea(Inv(n), aiState.posKick, 0.0f)) {
                 fSpeed2 = 9999.0f;
                 for (int i = 0; i < m_nPlayerCount2_[Inv(n)]; i++) {
-                    fSpeed = GetInterceptSpeed(aiState.posPlayer_[Inv(n), i], aiState.posKick, posGoal_+posGoality_, fBallSpeed, 0);
+                    fSpeed = GetInterceptSpeed(aiState.posPlayer_[Inv(n), i], aiState.posKick, posGoal+vecAim, fBallSpeed, 0);
                     // Outfield players count at half their intercept speed, so a shot needs twice
                     // the margin against them compared with the keeper.
                     if (!(i == m_nPlayerGk_[Inv(n)])) {
@@ -689,7 +689,7 @@ public partial class Play : MonoBehaviour {
                         // from further out, before it becomes a success value.
                         fAngle3 = 4.0f;
                     }
-                    else if (GetLength(posGoal_, aiState.posKick) < 45.0f/2.0f) {
+                    else if (GetLength(posGoal, aiState.posKick) < 45.0f/2.0f) {
                         fAngle3 = 3.0f;
                     }
                     else {
@@ -701,13 +701,13 @@ public partial class Play : MonoBehaviour {
                         aiState.fSuccess = fSuccess;
                         // nPlayer -1 marks the best option so far as a shot, not a pass.
                         aiState.nPlayer = -1;
-                        fAngle3 = Mathf.Abs(GetCalcAngle(GetAngle(m_player_[n, m_team_[n].nSel].pos, aiState.posKick) - GetAngle(aiState.posKick, posGoal_+posGoality_)));
-                        aiState.nVAngle = GetVAngle(GetLength(aiState.posKick, posGoal_+posGoality_), false, true, fAngle3);
-                        fAngle2 = GetAngle(aiState.posKick, posGoal_+posGoality_);
-                        fAngle4 = GetLength(aiState.posKick, posGoal_+posGoality_);
+                        fAngle3 = Mathf.Abs(GetCalcAngle(GetAngle(m_player_[n, m_team_[n].nSel].pos, aiState.posKick) - GetAngle(aiState.posKick, posGoal+vecAim)));
+                        aiState.nVAngle = GetVAngle(GetLength(aiState.posKick, posGoal+vecAim), false, true, fAngle3);
+                        fAngle2 = GetAngle(aiState.posKick, posGoal+vecAim);
+                        fLength = GetLength(aiState.posKick, posGoal+vecAim);
                         // The target is placed 5 beyond the goal point along the shot line, so the
                         // kick is not aimed to stop at the line.
-                        aiState.pos = aiState.posKick + GetUnitVector(fAngle2) * (fAngle4+5.0f);
+                        aiState.pos = aiState.posKick + GetUnitVector(fAngle2) * (fLength+5.0f);
                     }
                 }
             }
@@ -782,9 +782,9 @@ public partial class Play : MonoBehaviour {
                                 // Each opponent is projected along its movement for the ball's
                                 // travel time, capped at 250.
                                 int ind2 = Min(250, GetIndexBallMove(GetLength(aiState.posKick, aiState.posPlayer_[Inv(n), n2]), fBallSpeed, 0.0f));
-                                Vector2 vel2 = (aiState.posPlayer_[Inv(n), n2]+m_player_[Inv(n), n2].move*ind2);
+                                Vector2 posOpponent = (aiState.posPlayer_[Inv(n), n2]+m_player_[Inv(n), n2].move*ind2);
                                 Vector2 posResult;
-                                fSpeed2 = GetInterceptSpeed(out posResult, vel2, aiState.posKick, posPlayer_+posKickLength, 0.0f, 0);
+                                fSpeed2 = GetInterceptSpeed(out posResult, posOpponent, aiState.posKick, posPlayer_+posKickLength, 0.0f, 0);
                                 // When the receiver is closer to the intercept point than the
                                 // opponent, that opponent's value is raised to at least run speed.
                                 if (GetLength(posPlayer_, posResult) < GetLength(aiState.posPlayer_[Inv(n), n2], posResult)) {
@@ -815,9 +815,9 @@ public partial class Play : MonoBehaviour {
                             for (int n2 = 0; n2 < m_nPlayerCount2_[Inv(n)]; n2++) {
                                 float fSpeed2;
                                 int ind2 = Min(250, GetIndexBallMove(GetLength(aiState.posKick, aiState.posPlayer_[Inv(n), n2]), fBallSpeed, 0.0f));
-                                Vector2 vel2 = (aiState.posPlayer_[Inv(n), n2]+m_player_[Inv(n), n2].move*ind2);
+                                Vector2 posOpponent = (aiState.posPlayer_[Inv(n), n2]+m_player_[Inv(n), n2].move*ind2);
                                 Vector2 posResult;
-                                fSpeed2 = GetInterceptSpeed(out posResult, vel2, aiState.posKick, posPlayer_+posKickLength, 0.0f, 0);
+                                fSpeed2 = GetInterceptSpeed(out posResult, posOpponent, aiState.posKick, posPlayer_+posKickLength, 0.0f, 0);
                                 if (GetLength(posPlayer_, posResult) < GetLength(aiState.posPlayer_[Inv(n), n2], posResult)) {
                                     fSpeed2 = Max(fSpeed2, g_base.speedRun);
                                 }
