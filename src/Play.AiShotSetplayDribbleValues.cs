@@ -1,5 +1,4 @@
 using UnityEngine;
-using System;
 
 partial class Play : MonoBehaviour
 {
@@ -148,12 +147,12 @@ partial class Play : MonoBehaviour
 				// When the receiver runs faster than speedRun/4, directions more than 90 degrees
 				// from that run get a heavily reduced reach.
 				if(g_base.speedRun / 4 < GetLength(m_player_[n, i].move)
-					&& Mathf.Abs(GetCalcAngle((j * (float)Math.PI / 8) - GetAngle(m_player_[n, i].move))) > Mathf.PI / 2)
+					&& Mathf.Abs(GetCalcAngle((j * Mathf.PI / 8) - GetAngle(m_player_[n, i].move))) > Mathf.PI / 2)
 				{
 					speedMove -= g_base.speedRun * 250;
 				}
 				// The rings sit at 1/3, 2/3 and the full reach in each of the 16 PI/8 directions.
-				vec = GetUnitVector(j * (float)Math.PI / 8) * speedMove * (k + 1) / 3;
+				vec = GetUnitVector(j * Mathf.PI / 8) * speedMove * (k + 1) / 3;
 				if(IsFieldArea(ppos + vec))
 				{
 					al1 = GetAngle(aiState.player.pos, aiState.posKick);
@@ -165,7 +164,7 @@ partial class Play : MonoBehaviour
 								 * PitchDimensions.height / 104
 							&& GetLength(aiState.posKick, ppos + vec) < 25 * PitchDimensions.height / 104
 							&& Mathf.Abs(GetCalcAngle(al2 - al1)) <
-																2 * (float)Math.PI / 3)
+																2 * Mathf.PI / 3)
 					{
 						speed = 9999;
 						speed2 = 9999;
@@ -209,7 +208,7 @@ partial class Play : MonoBehaviour
 					else if(GetLength(aiState.posKick, ppos + vec)
 							>= 25 * PitchDimensions.height / 104
 							&& Mathf.Abs(GetCalcAngle(al2 - al5)) < Mathf.PI / 3
-							&& Mathf.Abs(GetCalcAngle(al2 - al1)) < 2 * (float)Math.PI / 3)
+							&& Mathf.Abs(GetCalcAngle(al2 - al1)) < 2 * Mathf.PI / 3)
 					{
 						speed = 9999;
 						speed2 = 9999;
@@ -239,7 +238,7 @@ partial class Play : MonoBehaviour
 							aiState.nVAngle = GetVAngle(GetLength(aiState.posKick, ppos + vec), false, false, al3);
 							aiState.pos = ppos + vec;
 						}
-						else if(aiState.vecTouch.y > -0.25f && Mathf.Abs(GetCalcAngle(al1 - al2)) < 2 * (float)Math.PI / 3)
+						else if(aiState.vecTouch.y > -0.25f && Mathf.Abs(GetCalcAngle(al1 - al2)) < 2 * Mathf.PI / 3)
 						{
 							speed = 9999;
 							speed2 = 9999;
@@ -477,11 +476,11 @@ partial class Play : MonoBehaviour
 			{
 				speedMove = speedRecv;
 				if(g_base.speedRun / 4 < GetLength(m_player_[n, i].move)
-					&& Mathf.Abs(GetCalcAngle((j * (float)Math.PI / 8) - GetAngle(m_player_[n, i].move))) > Mathf.PI / 2)
+					&& Mathf.Abs(GetCalcAngle((j * Mathf.PI / 8) - GetAngle(m_player_[n, i].move))) > Mathf.PI / 2)
 				{
 					speedMove -= g_base.speedRun * 250;
 				}
-				vec = GetUnitVector(j * (float)Math.PI / 8) * speedMove * (k + 1) / 3;
+				vec = GetUnitVector(j * Mathf.PI / 8) * speedMove * (k + 1) / 3;
 				if(IsFieldArea(ppos + vec))
 				{
 					al1 = GetAngle(aiState.player.pos, aiState.posKick);
@@ -539,7 +538,7 @@ partial class Play : MonoBehaviour
 							>= 25 * PitchDimensions.height / 104)
 					{
 						if((Mathf.Abs(GetCalcAngle(al2 - al5)) < Mathf.PI / 3
-								&& Mathf.Abs(GetCalcAngle(al2 - al1)) < 2 * (float)Math.PI / 3)
+								&& Mathf.Abs(GetCalcAngle(al2 - al1)) < 2 * Mathf.PI / 3)
 								|| m_timeRestart + 4000 < m_time)
 						{
 							speed = 9999;
@@ -689,15 +688,15 @@ partial class Play : MonoBehaviour
 			}
 			// While the ball moves faster than speedRun/4, directions more than 135 degrees off
 			// its travel are skipped.
-			if(m_ball.speed > g_base.speedRun / 4 && Mathf.Abs(GetCalcAngle(GetAngle(m_ball.vec) - (i * (float)Math.PI / 8))) > 3 * Mathf.PI / 4)
+			if(m_ball.speed > g_base.speedRun / 4 && Mathf.Abs(GetCalcAngle(GetAngle(m_ball.vec) - (i * Mathf.PI / 8))) > 3 * Mathf.PI / 4)
 			{
 				continue;
 			}
 			apos = aiState.posKick;
 			// tmp stops one unit short of vec. The edge tests below use tmp, against lines inset
 			// 0.5 from each side of the pitch.
-			tmp = GetUnitVector(i * (float)Math.PI / 8) * (7 + r * 3 - 1);
-			vec = GetUnitVector(i * (float)Math.PI / 8) * (7 + r * 3);
+			tmp = GetUnitVector(i * Mathf.PI / 8) * (7 + r * 3 - 1);
+			vec = GetUnitVector(i * Mathf.PI / 8) * (7 + r * 3);
 
 			// A direction whose path crosses any of the four inset edges is discarded.
 			if(GetCrossPoint(out gpos,apos,apos + tmp,
@@ -735,7 +734,7 @@ partial class Play : MonoBehaviour
 
 			speed = GetDribbleSpeed(c, ref aiState.player);
 
-			al1 = i * (float)Math.PI / 8;
+			al1 = i * Mathf.PI / 8;
 			vecDir = GetUnitVector(al1);
 
 			float lengthMove = GetLengthBallMove(1500+1, speed, 0);

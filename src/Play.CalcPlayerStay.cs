@@ -350,7 +350,7 @@ public partial class Play : MonoBehaviour {
                     // lengthDefence), a bearing more than 90° off the planned heading, and ball
                     // height between pos.z - height/2 and pos.z. Either way the ball must also be
                     // within half a height, and the kick moment must be past.
-                    if ((Play.GetLength((Vector2)team.ball.pos, (Vector2)player.pos + player.vec * 0.25f) < 0.65f || Play.GetLength((Vector2)team.ball.pos, (Vector2)player.pos) < (this.m_nLastBallTouch == team.n ? player.param.lengthDribble : player.param.lengthDefence) && Mathf.Abs(Play.GetCalcAngle(Play.GetAngle(team.ballNext_[0].vec) - Play.GetAngle((Vector2)player.pos, (Vector2)team.ball.pos))) > 1.5707964f && Mathf.Abs(team.ball.pos.z - (player.pos.z - player.param.height / 4f)) < player.param.height / 4f) && Mathf.Abs(team.ball.pos.z - player.pos.z) < player.param.height / 2f && timeKick < this.m_time)
+                    if ((Play.GetLength((Vector2)team.ball.pos, (Vector2)player.pos + player.vec * 0.25f) < 0.65f || Play.GetLength((Vector2)team.ball.pos, (Vector2)player.pos) < (this.m_nLastBallTouch == team.n ? player.param.lengthDribble : player.param.lengthDefence) && Mathf.Abs(Play.GetCalcAngle(Play.GetAngle(team.ballNext_[0].vec) - Play.GetAngle((Vector2)player.pos, (Vector2)team.ball.pos))) > Mathf.PI / 2 && Mathf.Abs(team.ball.pos.z - (player.pos.z - player.param.height / 4f)) < player.param.height / 4f) && Mathf.Abs(team.ball.pos.z - player.pos.z) < player.param.height / 2f && timeKick < this.m_time)
                     {
                         // There is no break here, so the catch, slide and drift checks below can
                         // still replace state 5.
@@ -736,7 +736,7 @@ public partial class Play : MonoBehaviour {
                         }
                         input.nDribbleAngle = (int)angleDribble;
                         input.nSpeed = nSpeed;
-                        team.ballNext_[0].vec = Play.GetUnitVector(angleDribble * 3.1415927f / 128f);
+                        team.ballNext_[0].vec = Play.GetUnitVector(angleDribble * Mathf.PI / 128f);
                         if (this.m_ball.nKick != 0)
                         {
                             // This floor applies to input.nSpeed only; GetDribbleSpeed below still
@@ -751,7 +751,7 @@ public partial class Play : MonoBehaviour {
                         // new dribble angle and speed.
                         team.inputNext_[0].Clone(ref input);
                         player.posKickTo = player.posMoveTo;
-                        team.angleEye = angleDribble * 3.1415927f / 128f;
+                        team.angleEye = angleDribble * Mathf.PI / 128f;
                         // team.nNext is 0 in this branch, so this caps ballNext_[0].speed itself
                         // at 1.5 × speedRun.
                         team.ballNext_[0].speed = this.Min(g_base.speedRun * 1.5f, team.ballNext_[team.nNext].speed);
@@ -879,7 +879,7 @@ public partial class Play : MonoBehaviour {
                         player.nState = 5;
                         break;
                     }
-                    if ((Play.GetLength((Vector2)team.ball.pos, (Vector2)player.pos + player.vec * 0.25f) < 0.65f || Play.GetLength((Vector2)team.ball.pos, (Vector2)player.pos) < (this.m_nLastBallTouch == team.n ? player.param.lengthDribble : player.param.lengthDefence) && Mathf.Abs(Play.GetCalcAngle(Play.GetAngle(team.ballNext_[0].vec) - Play.GetAngle((Vector2)player.pos, (Vector2)team.ball.pos))) > 1.5707964f && Mathf.Abs(team.ball.pos.z - (player.pos.z - player.param.height / 4f)) < player.param.height / 4f) && Mathf.Abs(team.ball.pos.z - player.pos.z) < player.param.height / 2f)
+                    if ((Play.GetLength((Vector2)team.ball.pos, (Vector2)player.pos + player.vec * 0.25f) < 0.65f || Play.GetLength((Vector2)team.ball.pos, (Vector2)player.pos) < (this.m_nLastBallTouch == team.n ? player.param.lengthDribble : player.param.lengthDefence) && Mathf.Abs(Play.GetCalcAngle(Play.GetAngle(team.ballNext_[0].vec) - Play.GetAngle((Vector2)player.pos, (Vector2)team.ball.pos))) > Mathf.PI / 2 && Mathf.Abs(team.ball.pos.z - (player.pos.z - player.param.height / 4f)) < player.param.height / 4f) && Mathf.Abs(team.ball.pos.z - player.pos.z) < player.param.height / 2f)
                     {
                         player.speed = player.param.speed1;
                         player.vec = Play.GetUnitVector(Play.GetAngle((Vector2)player.pos, (Vector2)team.ball.pos));
@@ -933,7 +933,7 @@ public partial class Play : MonoBehaviour {
                     {
                         player.vec = Play.GetUnitVector(Play.GetAngle((Vector2)player.pos, player.posMoveTo));
                     }
-                    if ((Play.GetLength((Vector2)team.ball.pos, (Vector2)player.pos + player.vec * 0.25f) < 0.65f || Play.GetLength((Vector2)team.ball.pos, (Vector2)player.pos) < (this.m_nLastBallTouch == team.n ? player.param.lengthDribble : player.param.lengthDefence) && Mathf.Abs(Play.GetCalcAngle(Play.GetAngle(team.ballNext_[0].vec) - Play.GetAngle((Vector2)player.pos, (Vector2)team.ball.pos))) > 1.5707964f && Mathf.Abs(team.ball.pos.z - (player.pos.z - player.param.height / 4f)) < player.param.height / 4f) && Mathf.Abs(team.ball.pos.z - player.pos.z) < player.param.height / 2f)
+                    if ((Play.GetLength((Vector2)team.ball.pos, (Vector2)player.pos + player.vec * 0.25f) < 0.65f || Play.GetLength((Vector2)team.ball.pos, (Vector2)player.pos) < (this.m_nLastBallTouch == team.n ? player.param.lengthDribble : player.param.lengthDefence) && Mathf.Abs(Play.GetCalcAngle(Play.GetAngle(team.ballNext_[0].vec) - Play.GetAngle((Vector2)player.pos, (Vector2)team.ball.pos))) > Mathf.PI / 2 && Mathf.Abs(team.ball.pos.z - (player.pos.z - player.param.height / 4f)) < player.param.height / 4f) && Mathf.Abs(team.ball.pos.z - player.pos.z) < player.param.height / 2f)
                     {
                         player.nState = 5;
                         break;
@@ -975,7 +975,7 @@ public partial class Play : MonoBehaviour {
                         player.vecLean = player.move;
                         // vecUp is built from the lean heading and π/2 - angleLean. The probes sit
                         // at the body centre and at 2/8 of height on either side along it.
-                        vecUp = Play.GetUnitVector(Play.GetAngle(player.vecLean), 1.5707964f - player.angleLean);
+                        vecUp = Play.GetUnitVector(Play.GetAngle(player.vecLean), Mathf.PI / 2 - player.angleLean);
                         if (Play.GetLength(this.m_ball.pos, player.pos) < 0.75f || Play.GetLength(this.m_ball.pos, player.pos + vecUp * player.param.height * 2f / 8f) < 0.75f || Play.GetLength(this.m_ball.pos, player.pos - vecUp * player.param.height * 2f / 8f) < 0.75f)
                         {
                             player.nState = 6;
@@ -985,7 +985,7 @@ public partial class Play : MonoBehaviour {
                         // planned heading and vecTouch is longer than 2/8 of height. A ball over
                         // 90% of speedShot, or a click within 200, gives state 7; otherwise the
                         // state is 6.
-                        if (Mathf.Abs(Play.GetCalcAngle(Play.GetAngle(player.move) - Play.GetAngle(team.ballNext_[0].vec))) < 1.5707964f && Play.GetLength(player.vecTouch) > player.param.height * 2f / 8f && Play.GetLength(this.m_ball.pos, player.pos + vecUp * player.param.height * 3f / 8f) < 0.75f)
+                        if (Mathf.Abs(Play.GetCalcAngle(Play.GetAngle(player.move) - Play.GetAngle(team.ballNext_[0].vec))) < Mathf.PI / 2 && Play.GetLength(player.vecTouch) > player.param.height * 2f / 8f && Play.GetLength(this.m_ball.pos, player.pos + vecUp * player.param.height * 3f / 8f) < 0.75f)
                         {
                             if (this.m_ball.speed > player.param.speedShot * 0.9f || this.m_time - team.timeClick < 200)
                             {
@@ -1000,7 +1000,7 @@ public partial class Play : MonoBehaviour {
                         // Lean is the angle of vecTouch from vertical, at most π/2; horizontal 0.3
                         // with height 0.3 gives π/4. It only grows here, and angleLeanMove
                         // restarts whenever it does.
-                        angleLean = this.Min(1.5707964f, Mathf.Atan2(Play.GetLength((Vector2)player.vecTouch), player.vecTouch.z));
+                        angleLean = this.Min(Mathf.PI / 2, Mathf.Atan2(Play.GetLength((Vector2)player.vecTouch), player.vecTouch.z));
                         if (player.angleLean < angleLean)
                         {
                             player.angleLean = angleLean;
@@ -1017,7 +1017,7 @@ public partial class Play : MonoBehaviour {
                             player.nState = 6;
                             break;
                         }
-                        if (Mathf.Abs(Play.GetCalcAngle(Play.GetAngle(player.move) - Play.GetAngle(team.ballNext_[0].vec))) < 1.5707964f && Play.GetLength((Vector2)player.vecTouch) > player.param.height * 2f / 8f && Play.GetLength(this.m_ball.pos, new Vector3(player.pos.x, player.pos.y, 0.18f) + vecUp * player.param.height * 3f / 8f) < 0.45f)
+                        if (Mathf.Abs(Play.GetCalcAngle(Play.GetAngle(player.move) - Play.GetAngle(team.ballNext_[0].vec))) < Mathf.PI / 2 && Play.GetLength((Vector2)player.vecTouch) > player.param.height * 2f / 8f && Play.GetLength(this.m_ball.pos, new Vector3(player.pos.x, player.pos.y, 0.18f) + vecUp * player.param.height * 3f / 8f) < 0.45f)
                         {
                             if (this.m_ball.speed > player.param.speedShot * 0.9f || this.m_time - team.timeClick < 200)
                             {
@@ -1097,7 +1097,7 @@ public partial class Play : MonoBehaviour {
                     if (player.nPosition == 3 && this.m_nLastBallTouch != team.n)
                     {
                         player.vecLean = player.move;
-                        vecUp = Play.GetUnitVector(Play.GetAngle(player.vecLean), 1.5707964f - player.angleLean);
+                        vecUp = Play.GetUnitVector(Play.GetAngle(player.vecLean), Mathf.PI / 2 - player.angleLean);
                         // Contact here ends in state 12 instead of 6. The body radius is 0.675,
                         // and the other probes use 0.45 (0.5 for the upper probe in this branch).
                         if (Play.GetLength(this.m_ball.pos, player.pos) < 0.675f || Play.GetLength(this.m_ball.pos, player.pos + vecUp * player.param.height * 2f / 8f) < 0.45f || Play.GetLength(this.m_ball.pos, player.pos + vecUp * player.param.height * 3f / 8f) < 0.45f)
@@ -1105,7 +1105,7 @@ public partial class Play : MonoBehaviour {
                             player.nState = 12;
                             break;
                         }
-                        if (Mathf.Abs(Play.GetCalcAngle(Play.GetAngle(player.move) - Play.GetAngle(team.ballNext_[0].vec))) < 1.5707964f && Play.GetLength(player.vecTouch) > player.param.height * 2f / 8f && Play.GetLength(this.m_ball.pos, player.pos + vecUp * player.param.height * 3f / 8f) < 0.5f)
+                        if (Mathf.Abs(Play.GetCalcAngle(Play.GetAngle(player.move) - Play.GetAngle(team.ballNext_[0].vec))) < Mathf.PI / 2 && Play.GetLength(player.vecTouch) > player.param.height * 2f / 8f && Play.GetLength(this.m_ball.pos, player.pos + vecUp * player.param.height * 3f / 8f) < 0.5f)
                         {
                             if (this.m_ball.speed > player.param.speedShot * 0.9f || this.m_time - team.timeClick < 200)
                             {
@@ -1132,7 +1132,7 @@ public partial class Play : MonoBehaviour {
                             }
                             break;
                         }
-                        if (Mathf.Abs(Play.GetCalcAngle(Play.GetAngle(player.move) - Play.GetAngle(team.ballNext_[0].vec))) < 1.5707964f && Play.GetLength((Vector2)player.vecTouch) > player.param.height * 2f / 8f && Play.GetLength(this.m_ball.pos, new Vector3(player.pos.x, player.pos.y, 0.18f) + vecUp * player.param.height * 3f / 8f) < 0.45f)
+                        if (Mathf.Abs(Play.GetCalcAngle(Play.GetAngle(player.move) - Play.GetAngle(team.ballNext_[0].vec))) < Mathf.PI / 2 && Play.GetLength((Vector2)player.vecTouch) > player.param.height * 2f / 8f && Play.GetLength(this.m_ball.pos, new Vector3(player.pos.x, player.pos.y, 0.18f) + vecUp * player.param.height * 3f / 8f) < 0.45f)
                         {
                             if (this.m_ball.speed > player.param.speedShot * 0.9f || this.m_time - team.timeClick < 200)
                             {

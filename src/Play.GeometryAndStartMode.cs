@@ -424,11 +424,11 @@ public partial class Play : MonoBehaviour
 	{
 		// This wraps into [-π, π). The loops handle any number of turns, so a large input takes
 		// many passes.
-		while (angle < -3.1415927f) {
-			angle += 6.2831855f;
+		while (angle < -Mathf.PI) {
+			angle += Mathf.PI * 2;
 		}
-		while (angle >= +3.1415927f) {
-			angle -= 6.2831855f;
+		while (angle >= Mathf.PI) {
+			angle -= Mathf.PI * 2;
 		}
 		return angle;
 	}
@@ -437,10 +437,10 @@ public partial class Play : MonoBehaviour
 	{
 		// This wraps into [0, 2π).
 		while (angle < 0) {
-			angle += 6.2831855f;
+			angle += Mathf.PI * 2;
 		}
-		while (angle >= 6.2831855f) {
-			angle -= 6.2831855f;
+		while (angle >= Mathf.PI * 2) {
+			angle -= Mathf.PI * 2;
 		}
 		return angle;
 	}

@@ -164,7 +164,7 @@ public partial class Play : MonoBehaviour
                             m_input_[n].nDrive = 0;
                             // The angle in radians is mapped onto a 0 to 256 step circle; for
                             // example, pi/2 gives 64.
-                            m_input_[n].nDribbleAngle = (int)(GetAngle(m_player_[n, m_team_[n].nSel].pos, posMove) * 256f / (2f * 3.1415926538f));
+                            m_input_[n].nDribbleAngle = (int)(GetAngle(m_player_[n, m_team_[n].nSel].pos, posMove) * 256f / (2f * Mathf.PI));
                             m_input_[n].nVAngle = 0;
                             // Speed is the distance divided by 2.51, clamped to 1 to 15. A
                             // distance of 10 gives 3, and anything past about 40 gives 15.
@@ -491,7 +491,7 @@ public partial class Play : MonoBehaviour
                 }
                 m_team_[n].nSel = nPlayer;
                 m_team_[n].nNext = 0;
-                input.nDribbleAngle = (int)(GetAngle(m_player_[n, m_team_[n].nSel].pos, new Vector2(input.nX, input.nY)) * 256f / (2f * 3.1415926538f));
+                input.nDribbleAngle = (int)(GetAngle(m_player_[n, m_team_[n].nSel].pos, new Vector2(input.nX, input.nY)) * 256f / (2f * Mathf.PI));
                 input.nSpeed = Max(1, Min(15, (int)(GetLength((Vector2)m_player_[n, nPlayer].pos, new Vector2(input.nX, input.nY)) / 2.51f)));
                 input.nVAngle = 0;
             }
@@ -911,15 +911,15 @@ public partial class Play : MonoBehaviour
         {
             pos = posCenter + GetUnitVector(GetAngle(posCenter, posZone)) * length;
         }
-        else if (GetCalcAngle(f3 - f4) > 1.5707963705062866f)
+        else if (GetCalcAngle(f3 - f4) > Mathf.PI / 2)
         {
             // Otherwise the player is swung round the centre at radius length. The swing shrinks
             // the angle by 90 degrees scaled by f2/length.
-            pos = posPlayer + GetUnitVector(f3 - 1.5707963705062866f * f2 / length) * length;
+            pos = posPlayer + GetUnitVector(f3 - Mathf.PI / 2 * f2 / length) * length;
         }
-        else if (GetCalcAngle(f3 - f4) < -1.5707963705062866f)
+        else if (GetCalcAngle(f3 - f4) < -Mathf.PI / 2)
         {
-            pos = posPlayer + GetUnitVector(f3 + 1.5707963705062866f * f2 / length) * length;
+            pos = posPlayer + GetUnitVector(f3 + Mathf.PI / 2 * f2 / length) * length;
         }
         else if (GetLength(posCenter, posZone) < length)
         {

@@ -73,7 +73,7 @@ public partial class Play : MonoBehaviour
 
 					// Rotates the ball offset into the player's frame, with the heading shifted by
 					// a quarter turn, so vecTouch is relative to the running direction.
-					ang = GetCalcAngle(GetAngle(playerC.move) - 1.5707964f);
+					ang = GetCalcAngle(GetAngle(playerC.move) - Mathf.PI / 2);
 					v = teamC.ball.pos - playerC.pos;
 					vecCatch.x = v.x * Mathf.Cos(-ang) - v.y * Mathf.Sin(-ang);
 					vecCatch.y = v.x * Mathf.Sin(-ang) + v.y * Mathf.Cos(-ang);
@@ -91,7 +91,7 @@ public partial class Play : MonoBehaviour
 					height = teamC.ball.pos.z;
 					time = m_time;
 
-					ang = GetCalcAngle(GetAngle(playerC.move) - 1.5707964f);
+					ang = GetCalcAngle(GetAngle(playerC.move) - Mathf.PI / 2);
 					v = teamC.ball.pos - playerC.pos;
 					vecCatch.x = v.x * Mathf.Cos(-ang) - v.y * Mathf.Sin(-ang);
 					vecCatch.y = v.x * Mathf.Sin(-ang) + v.y * Mathf.Cos(-ang);
@@ -118,7 +118,7 @@ public partial class Play : MonoBehaviour
 					height = teamC.ball.pos.z;
 					time = m_time;
 
-					ang = GetCalcAngle(GetAngle(playerC.move) - 1.5707964f);
+					ang = GetCalcAngle(GetAngle(playerC.move) - Mathf.PI / 2);
 					v = teamC.ball.pos - playerC.pos;
 					vecCatch.x = v.x * Mathf.Cos(-ang) - v.y * Mathf.Sin(-ang);
 					vecCatch.y = v.x * Mathf.Sin(-ang) + v.y * Mathf.Cos(-ang);
@@ -139,7 +139,7 @@ public partial class Play : MonoBehaviour
 				height = teamC.ball.pos.z;
 				time = 0;
 
-				ang = GetCalcAngle(GetAngle(playerC.move) - 1.5707964f);
+				ang = GetCalcAngle(GetAngle(playerC.move) - Mathf.PI / 2);
 				v = teamC.ball.pos - playerC.pos;
 				vecCatch.x = v.x * Mathf.Cos(-ang) - v.y * Mathf.Sin(-ang);
 				vecCatch.y = v.x * Mathf.Sin(-ang) + v.y * Mathf.Cos(-ang);
@@ -172,7 +172,7 @@ public partial class Play : MonoBehaviour
 							}
 						}
 					}
-					else if (Mathf.Abs(GetCalcAngle(GetAngle((Vector2)playerIn.pos, pos) - GetAngle(teamC.ballNext_[0].vec))) < 1.5707964f)
+					else if (Mathf.Abs(GetCalcAngle(GetAngle((Vector2)playerIn.pos, pos) - GetAngle(teamC.ballNext_[0].vec))) < Mathf.PI / 2)
 					{
 						time = m_time;
 					}
@@ -208,7 +208,7 @@ public partial class Play : MonoBehaviour
 			playerIn.heightCatch = height;
 			// timeSliding is set only in mode 0, and only when the target lies within 90 degrees
 			// of the ball's next direction.
-			if (Mathf.Abs(GetCalcAngle(GetAngle((Vector2)playerIn.pos, pos) - GetAngle(teamC.ballNext_[0].vec))) < 1.5707964f && m_nMode == 0)
+			if (Mathf.Abs(GetCalcAngle(GetAngle((Vector2)playerIn.pos, pos) - GetAngle(teamC.ballNext_[0].vec))) < Mathf.PI / 2 && m_nMode == 0)
 			{
 				playerIn.timeSliding = time;
 			}
@@ -316,7 +316,7 @@ public partial class Play : MonoBehaviour
 		{
 			playerIn.posMoveTo = teamC.ball.pos;
 			playerIn.heightCatch = teamC.ball.pos.z;
-			ang = GetCalcAngle(GetAngle(playerC.move) - 1.5707964f);
+			ang = GetCalcAngle(GetAngle(playerC.move) - Mathf.PI / 2);
 			v = teamC.ball.pos - playerC.pos;
 			playerIn.vecTouch.x = v.x * Mathf.Cos(-ang) - v.y * Mathf.Sin(-ang);
 			playerIn.vecTouch.y = v.x * Mathf.Sin(-ang) + v.y * Mathf.Cos(-ang);
@@ -939,7 +939,7 @@ public partial class Play : MonoBehaviour
 		{
 			dist1 = GetLength(mv2 - mv1) * Mathf.Sin(angC - GetAngle(mv2 - mv1)) * 0.8f;
 			dist2 = GetLength(mv2 - mv1) * Mathf.Cos(angC - GetAngle(mv2 - mv1)) * 0.2f;
-			mvOut1 = GetUnitVector(angC - 1.5707964f) * dist1;
+			mvOut1 = GetUnitVector(angC - Mathf.PI / 2) * dist1;
 			mvOut2 = GetUnitVector(angC) * dist2;
 
 			for (i = 0; i < 4 && GetLength(mvOut1 + mvOut2) * 500 < 1.5f - length; i++)
@@ -952,7 +952,7 @@ public partial class Play : MonoBehaviour
 		{
 			dist1 = GetLength(mv1 - mv2) * Mathf.Sin(angC - GetAngle(mv1 - mv2)) * 0.8f;
 			dist2 = GetLength(mv1 - mv2) * Mathf.Cos(angC - GetAngle(mv1 - mv2)) * 0.2f;
-			mvOut1 = GetUnitVector(angC - 1.5707964f) * dist1;
+			mvOut1 = GetUnitVector(angC - Mathf.PI / 2) * dist1;
 			mvOut2 = GetUnitVector(angC) * dist2;
 
 			for (i = 0; i < 4 && GetLength(mvOut1 + mvOut2) * 500 < 1.5f - length; i++)
