@@ -82,7 +82,7 @@ partial class Play : MonoBehaviour
 					if(aiState.fSuccess < f)
 					{
 						aiState.fSuccess = f;
-						aiState.nPlayer = -1;
+						aiState.nPlayer = Define.nDummyNone;
 						al3 = Mathf.Abs(GetCalcAngle(GetAngle(m_player_[n, m_team_[n].nSel].pos, aiState.posKick) - GetAngle(aiState.posKick, gpos + apos)));
 						aiState.nVAngle = GetVAngle(GetLength(aiState.posKick, gpos + apos), false, true, al3);
 						al2 = GetAngle(aiState.posKick, gpos + apos);
@@ -105,7 +105,7 @@ partial class Play : MonoBehaviour
 		float		al1, al2, al3, al5, speedIntercept, speed, speed2, speedRecv, speedMove, speedKick, f, offside;
 		int			j, k, cnt, cnt2, nVAngleLob;
 
-		if(m_player_[n, i].bStateSub_[11])
+		if(m_player_[n, i].bStateSub_[(int)PLAYER.SUB.RESPAWN])
 		{
 			return;
 		}
@@ -294,7 +294,7 @@ partial class Play : MonoBehaviour
 
 		// With a shot chosen and the kick below height/6, the AI gives up. For example, a height
 		// of 120 gives 60 - 40 = 20.
-		if(aiState.nPlayer == -1 && aiState.posKick.y < Max(0, PitchDimensions.height / 2 - PitchDimensions.height / 3))
+		if(aiState.nPlayer == Define.nDummyNone && aiState.posKick.y < Max(0, PitchDimensions.height / 2 - PitchDimensions.height / 3))
 		{
 			return -1;
 		}
@@ -308,10 +308,10 @@ partial class Play : MonoBehaviour
 			// Adding PI/16 before dividing by PI/8 rounds to the nearest of sixteen sectors
 			// instead of flooring, and the +8 shifts the index. For example, an angle of PI/8
 			// gives 3PI/16, which is 1.5 sectors, truncated to 1, so the index is 9.
-			input.nIAngle = (int)(al1 / (Mathf.PI / 8)) + 8;
+			input.nIAngle = (int)(al1 / (Mathf.PI / 8)) + (int)IANGLE.FRONT;
 			input.nVAngle =  aiState.nVAngle;
 			// A shot is stored as -1 but sent as player 0.
-			if(aiState.nPlayer == -1)
+			if(aiState.nPlayer == Define.nDummyNone)
 			{
 				input.nPlayer = 0;
 			}
@@ -408,7 +408,7 @@ partial class Play : MonoBehaviour
 					if(aiState.fSuccess < f)
 					{
 						aiState.fSuccess = f;
-						aiState.nPlayer = -1;
+						aiState.nPlayer = Define.nDummyNone;
 						al3 = Mathf.Abs(GetCalcAngle(GetAngle(m_player_[n, m_team_[n].nSel].pos, aiState.posKick) - GetAngle(aiState.posKick, gpos + apos)));
 						aiState.nVAngle = GetVAngle(
 								GetLength(aiState.posKick, gpos + apos),
@@ -430,7 +430,7 @@ partial class Play : MonoBehaviour
 		float		al1, al2, al3, al5, speedIntercept, speed, speed2, speedRecv, speedMove, speedKick, f, offside;
 		int			j, k, cnt, cnt2, nVAngleLob;
 
-		if(m_player_[n, i].bStateSub_[11])
+		if(m_player_[n, i].bStateSub_[(int)PLAYER.SUB.RESPAWN])
 		{
 			return;
 		}
@@ -640,9 +640,9 @@ partial class Play : MonoBehaviour
 			input.nX = (int)aiState.pos.x;
 			input.nY = (int)aiState.pos.y;
 			al1 = GetAngle(aiState.posKick, aiState.pos) + Mathf.PI / 16;
-			input.nIAngle = (int)(al1 / (Mathf.PI / 8)) + 8;
+			input.nIAngle = (int)(al1 / (Mathf.PI / 8)) + (int)IANGLE.FRONT;
 			input.nVAngle = aiState.nVAngle;
-			if(aiState.nPlayer == -1)
+			if(aiState.nPlayer == Define.nDummyNone)
 			{
 				input.nPlayer = 0;
 			}
@@ -820,8 +820,8 @@ partial class Play : MonoBehaviour
 			input.nVAngle = 0;
 			// For example, a distance of 10 gives 4, clamped to 1..15.
 			input.nSpeed = Max(1, Min(15, (int)(GetLength((Vector2)aiState.player.pos, aiState.pos) / 2.5f)));
-			input.nPlayer = -1;
-			m_team_[n].nCatchAuto = -1;
+			input.nPlayer = Define.nDummyNone;
+			m_team_[n].nCatchAuto = Define.nDummyNone;
 			m_team_[n].bDribbleAuto = false;
 			m_team_[n].nComPlay = 1;
 			return 0;

@@ -241,7 +241,7 @@ public partial class Play : MonoBehaviour {
 		}
 		m_nBallCollide = 0;
 
-		if (g_play.nTime != 3) {
+		if (g_play.nTime != PLAY.STAGEEND) {
 			CheckThroughBall();
 		}
 
@@ -326,7 +326,7 @@ public partial class Play : MonoBehaviour {
 		if (bIsGoal) {
 			CollideStudium(ref ball);
 
-			if (m_nLastBallTouch == 0 && g_play.nTime != 3 && g_play.nTime != 9) {
+			if (m_nLastBallTouch == 0 && g_play.nTime != PLAY.STAGEEND && g_play.nTime != PLAY.STAGEFAILED) {
 				CollideRondoMarker(ref ball);
 			}
 		}
@@ -692,9 +692,9 @@ public partial class Play : MonoBehaviour {
 
 			if (m_nMode == 0) {
 				if (GameState.nLookAngle == 1) {
-					ChangeCamera(GameState.nLookL, GameState.nLookAngle, 2500);
+					ChangeCamera(GameState.nLookL, GameState.nLookAngle, DURATION_CHANGECAMERA);
 				} else {
-					ChangeCamera(GameState.LookVertical, GameState.nLookAngle, 2500);
+					ChangeCamera(GameState.LookVertical, GameState.nLookAngle, DURATION_CHANGECAMERA);
 				}
 			}
 		}

@@ -733,7 +733,7 @@ public partial class Play : MonoBehaviour {
 	    m = Max(0, input.nVAngle);
 	    player.accelerate = Max(player.accelerate, player.param.accelerate1);
 	    player.posKickTo = new Vector2(input.nX, input.nY);
-	    if(m_nMode == 1 || m_nMode == 2 || m_nMode == 3 || m_nMode == 4){
+	    if(m_nMode == MODE.RESTART1 || m_nMode == MODE.RESTART2 || m_nMode == MODE.RESTART3 || m_nMode == MODE.RESTART4){
 		j = Min(4, j);
 	    }
 	    // Jump is worked out before a shot raises j to 15, so a shot keeps the lift of the
@@ -744,7 +744,7 @@ public partial class Play : MonoBehaviour {
 	    // never count as shots.
 	    if(((team.n == 0 && input.nY < -(int)(PitchDimensions.height / 2f - 2) && player.pos.y < 0)
 	    || (team.n == 1 && input.nY > (int)(PitchDimensions.height / 2f - 2) && player.pos.y > 0))
-	    && m_nMode != 1 && m_nMode != 2 && m_nMode != 3 && m_nMode != 4
+	    && m_nMode != MODE.RESTART1 && m_nMode != MODE.RESTART2 && m_nMode != MODE.RESTART3 && m_nMode != MODE.RESTART4
 	    ){
 		j = 15;
 		player.bStateSub_[PLAYER.FLAGSUB.KEEPER] = true;

@@ -48,7 +48,7 @@ public partial class Play : MonoBehaviour {
         {
             case 27:
                 {
-                    if (this.m_nMode != 0 && team.nKickerPlayer == player.i)
+                    if (this.m_nMode != MODE.PLAYON && team.nKickerPlayer == player.i)
                     {
                         length = Play.GetLength((Vector2)player.pos, player.posMoveTo);
                         player.vec = Play.GetUnitVector(Play.GetAngle((Vector2)player.pos, player.posMoveTo));
@@ -142,7 +142,7 @@ public partial class Play : MonoBehaviour {
                             player.accelerate = accelerate;
                         }
                     }
-                    else if (this.m_nLastBallTouch == team.n || player.nMarker == -1 || this.m_nMode != 0)
+                    else if (this.m_nLastBallTouch == team.n || player.nMarker == -1 || this.m_nMode != MODE.PLAYON)
                     {
                         // Zone positioning is used when this team touched last, no opponent is
                         // assigned, or the mode is not 0.
@@ -494,7 +494,7 @@ public partial class Play : MonoBehaviour {
                 {
                     // Modes 1 to 4 run at two thirds of speed1. A planned ball faster than 90% of
                     // speedShot uses speed2. Otherwise speed never drops below speed1.
-                    if (this.m_nMode == 1 || this.m_nMode == 2 || this.m_nMode == 3 || this.m_nMode == 4)
+                    if (this.m_nMode == MODE.RESTART1 || this.m_nMode == MODE.RESTART2 || this.m_nMode == MODE.RESTART3 || this.m_nMode == MODE.RESTART4)
                     {
                         player.speed = player.param.speed1 * 2f / 3f;
                     }
@@ -556,7 +556,7 @@ public partial class Play : MonoBehaviour {
                         }
                         else
                         {
-                            if (this.m_nMode == 1 || this.m_nMode == 2 || this.m_nMode == 3 || this.m_nMode == 4)
+                            if (this.m_nMode == MODE.RESTART1 || this.m_nMode == MODE.RESTART2 || this.m_nMode == MODE.RESTART3 || this.m_nMode == MODE.RESTART4)
                             {
                                 // The ball's speed is set to the horizontal gap to a point 0.15
                                 // ahead of the player, so vec · speed spans that gap in one time
@@ -581,7 +581,7 @@ public partial class Play : MonoBehaviour {
                     // A drift of more than 0.5 between the live ball and team.ball ends the kick,
                     // except in modes 1 to 4. Only team 0, outside virtual runs, clears
                     // m_bKicking.
-                    if (Play.GetLength(this.m_ball.pos, team.ball.pos) > 0.5f && this.m_nMode != 1 && this.m_nMode != 2 && this.m_nMode != 3 && this.m_nMode != 4)
+                    if (Play.GetLength(this.m_ball.pos, team.ball.pos) > 0.5f && this.m_nMode != MODE.RESTART1 && this.m_nMode != MODE.RESTART2 && this.m_nMode != MODE.RESTART3 && this.m_nMode != MODE.RESTART4)
                     {
                         player.nState = 20;
                         if (!this.m_bVirtual && team.n == 0)
@@ -625,7 +625,7 @@ public partial class Play : MonoBehaviour {
                                 {
                                     GetSlidingPos(ref input, ref team, ref player, team.n, player.i);
                                 }
-                                GetKickPosAndIndex(ref input, ref team, ref player, team.n, player.i, 0);
+                                GetKickPosAndIndex(ref input, ref team, ref player, team.n, player.i, KICK.TIME_NONE);
                             }
                             break;
                         }
@@ -656,7 +656,7 @@ public partial class Play : MonoBehaviour {
                                 {
                                     GetSlidingPos(ref input, ref team, ref player, team.n, player.i);
                                 }
-                                GetKickPosAndIndex(ref input, ref team, ref player, team.n, player.i, 0);
+                                GetKickPosAndIndex(ref input, ref team, ref player, team.n, player.i, KICK.TIME_NONE);
                             }
                         }
                         else if (Play.GetLength((Vector2)player.pos, player.posMoveTo) < 1.5f)
@@ -669,7 +669,7 @@ public partial class Play : MonoBehaviour {
                                 {
                                     GetSlidingPos(ref input, ref team, ref player, team.n, player.i);
                                 }
-                                GetKickPosAndIndex(ref input, ref team, ref player, team.n, player.i, 0);
+                                GetKickPosAndIndex(ref input, ref team, ref player, team.n, player.i, KICK.TIME_NONE);
                             }
                         }
                     }
@@ -746,7 +746,7 @@ public partial class Play : MonoBehaviour {
                         team.ballNext_[0].speed = GetDribbleSpeed(nSpeed, ref player);
                         team.ballNext_[0].drive = 0f;
                         team.ballNext_[0].timeKick = 0;
-                        team.ballNext_[0].jump = 0.00084374996f;
+                        team.ballNext_[0].jump = BALL.JUMP;
                         // This clone comes after the edits above, so the queued input carries the
                         // new dribble angle and speed.
                         team.inputNext_[0].Clone(ref input);
@@ -762,7 +762,7 @@ public partial class Play : MonoBehaviour {
                         if (!this.m_bVirtual)
                         {
                             GetSlidingPos(ref input, ref team, ref player, team.n, player.i);
-                            GetKickPosAndIndex(ref input, ref team, ref player, team.n, player.i, 0);
+                            GetKickPosAndIndex(ref input, ref team, ref player, team.n, player.i, KICK.TIME_NONE);
                         }
                     }
                     else if (team.ball.speed < g_base.speedRun / 100f)
@@ -824,7 +824,7 @@ public partial class Play : MonoBehaviour {
                         player.nState = 30;
                         if (!this.m_bVirtual)
                         {
-                            GetKickPosAndIndex(ref input, ref team, ref player, team.n, player.i, 0);
+                            GetKickPosAndIndex(ref input, ref team, ref player, team.n, player.i, KICK.TIME_NONE);
                         }
                         break;
                     }
@@ -839,7 +839,7 @@ public partial class Play : MonoBehaviour {
                             player.nState = 30;
                             if (!this.m_bVirtual)
                             {
-                                GetKickPosAndIndex(ref input, ref team, ref player, team.n, player.i, 0);
+                                GetKickPosAndIndex(ref input, ref team, ref player, team.n, player.i, KICK.TIME_NONE);
                             }
                             break;
                         }
@@ -1217,7 +1217,7 @@ public partial class Play : MonoBehaviour {
                     {
                         posTarget.y = GetGoalPos(1).y;
                     }
-                    else if (this.m_nMode != 0 && this.m_nMode != 1 && this.m_nMode != 2 && this.m_nMode != 3 && this.m_nMode != 4 && this.m_nRestart != team.n && Play.GetLength((Vector2)this.m_ball.pos, (Vector2)player.pos) < PitchDimensions.lengthFreeKick)
+                    else if (this.m_nMode != MODE.PLAYON && this.m_nMode != MODE.RESTART1 && this.m_nMode != MODE.RESTART2 && this.m_nMode != MODE.RESTART3 && this.m_nMode != MODE.RESTART4 && this.m_nRestart != team.n && Play.GetLength((Vector2)this.m_ball.pos, (Vector2)player.pos) < PitchDimensions.lengthFreeKick)
                     {
                         // In set-piece modes other than 0 to 4, the team not taking the restart is
                         // kept lengthFreeKick + 1 from the ball whenever it is closer than
@@ -1451,7 +1451,7 @@ public partial class Play : MonoBehaviour {
                     {
                         // Outside modes 1 to 4, state 12 ends when the live ball drifts more than
                         // 0.25 from team.ball.
-                        if (this.m_nMode != 1 && this.m_nMode != 2 && this.m_nMode != 3 && this.m_nMode != 4 && Play.GetLength(this.m_ball.pos, team.ball.pos) > 0.25f)
+                        if (this.m_nMode != MODE.RESTART1 && this.m_nMode != MODE.RESTART2 && this.m_nMode != MODE.RESTART3 && this.m_nMode != MODE.RESTART4 && Play.GetLength(this.m_ball.pos, team.ball.pos) > 0.25f)
                         {
                             player.nState = 20;
                         }

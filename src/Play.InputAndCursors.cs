@@ -180,7 +180,7 @@ public partial class Play : MonoBehaviour
 				player.nAnimMotion = 10;
 				
 				// Modes 1–4 always use motion 16, whatever the touch height.
-				if (m_nMode == 1 || m_nMode == 2 || m_nMode == 3 || m_nMode == 4)
+				if (m_nMode == MODE.RESTART1 || m_nMode == MODE.RESTART2 || m_nMode == MODE.RESTART3 || m_nMode == MODE.RESTART4)
 				{
 					player.nAnimMotion = 16;
 				}

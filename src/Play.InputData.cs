@@ -1007,11 +1007,11 @@ public partial class Play : MonoBehaviour
 			{
 				if (GameState.nLookAngle == 1)
 				{
-					ChangeCamera(GameState.nLookL, GameState.nLookAngle, 2500);
+					ChangeCamera(GameState.nLookL, GameState.nLookAngle, DURATION_CHANGECAMERA);
 				}
 				else
 				{
-					ChangeCamera(GameState.LookVertical, GameState.nLookAngle, 2500);
+					ChangeCamera(GameState.LookVertical, GameState.nLookAngle, DURATION_CHANGECAMERA);
 				}
 			}
 		}

@@ -53,7 +53,7 @@ public partial class Play : MonoBehaviour
                             // At score 120 the first command must be a kick with nVAngle of 2 or
                             // less. Scores 130 and 140 below require nVAngle above 2, so the two
                             // stages split kicks by nVAngle.
-                            if (m_time < 5000 || (!m_bFirstInput && (input.nState != (int)INPUT.BALLKICK || input.nVAngle > 2)))
+                            if (m_time < 5000 || (!m_bFirstInput && (input.nState != (int)INPUT.BALLKICK || input.nVAngle > (int)VANGLE.MEDIUM)))
                             {
                                 input.nState = (int)INPUT.NONE;
                                 return;
@@ -61,7 +61,7 @@ public partial class Play : MonoBehaviour
                             break;
                         case 130:
                         case 140:
-                            if (m_time < 5000 || (!m_bFirstInput && (input.nState != (int)INPUT.BALLKICK || input.nVAngle <= 2)))
+                            if (m_time < 5000 || (!m_bFirstInput && (input.nState != (int)INPUT.BALLKICK || input.nVAngle <= (int)VANGLE.MEDIUM)))
                             {
                                 input.nState = (int)INPUT.NONE;
                                 return;
@@ -130,7 +130,7 @@ public partial class Play : MonoBehaviour
                             float angle;
                             // posMove becomes the point on the ball's path from m_ball.pos to
                             // posStop that the keeper should move to.
-                            GetLength(out posMove, pos, m_ball.pos, posStop, true);
+                            GetLength(out posMove, pos, m_ball.pos, posStop, REALLINE.YES);
 
                             angle = GetAngle(pos, posMove);
                             {
@@ -396,7 +396,7 @@ public partial class Play : MonoBehaviour
             }
         }
 
-        input.nState = 0;
+        input.nState = (int)INPUT.NONE;
     }
 
     /// <summary>

@@ -231,7 +231,7 @@ public partial class Play : MonoBehaviour
 	/// </summary>
 	bool GetKickPosAndIndex(ref INPUTDATA inputIn, ref TEAM teamIn, ref PLAYER playerIn, int n, int i, int nWait = 0)
 	{
-		if (playerIn.bStateSub_[11])
+		if (playerIn.bStateSub_[(int)PLAYER.SUB.RESPAWN])
 		{
 			return false;
 		}
@@ -653,7 +653,7 @@ public partial class Play : MonoBehaviour
 
 		for (i = 0; i < m_nPlayerCount2_[n]; i++)
 		{
-			if (m_player_[n, i].bStateSub_[11])
+			if (m_player_[n, i].bStateSub_[(int)PLAYER.SUB.RESPAWN])
 			{
 				continue;
 			}
@@ -744,7 +744,7 @@ public partial class Play : MonoBehaviour
 			f = false;
 			for (j = 0; j < i; j++)
 			{
-				if (m_player_[n, j].bStateSub_[11])
+				if (m_player_[n, j].bStateSub_[(int)PLAYER.SUB.RESPAWN])
 				{
 					continue;
 				}

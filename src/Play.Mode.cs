@@ -8,17 +8,17 @@ public partial class Play : MonoBehaviour
 		if(m_nModeNext == -1)
 		{	m_nModeNext = CheckRestart();
 			
-			// During nTime 2 any restart except 19 and 20 becomes mode 29 after 2000 ms, one
-			// attempt is used up, and nTime is set to 9 so this branch cannot fire again.
-			if(m_nModeNext != -1 && g_play.nTime == 2 && m_nModeNext != 19 && m_nModeNext != 20 && m_nPoint != 11)
+			// During the warm-up any restart except 19 and 20 becomes RETRY after 2000 ms, one
+			// attempt is used up, and nTime is set to STAGEFAILED so this branch cannot fire again.
+			if(m_nModeNext != -1 && g_play.nTime == PLAY.WARMUPIN && m_nModeNext != 19 && m_nModeNext != 20 && m_nPoint != PLAY.CLEAR)
 			{	m_timeRestart = m_time + 2000;
-				m_nModeNext = 29;
+				m_nModeNext = MODE.RETRY;
 				
-				if(g_play.nTime != 9)
+				if(g_play.nTime != PLAY.STAGEFAILED)
 				{	--GameState.Attempt;
 				}
 				
-				g_play.nTime = 9;
+				g_play.nTime = PLAY.STAGEFAILED;
 			}
 			
 			if(m_nModeNext != -1)
@@ -306,7 +306,7 @@ public partial class Play : MonoBehaviour
 					// The height comes from the team's currently selected player, read before nSel
 					// is reassigned on the next line, so the throw-in ball sits at 1.1 times that
 					// player's height.
-					m_ball.pos = new Vector3(m_posRestart.x, m_posRestart.y, m_player_[m_nRestart, m_team_[m_nRestart].nSel].param.height * 1.1f);
+					m_ball.pos = new Vector3(m_posRestart.x, m_posRestart.y, m_player_[m_nRestart, m_team_[m_nRestart].nSel].param.height * POS.HEADHEIGHT);
 					m_team_[nTeam].nSel = GetNearPlayer(ref m_team_[nTeam], ref m_player_, m_posRestart, 9999);
 					m_team_[nTeam].nFormation = 1;
 					m_team_[Inv(nTeam)].nFormation = 0;
@@ -317,7 +317,7 @@ public partial class Play : MonoBehaviour
 				case 3:
 					
 					m_ball = new BALL();
-					m_ball.pos = new Vector3(m_posRestart.x, m_posRestart.y, m_player_[m_nRestart, m_team_[m_nRestart].nSel].param.height * 1.1f);
+					m_ball.pos = new Vector3(m_posRestart.x, m_posRestart.y, m_player_[m_nRestart, m_team_[m_nRestart].nSel].param.height * POS.HEADHEIGHT);
 					m_team_[nTeam].nSel = GetNearPlayer(ref m_team_[nTeam], ref m_player_, m_posRestart, 9999);
 					m_team_[nTeam].nFormation = 1;
 					m_team_[Inv(nTeam)].nFormation = 0;
@@ -398,7 +398,7 @@ public partial class Play : MonoBehaviour
 					
 					DrawScore(0);
 					
-					ChangeCamera(22, GameState.nLookAngle, 2500, true);
+					ChangeCamera(LOOK.GOAL1, GameState.nLookAngle, 2500, true);
 					break;
 				case 23:
 				case 25:
@@ -656,7 +656,7 @@ public partial class Play : MonoBehaviour
 				m_player_[0, nPlayer].nAnimMotion = 0;
 				SetAnimTrack(0, nPlayer, m_player_[0, nPlayer].nAnimMotion);
 			}
-			m_input_[0].nState = 0;
+			m_input_[0].nState = (int)INPUT.NONE;
 			m_input_[0].nMSpeed = 0;
 			m_input_[0].nX = (int)m_posCursor.x;
 			m_input_[0].nY = (int)m_posCursor.y;
@@ -671,7 +671,7 @@ public partial class Play : MonoBehaviour
 				m_player_[1, nPlayer].nAnimMotion = 0;
 				SetAnimTrack(1, nPlayer, m_player_[1, nPlayer].nAnimMotion);
 			}
-			m_input_[1].nState = 0;
+			m_input_[1].nState = (int)INPUT.NONE;
 			m_input_[1].nMSpeed = 0;
 			m_input_[1].nX = (int)m_posCursor.x;
 			m_input_[1].nY = (int)m_posCursor.y;
@@ -802,18 +802,18 @@ public partial class Play : MonoBehaviour
 		nNext = -1;
 		
 		if(m_nMode == 0)
-		{	if(m_nPoint != 11)
+		{	if(m_nPoint != PLAY.CLEAR)
 			{	if(m_ball.vec.x < 0 && m_ball.pos.x < -m_widthWarmup / 2 - g_base.fBallSize / 2)
-				{	nNext = 29;
+				{	nNext = MODE.RETRY;
 				}
 				else if(m_ball.vec.x > 0 && m_ball.pos.x > m_widthWarmup / 2 + g_base.fBallSize / 2)
-				{	nNext = 29;
+				{	nNext = MODE.RETRY;
 				}
 				if(m_ball.pos.y < -m_heightWarmup / 2 - g_base.fBallSize / 2)
-				{	nNext = 29;
+				{	nNext = MODE.RETRY;
 				}
 				else if(m_ball.pos.y > m_heightWarmup / 2 + g_base.fBallSize / 2)
-				{	nNext = 29;
+				{	nNext = MODE.RETRY;
 				}
 			}
 			

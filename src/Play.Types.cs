@@ -19,9 +19,9 @@ public partial class Play : MonoBehaviour
                 // With nLookAngle 1 the camera goes back to nLookL, otherwise to LookVertical. The
                 // stored angle is passed in both cases.
                 if( GameState.nLookAngle == 1 ){
-                    ChangeCamera( GameState.nLookL, GameState.nLookAngle, 2500, true );
+                    ChangeCamera( GameState.nLookL, GameState.nLookAngle, DURATION_CHANGECAMERA, true );
                 } else {
-                    ChangeCamera( GameState.LookVertical, GameState.nLookAngle, 2500, true );
+                    ChangeCamera( GameState.LookVertical, GameState.nLookAngle, DURATION_CHANGECAMERA, true );
                 }
             }
         }
@@ -971,7 +971,7 @@ public partial class Play : MonoBehaviour
     //  The names the play code gives these numbers
     ////////////////////////////////////////////////////////////////////////////////
     const float PI = Mathf.PI;
-    // the camera change back to the player's look takes as long as in SetModePlayon
+    // how long the camera takes to change back to the player's look
     const int DURATION_CHANGECAMERA = 2500;
     // GameState.nOperation: 2 mouse, 0 touch (Awake turns 2 into 0 on Android)
     const int OP_WINDOWS = 2;

@@ -128,7 +128,7 @@ public partial class Play : MonoBehaviour
         qLean = Quaternion.AngleAxis(player.angleLean * 180 / Mathf.PI, new Vector3(player.vecLean.y, 0, - player.vecLean.x));
         // Heading motions turn angle1 by 60% and angle2 by the full amount; all other motions do
         // the opposite. angle1 is also the reference for the head clamp below.
-        if (player.nAnimMotion == 15 || player.nAnimMotion == 30)
+        if (player.nAnimMotion == ANIM.HEAD1 || player.nAnimMotion == ANIM.HEAD2)
         {
             angle1 = angle - angleAnimAdj * 0.6f;
         }
@@ -138,7 +138,7 @@ public partial class Play : MonoBehaviour
         }
         // The angle is negated and offset by PI/2 to turn a 2D heading into a Unity yaw about +Y.
         qAnimAdj = Quaternion.AngleAxis(-(angle1 - Mathf.PI / 2) * 180 / Mathf.PI, new Vector3(0, 1, 0));
-        if (player.nAnimMotion == 15 || player.nAnimMotion == 30)
+        if (player.nAnimMotion == ANIM.HEAD1 || player.nAnimMotion == ANIM.HEAD2)
         {
             angle2 = angle - angleAnimAdj;
         }

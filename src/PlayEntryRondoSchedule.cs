@@ -281,14 +281,14 @@ public partial class Play {
 		// Slots at or past the fielded count get bStateSub_[11] set, and those below get it
 		// cleared; a count of zero sets it on every slot.
 		for (int i = 0; i < m_nPlayerCount_[0]; i++) {
-			m_player_[0, i].bStateSub_[11] = (nPlayerCount0 <= i);
+			m_player_[0, i].bStateSub_[(int)PLAYER.SUB.RESPAWN] = (nPlayerCount0 <= i);
 		}
 		// m_nPlayerCount2_ keeps the fielded count while m_nPlayerCount_ stays the full roster
 		// size.
 		m_nPlayerCount2_[0] = nPlayerCount0;
 		
 		for (int i = 0; i < m_nPlayerCount_[1]; i++) {
-			m_player_[1, i].bStateSub_[11] = (nPlayerCount1 <= i);
+			m_player_[1, i].bStateSub_[(int)PLAYER.SUB.RESPAWN] = (nPlayerCount1 <= i);
 		}
 		m_nPlayerCount2_[1] = nPlayerCount1;
 	}

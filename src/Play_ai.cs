@@ -149,7 +149,7 @@ public partial class Play : MonoBehaviour {
         if (m_time < m_timeComPlay && Mathf.Abs(m_timeComPlay - m_time) < 4000) {
             return;
         }
-        if (g_play.nTime == 3 || g_play.nTime == 9) {
+        if (g_play.nTime == PLAY.STAGEEND || g_play.nTime == PLAY.STAGEFAILED) {
             return;
         }
         
@@ -302,7 +302,7 @@ public partial class Play : MonoBehaviour {
             // The goal direction from the kick point is more than 90 degrees off the approach. No
             // opponent is within 5 of a point 2.5 ahead toward goal. The ball has been held for
             // less than 4000.
-            if (Mathf.Abs(GetCalcAngle(fAngle1-fAngle2)) > 0.50f*Mathf.PI && GetNearPlayer(ref m_team_[Inv(n)], ref m_player_, aiState.posKick+GetUnitVector(fAngle2)*2.5f, 5.0f) == -1 && m_timeComPlayDribble < 4000) {
+            if (Mathf.Abs(GetCalcAngle(fAngle1-fAngle2)) > 0.50f*Mathf.PI && GetNearPlayer(ref m_team_[Inv(n)], ref m_player_, aiState.posKick+GetUnitVector(fAngle2)*2.5f, 5.0f) == Define.nDummyNone && m_timeComPlayDribble < 4000) {
                 if (GetComInputDataDribble(n)) {
                     m_nAiCalc = 5;
                     m_nAiIndex = 0;
@@ -327,7 +327,7 @@ public partial class Play : MonoBehaviour {
     void SetComInputMarking(ref INPUTDATA input, int n)
     {
         input.nState = 3;
-        input.nPlayer = -1;
+        input.nPlayer = Define.nDummyNone;
         // Random.Range with int arguments excludes the maximum. With two
         // or fewer opponents each value lies in -1..count-1, so -1 can be
         // drawn. Otherwise it lies in 0..count-1.
@@ -459,7 +459,7 @@ public partial class Play : MonoBehaviour {
         if (GetComInputDataDirectKick(n)) {
             float fAngle1 = GetAngle(aiState.player.pos, aiState.posKick);
             float fAngle2 = GetAngle(aiState.posKick, GetGoalPos(Inv(n)));
-            if (Mathf.Abs(GetCalcAngle(fAngle1-fAngle2)) > 0.50f*Mathf.PI && GetNearPlayer(ref m_team_[Inv(n)], ref m_player_, aiState.posKick+GetUnitVector(fAngle2)*2.5f, 5.0f) == -1 && m_timeComPlayDribble < 6000) {
+            if (Mathf.Abs(GetCalcAngle(fAngle1-fAngle2)) > 0.50f*Mathf.PI && GetNearPlayer(ref m_team_[Inv(n)], ref m_player_, aiState.posKick+GetUnitVector(fAngle2)*2.5f, 5.0f) == Define.nDummyNone && m_timeComPlayDribble < 6000) {
                 if (GetComInputDataReceive(n)) {
                     m_nAiCalc = 6;
                     m_nAiIndex = 0;
@@ -700,7 +700,7 @@ public partial class Play : MonoBehaviour {
                     if (aiState.fSuccess < fSuccess) {
                         aiState.fSuccess = fSuccess;
                         // nPlayer -1 marks the best option so far as a shot, not a pass.
-                        aiState.nPlayer = -1;
+                        aiState.nPlayer = Define.nDummyNone;
                         fAngle3 = Mathf.Abs(GetCalcAngle(GetAngle(m_player_[n, m_team_[n].nSel].pos, aiState.posKick) - GetAngle(aiState.posKick, posGoal+vecAim)));
                         aiState.nVAngle = GetVAngle(GetLength(aiState.posKick, posGoal+vecAim), false, true, fAngle3);
                         fAngle2 = GetAngle(aiState.posKick, posGoal+vecAim);
@@ -885,7 +885,7 @@ public partial class Play : MonoBehaviour {
     {
         // A shot, with no pass chosen, fails when the kick point is below y = max(0, height/6). On
         // a pitch 104 high that is about 17.3.
-        if (aiState.nPlayer == -1 && aiState.posKick.y < Mathf.Max(0.0f, PitchDimensions.height/2.0f-PitchDimensions.height/3.0f)) {
+        if (aiState.nPlayer == Define.nDummyNone && aiState.posKick.y < Mathf.Max(0.0f, PitchDimensions.height/2.0f-PitchDimensions.height/3.0f)) {
             return -1;
         }
         // Only options scoring above 2.0 become input; anything lower returns -1.
@@ -896,10 +896,9 @@ public partial class Play : MonoBehaviour {
             // Adding half a sector (11.25 degrees) rounds the angle to the nearest of 16
             // directions instead of truncating. Angle 0 gives 0.5, truncated to 0, plus 8 = 8.
             float fAngle = GetAngle(aiState.posKick, pos) + 360.0f/16.0f/2.0f*Mathf.Deg2Rad;
-            int nIAngle = (int)(fAngle / (2.0f*Mathf.PI) * 16.0f)+8;
-            input.nIAngle = nIAngle;
+            input.nIAngle = (int)(fAngle / (2.0f*Mathf.PI) * 16.0f) + (int)IANGLE.FRONT;
             input.nVAngle = aiState.nVAngle;
-            if (aiState.nPlayer == -1) {
+            if (aiState.nPlayer == Define.nDummyNone) {
                 // Input has no -1 player, so a shot is written as player 0.
                 input.nPlayer = 0;
             } else {
