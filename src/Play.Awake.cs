@@ -147,20 +147,19 @@ public partial class Play : MonoBehaviour
 
         m_planeCursorMove2 = (GameObject)Instantiate(Resources.Load("plane3"), new Vector3(0f, 0.1f, 0f), Quaternion.AngleAxis(-90, new Vector3(1, 0, 0)));
         m_planeCursorMove2.SetActive(true);
-        // The expression 0.5f - (0.5f - 0.25f) equals 0.25, and the one with 0.375 equals 0.375.
-        SetTextureUv(ref m_planeCursorMove2, new Vector2(0.125f, 0.5f - (0.5f - 0.25f)), new Vector2(0.875f, 0.5f - (0.5f - 0.25f)));
+        SetTextureUv(ref m_planeCursorMove2, new Vector2(0.125f, 0.25f), new Vector2(0.875f, 0.25f));
 
         m_planeCursorDribbleAuto = (GameObject)Instantiate(Resources.Load("plane3"), new Vector3(0f, 0.1f, 0f), Quaternion.AngleAxis(-90, new Vector3(1, 0, 0)));
         m_planeCursorDribbleAuto.SetActive(true);
-        SetTextureUv(ref m_planeCursorDribbleAuto, new Vector2(0.125f, 0.125f), new Vector2(0.625f, 0.5f - (0.5f - 0.375f)));
+        SetTextureUv(ref m_planeCursorDribbleAuto, new Vector2(0.125f, 0.125f), new Vector2(0.625f, 0.375f));
 
         m_planeCursorDribbleAuto2 = (GameObject)Instantiate(Resources.Load("plane3"), new Vector3(0f, 0.1f, 0f), Quaternion.AngleAxis(-90, new Vector3(1, 0, 0)));
         m_planeCursorDribbleAuto2.SetActive(true);
-        SetTextureUv(ref m_planeCursorDribbleAuto2, new Vector2(0.125f, 0.5f - (0.5f - 0.25f)), new Vector2(0.875f, 0.5f - (0.5f - 0.25f)));
+        SetTextureUv(ref m_planeCursorDribbleAuto2, new Vector2(0.125f, 0.25f), new Vector2(0.875f, 0.25f));
 		
         m_planeCursorTrace = (GameObject)Instantiate(Resources.Load("plane3"), new Vector3(0f, 0.1f, 0f), Quaternion.AngleAxis(-90, new Vector3(1, 0, 0)));
         m_planeCursorTrace.SetActive(true);
-        SetTextureUv(ref m_planeCursorTrace, new Vector2(0.125f, 0.125f), new Vector2(0.875f, 0.5f - (0.5f - 0.25f)));
+        SetTextureUv(ref m_planeCursorTrace, new Vector2(0.125f, 0.125f), new Vector2(0.875f, 0.25f));
         
         // The trace cursor stays active but starts hidden.
         m_planeCursorTrace.renderer.enabled = false;
@@ -174,7 +173,7 @@ public partial class Play : MonoBehaviour
             m_planeCursorRun2_[i].SetActive(true);
 
             SetTextureUv(ref m_planeCursorRun_[i], new Vector2(0.125f, 0.125f), new Vector2(0.25f, 0.25f));
-            SetTextureUv(ref m_planeCursorRun2_[i], new Vector2(0.125f, 0.5f - (0.5f - 0.25f)), new Vector2(0.875f, 0.5f - (0.5f - 0.25f)));
+            SetTextureUv(ref m_planeCursorRun2_[i], new Vector2(0.125f, 0.25f), new Vector2(0.875f, 0.25f));
 		}
 
         m_planeCursorDribble = (GameObject)Instantiate(Resources.Load("plane3"), new Vector3(0f, 0.1f, 0f), Quaternion.AngleAxis(-90, new Vector3(1, 0, 0)));
@@ -183,27 +182,27 @@ public partial class Play : MonoBehaviour
 
         m_planeCursorDribble2 = (GameObject)Instantiate(Resources.Load("plane3"), new Vector3(0f, 0.1f, 0f), Quaternion.AngleAxis(-90, new Vector3(1, 0, 0)));
         m_planeCursorDribble2.SetActive(true);
-        SetTextureUv(ref m_planeCursorDribble2, new Vector2(0.125f, 0.125f), new Vector2(0.625f, 0.5f - (0.5f - 0.375f)));
+        SetTextureUv(ref m_planeCursorDribble2, new Vector2(0.125f, 0.125f), new Vector2(0.625f, 0.375f));
 
         for (int i = 0; i < 4; ++i)
 		{
             m_planeCursorDribbleRv_[i] = (GameObject)Instantiate(Resources.Load("plane3"), new Vector3(0f, 0.1f, 0f), Quaternion.AngleAxis(-90, new Vector3(1, 0, 0)));
             m_planeCursorDribbleRv_[i].SetActive(true);
-            SetTextureUv(ref m_planeCursorDribbleRv_[i], new Vector2(0.125f, 0.125f), new Vector2(0.625f, 0.5f - (0.5f - 0.25f)));
+            SetTextureUv(ref m_planeCursorDribbleRv_[i], new Vector2(0.125f, 0.125f), new Vector2(0.625f, 0.25f));
 		}
 
 		m_planeCursorPoint = (GameObject)Instantiate(Resources.Load("plane3"), new Vector3(0f, 0.1f, 0f), Quaternion.AngleAxis(-90, new Vector3(1, 0, 0)));
         m_planeCursorPoint.SetActive(true);
-        SetTextureUv(ref m_planeCursorPoint, new Vector2(0.125f, 0.125f), new Vector2(0.5f, 0.5f - (0.5f - 0.25f)));
+        SetTextureUv(ref m_planeCursorPoint, new Vector2(0.125f, 0.125f), new Vector2(0.5f, 0.25f));
 
         m_planeCursorPoint2 = (GameObject)Instantiate(Resources.Load("plane3"), new Vector3(0f, 0.1f, 0f), Quaternion.AngleAxis(-90, new Vector3(1, 0, 0)));
         m_planeCursorPoint2.SetActive(true);
-        SetTextureUv(ref m_planeCursorPoint2, new Vector2(0.125f, 0.125f), new Vector2(0.75f, 0.5f - (0.5f - 0.25f)));
+        SetTextureUv(ref m_planeCursorPoint2, new Vector2(0.125f, 0.125f), new Vector2(0.75f, 0.25f));
         m_planeCursorPoint2.renderer.enabled = false;
 
         m_planeCursorPointSd = (GameObject)Instantiate(Resources.Load("plane3"), new Vector3(0f, 0.1f, 0f), Quaternion.AngleAxis(-90, new Vector3(1, 0, 0)));
         m_planeCursorPointSd.SetActive(true);
-        SetTextureUv(ref m_planeCursorPointSd, new Vector2(0.125f, 0.125f), new Vector2(0.75f, 0.5f - (0.5f - 0.25f)));
+        SetTextureUv(ref m_planeCursorPointSd, new Vector2(0.125f, 0.125f), new Vector2(0.75f, 0.25f));
 		
 		m_uiTrace = GameObject.Find("cvsTrace/imgTrace");		
 		m_uiTFinger = GameObject.Find("cvsPoint/imgTFinger");

@@ -3,7 +3,7 @@ using UnityEngine;
 public partial class Play : MonoBehaviour {
 	private float GetDribbleSuccess(float speed, float speed2, float length, bool bOffsideLine, float speedPlayer) {
 		// Each factor is capped at 1; a dribble length of 10 already gives cd its full value.
-		float sd = Min(1f, speed / speedPlayer / 1f);
+		float sd = Min(1f, speed / speedPlayer);
 		float cd = Min(1f, length / 10f);
 		float ld = Min(1f, speed2 / speedPlayer / 4f);
 		float od = bOffsideLine ? 1f : 0f;
@@ -284,7 +284,7 @@ public partial class Play : MonoBehaviour {
 			// Below 95/16/1000 the spin is tied to the rolling speed; above it, the spin just
 			// decays.
 			if (ball.speed < 95 / 16f / 1000f) {
-				ball.drive = ball.speed * 5f * 1f / 1.45f;
+				ball.drive = ball.speed * 5f / 1.45f;
 			} else {
 				ball.drive /= (1 + 0.002f);
 			}

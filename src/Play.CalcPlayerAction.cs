@@ -572,7 +572,7 @@ public partial class Play : MonoBehaviour {
 	    // speed is kept.
 	    if(posReceiveNext.y < -0.2f){
 		player.speed = Min(m_ball.speed * 0.6f, player.param.speed1);
-	    }else if(posReceiveNext.y < -0f){
+	    }else if(posReceiveNext.y < 0f){
 		player.speed = Min(m_ball.speed * 0.7f, player.param.speed1);
 	    }else if(posReceiveNext.y < 0.2f){
 		player.speed = Min(m_ball.speed * 0.8f, player.param.speed1);

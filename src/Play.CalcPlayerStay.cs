@@ -275,7 +275,7 @@ public partial class Play : MonoBehaviour {
                             case 13:
                             case 28:
                                 {
-                                    player.jump = player.param.jump1 * 1f / 2f;
+                                    player.jump = player.param.jump1 / 2f;
                                     player.timeSliding = 0;
                                     break;
                                 }

@@ -365,8 +365,7 @@ public partial class Play : MonoBehaviour {
 	private void SetCameraPos() {
 		// ゴール中継か
 		bool bGoalBroadCast = false;
-		if( m_nMode == 0 ){
-		}else{
+		if( m_nMode != 0 ){
 			switch( m_nMode ){
 			case 1:
 			case 2:
@@ -653,7 +652,7 @@ public partial class Play : MonoBehaviour {
 		// and stretched by the length.
 		q = Quaternion.AngleAxis(Mathf.Rad2Deg * (-a - Mathf.PI / 2f),new Vector3(0f,1f,0f));
 		vec = GetUnitVector(a);
-		l = GetLength(m_posClick,m_posCursor) / 1f;
+		l = GetLength(m_posClick,m_posCursor);
 		p = m_posCursor - vec * ( l / 2f );
 		// It is lifted 0.05 above the ground.
 		m_planeCursorTrace.transform.position = new Vector3(p.x, 0.05f, p.y);
@@ -719,6 +718,6 @@ public partial class Play : MonoBehaviour {
 			// The shadow trail is capped at 0.5.
 			f = Mathf.Min(0.5f, m_ball.speed / g_base.speedRun * 0.15f);
 		}
-		ps.startColor = new Color (ps.startColor.r, ps.startColor.g, ps.startColor.b, f*1f); 
+		ps.startColor = new Color (ps.startColor.r, ps.startColor.g, ps.startColor.b, f); 
 	}
 }

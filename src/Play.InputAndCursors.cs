@@ -697,7 +697,7 @@ public partial class Play : MonoBehaviour
 		m_planeCursorRun_[i].transform.position = new Vector3(vecEnd.x, 0.05f, vecEnd.y);
 		m_planeCursorRun_[i].transform.rotation = qua1 * qua0;
 		
-		float length2 = Min(5f, Max(1f, length)) / 1f / 2f;
+		float length2 = Min(5f, Max(1f, length)) / 2f;
 		vecEnd = (Vector2)m_player_[n,i].pos + unit * (length2 + (length2 - 0.5f) / 4f);
 		
 		m_planeCursorRun2_[i].transform.position = new Vector3(vecEnd.x, 0.05f, vecEnd.y);
@@ -712,13 +712,13 @@ public partial class Play : MonoBehaviour
 		Vector2 unit = GetUnitVector(GetAngle(m_team_[n].ballNext_[0].vec));
 		// Example: nSpeed 4 gives 2.75 + 1 = 3.75, within the 1–5 clamp.
 		float length = m_team_[n].inputNext_[0].nSpeed * 2.75f / 4f + 1;
-		Vector2 vecEnd = (Vector2)m_player_[n, m_team_[n].nSel].pos + unit * Min(5f, Max(1f, length)) / 1;
+		Vector2 vecEnd = (Vector2)m_player_[n, m_team_[n].nSel].pos + unit * Min(5f, Max(1f, length));
 		
 		m_planeCursorMove.transform.position = new Vector3(vecEnd.x, 0.05f, vecEnd.y);
 		m_planeCursorMove.transform.rotation = qua1 * qua0;
 		
 		float length2;
-		length2 = Min(5f, Max(1f, length)) / 1 / 2f;
+		length2 = Min(5f, Max(1f, length)) / 2f;
 		vecEnd = (Vector2)m_player_[n, m_team_[n].nSel].pos + unit * (length2 + (length2 - 0.5f) / 4f);
 		
 		m_planeCursorMove2.transform.position = new Vector3(vecEnd.x, 0.05f, vecEnd.y);

@@ -233,10 +233,7 @@ public partial class Play : MonoBehaviour
                             {
                                 // In these ready modes the team in possession is not filtered at
                                 // all. The other team's dribble and kick are cleared and dropped.
-                                if (m_nLastBallTouch == n)
-                                {
-                                }
-                                else
+                                if (m_nLastBallTouch != n)
                                 {
                                     switch (input.nState)
                                     {

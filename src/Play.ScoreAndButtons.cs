@@ -463,11 +463,7 @@ public partial class Play : MonoBehaviour
         // before nTopRondoScore is updated below. Reordering these lines would stop any report
         // from being sent.
         if (g_.nTopRondoScore < g_.nRondoScore)
-            Social.ReportScore(g_.nRondoScore, "YOUR_LEADERBOARD_ID", success =>
-        {
-            if (success)
-                return;
-        });
+            Social.ReportScore(g_.nRondoScore, "YOUR_LEADERBOARD_ID", success => { });
         SetTodayRondoScore(g_.nRondoScore);
         GameManager.Instance.WriteRondoScore();
         g_.nTopRondoScore = Max(g_.nTopRondoScore, g_.nRondoScore);
@@ -479,11 +475,7 @@ public partial class Play : MonoBehaviour
     {
         if (SingletonMonoBehaviour<FadeManager>.Instance.isFading) return;
         if (g_.nTopRondoScore < g_.nRondoScore)
-            Social.ReportScore(g_.nRondoScore, "YOUR_LEADERBOARD_ID", success =>
-            {
-                if (success)
-                    return;
-            });
+            Social.ReportScore(g_.nRondoScore, "YOUR_LEADERBOARD_ID", success => { });
         SetTodayRondoScore(g_.nRondoScore);
         GameManager.Instance.WriteRondoScore();
         g_.nTopRondoScore = Max(g_.nTopRondoScore, g_.nRondoScore);

@@ -640,7 +640,7 @@ public partial class Play : MonoBehaviour
 		if( nSpeed >= 3){
 			return GetDribbleDashSpeed(nSpeed, ref player);
 		}
-		int nMaxDribbleSpeed = 12 + 0;
+		int nMaxDribbleSpeed = 12;
 		// The level is clamped to 1..12 and adds 0.005/16 per level to the base. For example,
 		// level 2 adds 0.000625.
 		return player.param.speedDribble1 + Max( 1, Min( nMaxDribbleSpeed, nSpeed ) ) * 0.005f/16f;
@@ -657,7 +657,7 @@ public partial class Play : MonoBehaviour
 		if(nSpeed < 3){ 
 			return GetDribbleSpeed(nSpeed, ref pl); 
 			}
-		int nMaxDribbleSpeed = 12 + 0;
+		int nMaxDribbleSpeed = 12;
 		// The same clamp applies, but with a larger step of 0.0065/16 per level added to
 		// speedDribble2. Any level above 12 gives the same speed as 12.
 		return pl.param.speedDribble2 +  Max( 1, Min( nMaxDribbleSpeed, nSpeed ) ) * 0.0065f/16f;
