@@ -525,13 +525,11 @@ public partial class Play : MonoBehaviour
 	//-----------------------------------------------------------------------------------
 	Vector3 IntersectRayPlane2(Ray ray, Plane plane) {
 		float distanceOrigin;
-		Vector3 result = new Vector3();
 
 		// The result is the ray origin moved by distanceOrigin along the direction.
 		distanceOrigin =
 			(-plane.distance - Vector3.Dot(plane.normal, ray.origin)) / Vector3.Dot(plane.normal, ray.direction);
-		result = ray.origin + distanceOrigin * ray.direction;
-		return result;
+		return ray.origin + distanceOrigin * ray.direction;
 	}
 	//-----------------------------------------------------------------------------------
 	//交点計算

@@ -49,7 +49,6 @@ public partial class Play : MonoBehaviour
 
 		f = false;
 		f2 = false;
-		time = 0;
 		// Each step moves the cloned player and both balls one CALC_TIME forward. m_ball drives
 		// the field test, teamC.ball drives the contact tests.
 		for (k = 0; k < CALC_RANGE; k += CALC_TIME)
@@ -525,7 +524,7 @@ public partial class Play : MonoBehaviour
 		// Vertical step is 2 x 0.016362462 radians per nVAngle above 1. The result is the launch
 		// speed needed to reach height z under speedBallFall, sign kept for negative z.
 		float z = nSpeed / 0.4f * Mathf.Sin((nVAngle - 1) * 0.016362462f * 2);
-		float jump = 0;
+		float jump;
 
 		if (z < 0)
 		{
@@ -600,7 +599,6 @@ public partial class Play : MonoBehaviour
 		// except for kick type 2.
 		float length = GetLength((Vector2)ball.pos, player.posKickTo);
 		float angleKickTo, angleBall;
-		Vector2 target;
 		bool bInField = IsFieldArea(ball.pos);
 
 		for (k = 0; k < CALC_RANGE; k += CALC_TIME)
@@ -630,8 +628,7 @@ public partial class Play : MonoBehaviour
 		// Mirrors the ball's landing direction about the kick-to direction, giving the correction
 		// needed to land on target.
 		angle = GetCalcAngle(angleKickTo - (angleBall - angleKickTo));
-		target = (Vector2)m_ball.pos + GetUnitVector(GetCalcAngle(angleKickTo)) * length;
-		return target;
+		return (Vector2)m_ball.pos + GetUnitVector(GetCalcAngle(angleKickTo)) * length;
 	}
 
     /// <summary>
@@ -902,10 +899,7 @@ public partial class Play : MonoBehaviour
 		}
 
 		int nNearCarrier = GetNearPlayer2(ref m_team_[n], ref m_player_, m_player_[Inv(n), m_team_[Inv(n)].nSel].pos, 9999f);
-		int selectedPlayer;
-
-		selectedPlayer = 1;
-		m_player_[n, selectedPlayer].nMarker = 1;
+		m_player_[n, 1].nMarker = 1;
 	}
 
 

@@ -29,7 +29,7 @@ public partial class Play : MonoBehaviour
         // by 240 over the screen height in millimetres (25.4 mm per inch times height in inches
         // from dpi). Example: 1080x1920 at 480 dpi gives 1080/768 = 1.406, height 101.6 mm,
         // 240/101.6 * 1.406 = 3.32, then /1.5 for the large screen = 2.21.
-        float scale = 0f;
+        float scale;
         if (Screen.height < Screen.width) scale = Screen.height / 768f;
         else scale = Screen.width / 768f;
         // Screen.dpi can be 0 on some platforms; the division then yields infinity and the finger
@@ -255,7 +255,6 @@ public partial class Play : MonoBehaviour
             m_uiFinger = GameObject.Find("cvsPoint/imgFinger");
             m_uiFinger2 = GameObject.Find("cvsPoint/imgFinger/imgFinger2");
 
-            scale = 0f;
             if (Screen.height < Screen.width) scale = Screen.height / 768f;
             else scale = Screen.width / 768f;
             scale = 240f / (25.4f * Screen.height / Screen.dpi) * scale;
@@ -291,7 +290,6 @@ public partial class Play : MonoBehaviour
             m_uiFinger = GameObject.Find("cvsPoint/imgFinger");
             m_uiFinger2 = GameObject.Find("cvsPoint/imgFinger/imgFinger2");
 
-            scale = 0f;
             if (Screen.height < Screen.width) scale = Screen.height / 768f;
             else scale = Screen.width / 768f;
             scale = 240f / (25.4f * Screen.height / Screen.dpi) * scale;
@@ -345,7 +343,7 @@ public partial class Play : MonoBehaviour
                 width *= (10f / 12.25f);
                 width = Min(width, g_ct.width * 0.7f * (10f / 12.25f));
             }
-            // Run tutorial only shows when g_.nRunToSpace is 1 and the score is in 60 to 69. It
+            // Run tutorial only shows when g_.nRunToSpace is 1 and the score is in 180 to 189. It
             // overrides the square size computed above with 0.7; stage 1 type 2 is never
             // elongated, so no earlier stretch is lost.
             if (g_.nRunToSpace == 1 && stage == 1 && type == 2 && subType == 0)
