@@ -333,17 +333,17 @@ public class scriptMenu : MonoBehaviour
 		int i;
 
 		// レベル差
-		int nLevel = GetTeamLevel (g_.nRoundTeam_ [nRound, 0], 0) - GetTeamLevel (g_.nRoundTeam_ [nRound, 1], 1);
+		int nLevelGap = GetTeamLevel (g_.nRoundTeam_ [nRound, 0], 0) - GetTeamLevel (g_.nRoundTeam_ [nRound, 1], 1);
 		// Each side gets (5 ± gap) * 2 chances to score, each with a one-in-five chance of a goal.
 		// For example, a gap of 2 gives 14 chances (about 2.8 goals) against 6 (about 1.2). A gap
 		// above 5 gives the weaker side no chances at all.
-		int nCount = (5 + nLevel) * 2;
+		int nCount = (5 + nLevelGap) * 2;
 		for (i = 0; i < nCount; i++) {
 	  		if (Random.Range (0, 5) == 0) {
 				g_.nRoundScore_ [nRound, 0]++;
 	  		}
 		}
-		nCount = (5 - nLevel) * 2;
+		nCount = (5 - nLevelGap) * 2;
 		for (i = 0; i < nCount; i++) {
 	  		if (Random.Range (0, 5) == 0) {
 				g_.nRoundScore_ [nRound, 1]++;
@@ -520,15 +520,15 @@ public class scriptMenu : MonoBehaviour
 	 */
 	void UpdateRound6 (int nRound)
 	{
-		int i, nLose;
+		int i, nTeam;
 		if (g_.nRoundScore_ [nRound, 0] > g_.nRoundScore_ [nRound, 1]) {
-			nLose = g_.nRoundTeam_ [nRound, 0];
+			nTeam = g_.nRoundTeam_ [nRound, 0];
 		} else if (g_.nRoundScore_ [nRound, 0] < g_.nRoundScore_ [nRound, 1]) {
-			nLose = g_.nRoundTeam_ [nRound, 1];
+			nTeam = g_.nRoundTeam_ [nRound, 1];
 		} else if (g_.nRoundPk_ [nRound, 0] > g_.nRoundPk_ [nRound, 1]) {
-			nLose = g_.nRoundTeam_ [nRound, 0];
+			nTeam = g_.nRoundTeam_ [nRound, 0];
 		} else {
-			nLose = g_.nRoundTeam_ [nRound, 1];
+			nTeam = g_.nRoundTeam_ [nRound, 1];
 		}
 		bool bWin;
 		if (g_.nRoundScore_ [nRound, 0] > g_.nRoundScore_ [nRound, 1]) {
@@ -578,25 +578,25 @@ public class scriptMenu : MonoBehaviour
 			break;
 		}
 
-		// In this block nLose holds the team that lost match nRound, and only that team's
+		// In this block nTeam holds the team that lost match nRound, and only that team's
 		// first-round tile is greyed.
 		if (nRound < 4) {
 			// TEAM 色表示
 			if (g_.nRoundScore_ [nRound, 0] > g_.nRoundScore_ [nRound, 1]) {
-				nLose = g_.nRoundTeam_ [nRound, 1];
+				nTeam = g_.nRoundTeam_ [nRound, 1];
 			} else if (g_.nRoundScore_ [nRound, 0] < g_.nRoundScore_ [nRound, 1]) {
-				nLose = g_.nRoundTeam_ [nRound, 0];
+				nTeam = g_.nRoundTeam_ [nRound, 0];
 			} else if (g_.nRoundPk_ [nRound, 0] > g_.nRoundPk_ [nRound, 1]) {
-				nLose = g_.nRoundTeam_ [nRound, 1];
+				nTeam = g_.nRoundTeam_ [nRound, 1];
 			} else {
-				nLose = g_.nRoundTeam_ [nRound, 0];
+				nTeam = g_.nRoundTeam_ [nRound, 0];
 			}
 			for (i = 0; i < 4; i++) {
-				if (g_.nRoundTeam_ [i, 0] == nLose) {
+				if (g_.nRoundTeam_ [i, 0] == nTeam) {
 					GameObject.Find ("cvsStage/imgTeam" + i * 2).GetComponent<Image> ().color = new Color32 (127, 127, 127, 255);
 					GameObject.Find ("cvsStage/imgTeam" + i * 2 + "/txtTeam").GetComponent<Text> ().color = new Color32 (127, 127, 127, 255);
 					GameObject.Find ("cvsStage/imgTeam" + i * 2 + "/txtStar").GetComponent<Text> ().color = new Color32 (63, 63, 63, 255);
-				} else if (g_.nRoundTeam_ [i, 1] == nLose) {
+				} else if (g_.nRoundTeam_ [i, 1] == nTeam) {
 					GameObject.Find ("cvsStage/imgTeam" + (i * 2 + 1)).GetComponent<Image> ().color = new Color32 (127, 127, 127, 255);
 					GameObject.Find ("cvsStage/imgTeam" + (i * 2 + 1) + "/txtTeam").GetComponent<Text> ().color = new Color32 (127, 127, 127, 255);
 					GameObject.Find ("cvsStage/imgTeam" + (i * 2 + 1) + "/txtStar").GetComponent<Text> ().color = new Color32 (63, 63, 63, 255);
@@ -606,13 +606,13 @@ public class scriptMenu : MonoBehaviour
 
 		// Round 表示
 		if (g_.nRoundScore_ [nRound, 0] > g_.nRoundScore_ [nRound, 1]) {
-			nLose = g_.nRoundTeam_ [nRound, 0];
+			nTeam = g_.nRoundTeam_ [nRound, 0];
 		} else if (g_.nRoundScore_ [nRound, 0] < g_.nRoundScore_ [nRound, 1]) {
-			nLose = g_.nRoundTeam_ [nRound, 1];
+			nTeam = g_.nRoundTeam_ [nRound, 1];
 		} else if (g_.nRoundPk_ [nRound, 0] > g_.nRoundPk_ [nRound, 1]) {
-			nLose = g_.nRoundTeam_ [nRound, 0];
+			nTeam = g_.nRoundTeam_ [nRound, 0];
 		} else {
-			nLose = g_.nRoundTeam_ [nRound, 1];
+			nTeam = g_.nRoundTeam_ [nRound, 1];
 		}
 		if (g_.nRoundScore_ [nRound, 0] > g_.nRoundScore_ [nRound, 1]) {
 			bWin = true;
@@ -628,14 +628,14 @@ public class scriptMenu : MonoBehaviour
 		case 4:
 			GameObject.Find ("cvsStage/imgTeamWin" + nRound).GetComponent<Image> ().enabled = true;
 			GameObject.Find ("cvsStage/imgTeamWin" + nRound + "/txtTeam").GetComponent<Text> ().enabled = true;
-			GameObject.Find ("cvsStage/imgTeamWin" + nRound).GetComponent<Image> ().sprite = sprites [nLose];
-			GameObject.Find ("cvsStage/imgTeamWin" + nRound + "/txtTeam").GetComponent<Text> ().text = g_.team_ [nLose].sTeam;
+			GameObject.Find ("cvsStage/imgTeamWin" + nRound).GetComponent<Image> ().sprite = sprites [nTeam];
+			GameObject.Find ("cvsStage/imgTeamWin" + nRound + "/txtTeam").GetComponent<Text> ().text = g_.team_ [nTeam].sTeam;
 			break;
 		case 5:
 			GameObject.Find ("cvsStage/imgTeamWin" + nRound).GetComponent<Image> ().enabled = true;
 			GameObject.Find ("cvsStage/imgTeamWin" + nRound + "/txtTeam").GetComponent<Text> ().enabled = true;
-			GameObject.Find ("cvsStage/imgTeamWin" + nRound).GetComponent<Image> ().sprite = sprites [nLose];
-			GameObject.Find ("cvsStage/imgTeamWin" + nRound + "/txtTeam").GetComponent<Text> ().text = g_.team_ [nLose].sTeam;
+			GameObject.Find ("cvsStage/imgTeamWin" + nRound).GetComponent<Image> ().sprite = sprites [nTeam];
+			GameObject.Find ("cvsStage/imgTeamWin" + nRound + "/txtTeam").GetComponent<Text> ().text = g_.team_ [nTeam].sTeam;
 			break;
 		case 6:
 			// When the final is decided, the finalist who lost is hidden. Which tile to hide is
@@ -651,8 +651,8 @@ public class scriptMenu : MonoBehaviour
 			GameObject.Find ("cvsStage/imgTeamWin").GetComponent<Image> ().enabled = true;
 			GameObject.Find ("cvsStage/imgTeamWin/txtTeam").GetComponent<Text> ().enabled = true;
 
-			GameObject.Find ("cvsStage/imgTeamWin").GetComponent<Image> ().sprite = sprites [nLose];
-			GameObject.Find ("cvsStage/imgTeamWin/txtTeam").GetComponent<Text> ().text = g_.team_ [nLose].sTeam;
+			GameObject.Find ("cvsStage/imgTeamWin").GetComponent<Image> ().sprite = sprites [nTeam];
+			GameObject.Find ("cvsStage/imgTeamWin/txtTeam").GetComponent<Text> ().text = g_.team_ [nTeam].sTeam;
 			GameObject.Find ("cvsStage/imgCup").GetComponent<Image> ().enabled = false;
 			GameObject.Find ("cvsStage/imgCup2").GetComponent<Image> ().enabled = true;
 			break;
@@ -923,32 +923,13 @@ public class scriptMenu : MonoBehaviour
 					break;
 			}
 
-			// This default only matters if no player match remains. Otherwise nStart is reused
-			// below to hold the opponent's tile index.
-			int nStart;
-			switch (g_.nRound) {
-			case -1:
-			case 0:
-			case 1:
-			case 2:
-			case 3:
-				nStart = 4;
-				break;
-			case 4:
-			case 5:
-				nStart = 6;
-				break;
-			default:
-				nStart = 7;
-				break;
-			}
 			// 次のプレイ
 			while (g_.nRound + 1 < 7) {
 				if (g_.nRoundTeam_ [g_.nRound + 1, 0] == g_.nTeam_ [0] || g_.nRoundTeam_ [g_.nRound + 1, 1] == g_.nTeam_ [0]) {
 					GameObject.Find ("cvsStage/txtScore" + (g_.nRound + 1)).GetComponent<Text> ().text = "★";
-					nStart = GetRoundTeamIndex (g_.nRound + 1, !(g_.nRoundTeam_ [g_.nRound + 1, 0] == g_.nTeam_ [0]));
-					GameObject.Find ("cvsStage/imgTeam" + nStart + "/txtMark").GetComponent<Text> ().text = "△";
-					GameObject.Find ("cvsStage/imgTeam" + nStart + "/txtMark").GetComponent<Text> ().enabled = true;
+					int nIndex = GetRoundTeamIndex (g_.nRound + 1, !(g_.nRoundTeam_ [g_.nRound + 1, 0] == g_.nTeam_ [0]));
+					GameObject.Find ("cvsStage/imgTeam" + nIndex + "/txtMark").GetComponent<Text> ().text = "△";
+					GameObject.Find ("cvsStage/imgTeam" + nIndex + "/txtMark").GetComponent<Text> ().enabled = true;
 					break;
 				}
 				// 勝ち負け 更新
@@ -1551,8 +1532,7 @@ public class scriptMenu : MonoBehaviour
 		// A null resolver stops external entities or DTDs in the file from being fetched.
 		doc.XmlResolver = null;
 		doc.LoadXml (ta.text);
-		XmlNodeList root = doc.GetElementsByTagName ("msg");
-		foreach (XmlNode node in root) {
+		foreach (XmlNode node in doc.GetElementsByTagName ("msg")) {
 			Debug.Log ("id : " + node.Attributes.GetNamedItem ("id").Value);
 			XmlNode xn = node.FirstChild;
 			int nLoop = 0;
@@ -1581,8 +1561,7 @@ public class scriptMenu : MonoBehaviour
 						break;
 					}
 				}
-				XmlNode xnn = xn.NextSibling;
-				xn = xnn;
+				xn = xn.NextSibling;
 			} while (xn != null);
 		}
 
