@@ -131,8 +131,8 @@ public partial class Play : MonoBehaviour
 								m_nRestart = 0;
 								Vector2 vecGoal = GetUnitVector(GetAngle(GetGoalPos(0), (Vector2)m_ball.pos));
 								m_posRestart = (Vector2)m_ball.pos + vecGoal * 4;
-								// The ball is pushed 4 units along the unit vector from GetAngle
-								// toward team 0's goal, then clamped into the penalty-area box at
+								// The restart point is 4 units past the ball on the line from team
+								// 0's goal through it, then clamped into the penalty-area box at
 								// the +y end.
 								m_posRestart = new Vector2(Mathf.Max(-PitchDimensions.widthPenaltyArea / 2, Mathf.Min(PitchDimensions.widthPenaltyArea / 2, m_posRestart.x)), Mathf.Min(PitchDimensions.height / 2, Mathf.Max(PitchDimensions.height / 2 - PitchDimensions.heightPenaltyArea, m_posRestart.y)));
 								m_timeRestart = m_time;

@@ -136,8 +136,9 @@ public partial class Play : MonoBehaviour {
             return;
         }
         // Counts how long this side has kept the ball in open play with no kick in flight. Any
-        // other situation resets it. It gates dribbling at 288 (4000), receiving at 391 (6000) and
-        // backward passes at 627 (6000).
+        // other situation resets it. It gates dribbling in GetComInputDataKicking (4000), receiving
+        // in GetComInputDataDirectKicking (6000) and backward passes in GetAiValueKick and
+        // GetAiValueReserve (6000).
         if (m_nMode == 0 && m_nLastBallTouch == n && m_ball.nKick == 0) {
             m_timeComPlayDribble += m_timeDelta;
         }
@@ -633,9 +634,6 @@ public partial class Play : MonoBehaviour {
         return true;
     }
 
-}
-
-public partial class Play : MonoBehaviour {
     void GetAiValueKickBegin(int n)
     {
         float fBallSpeed;
@@ -675,7 +673,7 @@ public partial class Play : MonoBehaviour {
                     fSpeed = GetInterceptSpeed(aiState.posPlayer_[Inv(n), i], aiState.posKick, posGoal+vecAim, fBallSpeed, 0);
                     // Outfield players count at half their intercept speed, so a shot needs twice
                     // the margin against them compared with the keeper.
-                    if (!(i == m_nPlayerGk_[Inv(n)])) {
+                    if (i != m_nPlayerGk_[Inv(n)]) {
                         fSpeed /= 2.0f;
                     }
                     fSpeed2 = Min(fSpeed2, fSpeed);
@@ -793,7 +791,7 @@ public partial class Play : MonoBehaviour {
                                 fDelta = Min(fDelta, fSpeed2);
                                 // fDelta2 measures how well outfield opponents could block a
                                 // follow-up shot from the pass target. The keeper is left out.
-                                if (!(n2 == m_nPlayerGk_[Inv(n)])) {
+                                if (n2 != m_nPlayerGk_[Inv(n)]) {
                                     fDelta2 = Min(fDelta2, GetInterceptSpeed(aiState.posPlayer_[Inv(n), n2], posPlayer_+posKickLength, GetGoalPos(Inv(n)), aiState.player.param.speedShot, 0));
                                 }
                             }
@@ -822,7 +820,7 @@ public partial class Play : MonoBehaviour {
                                     fSpeed2 = Max(fSpeed2, g_base.speedRun);
                                 }
                                 fDelta = Min(fDelta, fSpeed2);
-                                if (!(n2 == m_nPlayerGk_[Inv(n)])) {
+                                if (n2 != m_nPlayerGk_[Inv(n)]) {
                                     fDelta2 = Min(fDelta2, GetInterceptSpeed(aiState.posPlayer_[Inv(n), n2], posPlayer_+posKickLength, GetGoalPos(Inv(n)), aiState.player.param.speedShot, 0));
                                 }
                             }
@@ -847,7 +845,7 @@ public partial class Play : MonoBehaviour {
                                         fSpeed2 = Max(fSpeed2, g_base.speedRun);
                                     }
                                     fDelta = Min(fDelta, fSpeed2);
-                                    if (!(n2 == m_nPlayerGk_[Inv(n)])) {
+                                    if (n2 != m_nPlayerGk_[Inv(n)]) {
                                         fDelta2 = Min(fDelta2, GetInterceptSpeed(aiState.posPlayer_[Inv(n), n2], posPlayer_+posKickLength, GetGoalPos(Inv(n)), aiState.player.param.speedShot, 0));
                                     }
                                 }
