@@ -87,9 +87,9 @@ public partial class Play : MonoBehaviour {
 		    angleOffset = 0.8975979f;
 		    break;
 		}
-		// The kicker stands behind the ball, facing the target direction shifted by angleOffset. His
-		// distance is at least 2.5, or an eighth of the distance to the target: 5 for a target 40
-		// away.
+		// The kicker stands behind the ball, facing the target direction shifted by angleOffset.
+		// His distance is at least 2.5, or an eighth of the distance to the target: 5 for a target
+		// 40 away.
 		angle = GetAngle(m_ball.pos, new Vector2(input.nX, input.nY)) - angleOffset;
 		vecBall = GetUnitVector(angle);
 		length = GetLength((Vector2)m_ball.pos, new Vector2(input.nX, input.nY));

@@ -1226,8 +1226,8 @@ public partial class Play : MonoBehaviour {
                     }
                     player.vec = Play.GetUnitVector(Play.GetAngle((Vector2)player.pos, posTarget));
                     length = Play.GetLength((Vector2)player.pos, posTarget);
-                    // nMSpeed of 0 or below steers to posTarget with the usual braking test and distance
-                    // bands.
+                    // nMSpeed of 0 or below steers to posTarget with the usual braking test and
+                    // distance bands.
                     if (input.nMSpeed <= 1)
                     {
                         if (input.nMSpeed <= 0)
@@ -1258,8 +1258,8 @@ public partial class Play : MonoBehaviour {
                         else
                         {
                             // nMAngle counts sixteenths of a turn offset by 8: 8 is angle 0 and 12
-                            // is π/2. The player runs at the mean of speed2 and speed3 while posTarget
-                            // lies within 2π/3 of that angle, and stands otherwise.
+                            // is π/2. The player runs at the mean of speed2 and speed3 while
+                            // posTarget lies within 2π/3 of that angle, and stands otherwise.
                             angle = (input.nMAngle - 8) * 0.3926991f;
                             if (Mathf.Abs(Play.GetCalcAngle(Play.GetAngle((Vector2)player.pos, posTarget) - angle)) <= 2.0943952f)
                             {

@@ -1049,8 +1049,8 @@ public partial class Play : MonoBehaviour
 
 	/// <summary>
 	/// Picks the fastest single history segment within roughly the last 192 time units. It returns
-	/// its direction as a sector index and its speed as fSpeed·48, capped at 15. With bDrag, pressed
-	/// samples are ignored.
+	/// its direction as a sector index and its speed as fSpeed·48, capped at 15. With bDrag,
+	/// pressed samples are ignored.
 	/// </summary>
 	void GetMoveParam(out int nAngle, out int nSpeed, bool bDrag)
 	{

@@ -128,8 +128,8 @@ public partial class Play {
 		} else {
 			switch (nSubStage) {
 			case 0:
-				// Even and odd stages alternate between a smaller and a larger side 0 for sub-stages
-				// 0 to 2.
+				// Even and odd stages alternate between a smaller and a larger side 0 for
+				// sub-stages 0 to 2.
 				if (nStage % 2 == 0) {
 					switch (nRound) {
 					case 0:
@@ -161,8 +161,8 @@ public partial class Play {
 						break;
 					}
 				}
-				// Only stages 1 and 2 mark player 1,0 here; this branch is reached only for stage 2,
-				// or stage 1 with sub-stage above 0 handled below.
+				// Only stages 1 and 2 mark player 1,0 here; this branch is reached only for stage
+				// 2, or stage 1 with sub-stage above 0 handled below.
 				if ((nStage == 1) || (nStage == 2)) {
 					if (nRound != 0) {
 						m_player_[1, 0].bStateSub_[8] = true;
@@ -188,14 +188,15 @@ public partial class Play {
 					nPlayerCount0 = 2;
 				}
 				nPlayerCount1 = 2;
-				// nPlayerCount0 is 2 only for odd stages, so this marks player 1,0 just for stage 1.
+				// nPlayerCount0 is 2 only for odd stages, so this marks player 1,0 just for stage
+				// 1.
 				if ((nPlayerCount0 == 2) && (nStage == 1)) {
 					m_player_[1, 0].bStateSub_[8] = true;
 				}
 				break;
 			case 3:
-				// Stages 0 to 7 and stages 8 and up each use their own eight-entry cycle of side sizes
-				// keyed by nStage % 8.
+				// Stages 0 to 7 and stages 8 and up each use their own eight-entry cycle of side
+				// sizes keyed by nStage % 8.
 				if (nStage < 8) {
 					switch (nStage % 8) {
 					case 0:
